@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ObjectReference : MonoBehaviour {
+	
+	public GameObject object_reference;
+}

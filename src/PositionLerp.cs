@@ -1,0 +1,50 @@
+using UnityEngine;
+
+[System.Serializable]
+public class PositionLerp : MonoBehaviour
+{
+	public Transform animated_object;
+	public float anim_length = 1;
+
+	private Vector3 start_pos = Vector3.zero, default_start_pos = Vector3.zero, end_pos = Vector3.zero;
+	private float anim_time;
+
+	/// <summary>
+	/// Without a target the movement is not set up, and Update would then fail.
+	/// </summary>
+	public virtual void Start ()
+	{
+		if (animated_object) {
+			default_start_pos = animated_object.position;
+			StartMovement ();
+		}
+		anim_time = 0;
+	}
+
+	public virtual void Update ()
+	{
+		// Once the movement finishes the whole object deactivates itself.
+		if (anim_time < anim_length) {
+			animated_object.position = Vector3.Lerp (start_pos, end_pos, anim_time/anim_length);
+			anim_time += Time.deltaTime;
+		}
+		else gameObject.active = false;
+	}
+
+	public virtual void StartMovement ()
+	{
+		anim_time = 0;
+
+		start_pos = animated_object.position;
+		end_pos = transform.position;
+	}
+
+	public virtual void InvertMovement ()
+	{
+		anim_time = 0;
+
+		// Moves back to where the target stood at Start.
+		end_pos = default_start_pos;
+		start_pos = animated_object.position;
+	}
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ReflectOnDamage : MonoBehaviour
+{
+	public destroyable receiver;
+
+	public virtual void OnDamage (float _damage)
+	{
+		// Damage is passed on only while the receiver is active.
+		if (receiver && receiver.gameObject.active)
+			receiver.OnDamage (_damage);
+	}
+}
