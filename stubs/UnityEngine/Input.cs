@@ -1,0 +1,262 @@
+// Stands in for the engine's input devices (Input, Touch, KeyCode, DeviceOrientation, TouchScreenKeyboard).
+// There are no devices: the host queues keys, taps, drags, tilt, axes and text (EngineHost.Input.cs), and
+// BeginFrameInternal turns them into the state this frame reads. Screen points have y up.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum KeyCode
+	{
+		None, Backspace, Tab, Return, Escape, Space, Delete, Pause, Menu, KeypadEnter,
+		UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl, RightControl,
+		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
+		JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
+		JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14,
+		JoystickButton15, JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19,
+	}
+
+	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public TouchPhase phase { get; set; }
+		public int tapCount { get; set; }
+	}
+
+	// An on-screen keyboard: it stays active until the host types text, which becomes its text.
+	public class TouchScreenKeyboard
+	{
+		internal static TouchScreenKeyboard s_open;
+
+		public string text { get; set; }
+		public bool active { get; set; }
+		public bool done { get; set; }
+
+		public static TouchScreenKeyboard Open(string text)
+		{
+			s_open = new TouchScreenKeyboard { text = text, active = true };
+			return s_open;
+		}
+	}
+
+	public static class Input
+	{
+		// One frame of the queued finger (and mouse button 0): its phase and GUI point, and whether the frame
+		// also runs a GUI click pass there.
+		internal struct Step
+		{
+			public TouchPhase phase;
+			public Vector2 point;
+			public bool click;
+		}
+
+		// What the host has set: frames left for each held key, axis and the tilt.
+		internal static readonly Dictionary<KeyCode, int> s_keyFrames = new Dictionary<KeyCode, int>();
+		internal static readonly Dictionary<string, KeyValuePair<float, int>> s_axisFrames = new Dictionary<string, KeyValuePair<float, int>>();
+		internal static readonly Queue<Step> s_steps = new Queue<Step>();
+		internal static Vector3 s_tilt;
+		internal static int s_tiltFrames;
+		internal static Vector2? s_click;
+		internal static DeviceOrientation s_orientation = DeviceOrientation.Portrait;
+
+		// The frame's state.
+		static HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_heldBefore = new HashSet<KeyCode>();
+		static Dictionary<string, float> s_axes = new Dictionary<string, float>(), s_axesBefore = new Dictionary<string, float>();
+		static bool s_mouseHeld, s_mouseDown, s_mouseUp, s_reset;
+		static Vector3 s_mouse;
+		static Touch[] s_touches = new Touch[0];
+
+		internal static void ResetAll()
+		{
+			s_keyFrames.Clear();
+			s_axisFrames.Clear();
+			s_steps.Clear();
+			s_tilt = Vector3.zero;
+			s_tiltFrames = 0;
+			s_click = null;
+			s_orientation = DeviceOrientation.Portrait;
+			s_held.Clear();
+			s_heldBefore.Clear();
+			s_axes.Clear();
+			s_axesBefore.Clear();
+			s_mouseHeld = s_mouseDown = s_mouseUp = s_reset = false;
+			s_mouse = Vector3.zero;
+			s_touches = new Touch[0];
+			TouchScreenKeyboard.s_open = null;
+		}
+
+		public static void BeginFrameInternal()
+		{
+			s_reset = false;
+			s_held = new HashSet<KeyCode>(s_keyFrames.Keys);
+			s_axes = new Dictionary<string, float>();
+			foreach (KeyValuePair<string, KeyValuePair<float, int>> a in s_axisFrames)
+				s_axes[a.Key] = a.Value.Key;
+			s_mouseDown = s_mouseUp = false;
+			s_touches = new Touch[0];
+			GUI.s_click = s_click;
+			s_click = null;
+			if (s_steps.Count == 0)
+				return;
+			Step step = s_steps.Dequeue();
+			Vector2 at = new Vector2(step.point.x, Screen.height - step.point.y);
+			Vector2 delta = step.phase == TouchPhase.Began ? Vector2.zero : new Vector2(at.x - s_mouse.x, at.y - s_mouse.y);
+			s_touches = new[] { new Touch { position = at, deltaPosition = delta, phase = step.phase, tapCount = 1 } };
+			s_mouse = new Vector3(at.x, at.y, 0);
+			s_mouseDown = step.phase == TouchPhase.Began;
+			s_mouseUp = step.phase == TouchPhase.Ended;
+			s_mouseHeld = !s_mouseUp;
+			if (step.click)
+				GUI.s_click = step.point;
+		}
+
+		// The frame is over: every hold has one frame less.
+		public static void EndFrameInternal()
+		{
+			s_heldBefore = s_held;
+			s_axesBefore = s_axes;
+			foreach (KeyCode k in new List<KeyCode>(s_keyFrames.Keys))
+				if (--s_keyFrames[k] <= 0)
+					s_keyFrames.Remove(k);
+			foreach (string n in new List<string>(s_axisFrames.Keys))
+			{
+				KeyValuePair<float, int> a = s_axisFrames[n];
+				if (a.Value <= 1)
+					s_axisFrames.Remove(n);
+				else
+					s_axisFrames[n] = new KeyValuePair<float, int>(a.Key, a.Value - 1);
+			}
+			if (s_tiltFrames > 0 && --s_tiltFrames == 0)
+				s_tilt = Vector3.zero;
+		}
+
+		public static bool GetKey(KeyCode key)
+		{
+			return !s_reset && s_held.Contains(key);
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return GetKey(key) && !s_heldBefore.Contains(key);
+		}
+
+		public static bool GetKeyUp(KeyCode key)
+		{
+			return !s_reset && !s_held.Contains(key) && s_heldBefore.Contains(key);
+		}
+
+		// Mouse buttons count as keys here, as on the engine.
+		public static bool anyKey
+		{
+			get { return !s_reset && (s_held.Count > 0 || s_mouseHeld); }
+		}
+
+		public static bool anyKeyDown
+		{
+			get
+			{
+				if (s_reset)
+					return false;
+				foreach (KeyCode k in s_held)
+					if (!s_heldBefore.Contains(k))
+						return true;
+				return s_mouseDown;
+			}
+		}
+
+		public static Vector3 mousePosition
+		{
+			get { return s_mouse; }
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return button == 0 && s_mouseHeld;
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return button == 0 && s_mouseDown;
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return button == 0 && s_mouseUp;
+		}
+
+		public static int touchCount
+		{
+			get { return s_touches.Length; }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return s_touches[index];
+		}
+
+		public static Touch[] touches
+		{
+			get { return (Touch[])s_touches.Clone(); }
+		}
+
+		public static Vector3 acceleration
+		{
+			get { return s_tilt; }
+		}
+
+		public static DeviceOrientation deviceOrientation
+		{
+			get { return s_orientation; }
+		}
+
+		// An axis has the value the host set while it lasts; "Horizontal" and "Vertical" otherwise follow the
+		// arrow keys. There is no smoothing, so GetAxis and GetAxisRaw agree.
+		public static float GetAxisRaw(string axisName)
+		{
+			if (s_reset)
+				return 0;
+			float v;
+			if (s_axes.TryGetValue(axisName, out v))
+				return v;
+			if (axisName == "Horizontal")
+				return (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0);
+			if (axisName == "Vertical")
+				return (GetKey(KeyCode.UpArrow) ? 1 : 0) - (GetKey(KeyCode.DownArrow) ? 1 : 0);
+			return 0;
+		}
+
+		public static float GetAxis(string axisName)
+		{
+			return GetAxisRaw(axisName);
+		}
+
+		// A virtual button is pressed while the host holds its axis at a value other than 0.
+		public static bool GetButton(string buttonName)
+		{
+			return GetAxisRaw(buttonName) != 0;
+		}
+
+		public static bool GetButtonDown(string buttonName)
+		{
+			return GetButton(buttonName) && !s_axesBefore.ContainsKey(buttonName);
+		}
+
+		public static string[] GetJoystickNames()
+		{
+			return new string[0];
+		}
+
+		// Keys, buttons and axes read as released for the rest of the frame.
+		public static void ResetInputAxes()
+		{
+			s_reset = true;
+		}
+	}
+}
