@@ -32,7 +32,7 @@ namespace UnityEngine
 		{
 			Input.s_steps.Enqueue(new Input.Step { phase = TouchPhase.Began, point = from });
 			for (int i = 1; i <= frames; i++)
-				Input.s_steps.Enqueue(new Input.Step { phase = TouchPhase.Moved, point = Vector2.Lerp(from, to, (float)i / frames) });
+				Input.s_steps.Enqueue(new Input.Step { phase = TouchPhase.Moved, point = from + (to - from) * ((float)i / frames) });
 			Input.s_steps.Enqueue(new Input.Step { phase = TouchPhase.Ended, point = to });
 		}
 

@@ -178,7 +178,7 @@ namespace UnityEngine
 			{
 				View v = s_views[s_views.Count - 1];
 				r = new Rect(r.x + v.offset.x, r.y + v.offset.y, r.width, r.height);
-				if (!v.clip.Overlaps(r))
+				if (r.xMax <= v.clip.x || r.x >= v.clip.xMax || r.yMax <= v.clip.y || r.y >= v.clip.yMax)
 					return false;
 			}
 			s_records.Add(new GUIRecord(kind, r, text ?? "", !enabled));

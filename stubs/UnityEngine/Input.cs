@@ -95,6 +95,8 @@ namespace UnityEngine
 		public static void BeginFrameInternal()
 		{
 			s_reset = false;
+			s_heldBefore = s_held;
+			s_axesBefore = s_axes;
 			s_held = new HashSet<KeyCode>(s_keyFrames.Keys);
 			s_axes = new Dictionary<string, float>();
 			foreach (KeyValuePair<string, KeyValuePair<float, int>> a in s_axisFrames)
@@ -120,8 +122,6 @@ namespace UnityEngine
 		// The frame is over: every hold has one frame less.
 		public static void EndFrameInternal()
 		{
-			s_heldBefore = s_held;
-			s_axesBefore = s_axes;
 			foreach (KeyCode k in new List<KeyCode>(s_keyFrames.Keys))
 				if (--s_keyFrames[k] <= 0)
 					s_keyFrames.Remove(k);
