@@ -145,6 +145,7 @@ namespace UnityEngine
 			s_last = new List<GUIRecord>();
 			s_click = null;
 			s_typed = null;
+			Event.s_current = new Event { type = EventType.Repaint };
 		}
 
 		// The frame's GUI: the click pass (MouseUp at the queued point) if a click is queued, then the Repaint
