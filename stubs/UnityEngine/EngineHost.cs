@@ -79,6 +79,7 @@ namespace UnityEngine
 			Application.targetFrameRate = 0;
 			Time.Reset();
 			Physics.Reset();
+			ResetInput();
 			PlayerPrefs.Load();
 		}
 
