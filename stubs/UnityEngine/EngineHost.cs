@@ -85,6 +85,7 @@ namespace UnityEngine
 
 		public static void RunFrame()
 		{
+			Input.BeginFrameInternal();
 			Frame++;
 			Time.Advance();
 			foreach (MonoBehaviour s in Scripts())
@@ -108,7 +109,7 @@ namespace UnityEngine
 				}
 			Each("LateUpdate");
 			Physics.SendTriggers();
-			Each("OnGUI");
+			GUI.RunFramePasses(() => Each("OnGUI"));
 			for (int i = 0; i < s_destroys.Count; i++)
 				if (s_destroys[i].Value <= Time.time) {
 					Object o = s_destroys[i].Key;
@@ -120,6 +121,7 @@ namespace UnityEngine
 				s_pendingLevel = -1;
 				Load(level, true);
 			}
+			Input.EndFrameInternal();
 		}
 
 		static void Load(int index, bool unload)

@@ -1,0 +1,31 @@
+// Stands in for the engine's WWW on a stand-in network: a request is done at once; a host the host program
+// registered answers it, any other fails as an unreachable network does.
+using System;
+using System.Text;
+
+namespace UnityEngine
+{
+	public class WWW
+	{
+		public string text { get; private set; } = "";
+		public string error { get; private set; }
+		public bool isDone { get { return true; } }
+		public int size { get { return Encoding.UTF8.GetByteCount(text); } }
+		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
+
+		public WWW(string url)
+		{
+			Uri uri;
+			Func<string, string> handler;
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !EngineHost.s_webHosts.TryGetValue(uri.Host, out handler)) {
+				error = "Could not resolve host";
+				return;
+			}
+			try { text = handler(url) ?? ""; }
+			catch (Exception e) { error = e.Message; }
+		}
+
+		// The stand-in's textures are blank.
+		public void LoadImageIntoTexture(Texture2D tex) { }
+	}
+}
