@@ -25,7 +25,7 @@ public class destroyed_counter2 : MonoBehaviour
 	/// <summary>
 	/// boss_parts sends this to its parent when its third part breaks.
 	/// </summary>
-	public void OnObjectDestroy(GameObject part)
+	private void OnObjectDestroy(GameObject part)
 	{
 		OnObjectDestroyed();
 	}

@@ -45,7 +45,7 @@ public class gui_victory_level : MonoBehaviour
 			AdsUtils.HideAds();
 			// The level saved at the win is the next mission's; after the last mission it is the
 			// first one again.
-			if (PlayerPrefs.GetInt("level_ix" + globals.GetGMSufix(), 0) == globals.s_first_mission_level_ix)
+			if (globals.LoadCheckpointLevelIndex((eGameMode)globals.s_game_mode) == globals.s_first_mission_level_ix)
 			{
 				gui_victory_finished_game_level.s_from_main_menu = false;
 				globals.LoadLevelMy(Application.levelCount - 1, false);
