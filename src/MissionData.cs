@@ -4,6 +4,7 @@ using UnityEngine;
 public class MissionData
 {
 	public string	mission_name;
+	public string	mission_name_2;
 	public Texture 	mission_texture;
 	
 	public string	object_name;

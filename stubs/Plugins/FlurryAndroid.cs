@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+
+// Stands in for the Flurry analytics plug-in (Android). Nothing is sent anywhere: the user id and
+// each logged event are kept, in order, for whoever wants to look.
+public class FlurryAndroid
+{
+	static FlurryAndroid s_instance;
+
+	public static FlurryAndroid Instance
+	{
+		get { return s_instance ?? (s_instance = new FlurryAndroid()); }
+	}
+
+	public string UserId { get; private set; }
+
+	// Each event as its four parts: category, action, label and value.
+	public readonly List<string[]> Events = new List<string[]>();
+
+	public void SetFlurryUserId(string id) { UserId = id; }
+
+	public void FlurryLogEvent(string a, string b, string c, string d) { Events.Add(new[] { a, b, c, d }); }
+}
