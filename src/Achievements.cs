@@ -36,7 +36,7 @@ public class Achievements
 					ach.text_2 = kill == 0 ? "Mission completed" : kill + "% of the enemies killed";
 					ach.text_1_long = ach.text_1 + " in " + mode + " mode, mission " + (m + 1);
 					ach.text_2_long = ach.text_2 + " in " + mode + " mode, mission " + (m + 1);
-					ach.icon = Resources.Load("Achievements/" + ach.id) as Texture;
+					ach.icon = Resources.Load("Achievements/" + ach.id, typeof(Texture)) as Texture;
 					list.Add(ach);
 				}
 		return list.ToArray();

@@ -70,6 +70,7 @@ namespace UnityEngine
 		public static int height { get { return s_height; } }
 		public static bool fullScreen { get; set; }
 		public static bool showCursor { get; set; } = true;
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
 
 		public static ScreenOrientation orientation
 		{
@@ -84,6 +85,18 @@ namespace UnityEngine
 				}
 			}
 		}
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	// The device the stand-in plays: none of the models the game treats specially.
+	public static class SystemInfo
+	{
+		public static string deviceModel { get { return "Stand-in device"; } }
 	}
 
 	// Nothing is loaded from resources: the player makes the textures, clips and skins the scenes need.
