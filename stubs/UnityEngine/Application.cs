@@ -10,6 +10,8 @@ namespace UnityEngine
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return EngineHost.Platform; } }
