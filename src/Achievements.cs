@@ -13,7 +13,7 @@ public class Achievements
 	public static AchievementMy[] s_achievements = Build();
 
 	[System.NonSerialized]
-	public static bool s_authenticated;
+	static bool s_authenticated;
 	[System.NonSerialized]
 	public static List<string> s_reported = new List<string>();
 

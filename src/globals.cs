@@ -49,7 +49,7 @@ public class globals : MonoBehaviour
 	[System.NonSerialized]
 	public static int[] s_stats_killing_weapon = new int[7];
 	[System.NonSerialized]
-	public static int[] s_stats_enemies_killed = new int[4];
+	static int[] s_stats_enemies_killed = new int[4];
 	[System.NonSerialized]
 	public static eStatsWeaponType s_weapon_type = eStatsWeaponType.SWT_NONE;
 
