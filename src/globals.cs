@@ -68,9 +68,12 @@ public class globals : MonoBehaviour
 	[System.NonSerialized]
 	static string[] s_difficulty_names = { "Easy", "Medium", "Hard" };
 
+	[System.NonSerialized]
+	static float[] s_enemy_health_ratios = { 0.7f, 1.0f, 1.4f }, s_player_damage_ratios = { 0.5f, 1.0f, 1.5f };
+
 	// Difficulty 3 to 5 is a replay of 0 to 2 after the last mission, one tier harder.
-	public static float s_diff_enemy_health_ratio { get { return new float[] { 0.7f, 1.0f, 1.4f }[s_difficulty % 3] + 0.3f * (s_difficulty / 3); } }
-	public static float s_diff_player_damage_ratio { get { return new float[] { 0.5f, 1.0f, 1.5f }[s_difficulty % 3] + 0.25f * (s_difficulty / 3); } }
+	public static float s_diff_enemy_health_ratio { get { return s_enemy_health_ratios[s_difficulty % 3] + 0.3f * (s_difficulty / 3); } }
+	public static float s_diff_player_damage_ratio { get { return s_player_damage_ratios[s_difficulty % 3] + 0.25f * (s_difficulty / 3); } }
 	public static int s_diff_enemy_bullets_cnt_add { get { return s_difficulty % 3 + s_difficulty / 3; } }
 
 	static MissionData MissionInfo(string name, string name_2)
