@@ -83,6 +83,11 @@ namespace UnityEngine
 
 	public class GUISkin : Object
 	{
+		public Font font;
+	}
+
+	public class Font : Object
+	{
 	}
 
 	public static class GUIUtility
