@@ -1,0 +1,71 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Flies the bullets of one kind. A manager on layer 10 carries the player's bullets, which hit enemy colliders
+/// (bullet.s_enemy_layer_mask) on their way; the others carry enemy bullets, which hit the player within
+/// player_controller.s_player_hit_radius_sq. A hit sends OnDamage with damage to the object hit.
+/// </summary>
+[System.Serializable]
+public class BulletsManager : MonoBehaviour
+{
+	public float speed = 100;
+	public float damage = 10;
+	public float life_time = 3;
+
+	[System.NonSerialized]
+	static List<BulletsManager> s_managers = new List<BulletsManager>();
+
+	List<bullet> m_bullets = new List<bullet>();
+
+	public void Awake()
+	{
+		if (!s_managers.Contains(this))
+			s_managers.Add(this);
+	}
+
+	public void EmitBullet(Transform cannon, Vector3 pos, Quaternion rot)
+	{
+		m_bullets.Add(new bullet(pos, rot * Vector3.forward * speed, life_time));
+	}
+
+	public static void UpdateInternalAll()
+	{
+		for (int i = s_managers.Count - 1; i >= 0; --i)
+		{
+			if (!s_managers[i])
+				s_managers.RemoveAt(i);
+			else if (s_managers[i].gameObject.active)
+				s_managers[i].UpdateInternal();
+		}
+	}
+
+	void UpdateInternal()
+	{
+		float dt = Time.deltaTime;
+		bool player_bullets = gameObject.layer == 10;
+		RaycastHit hit;
+
+		for (int i = m_bullets.Count - 1; i >= 0; --i)
+		{
+			bullet b = m_bullets[i];
+			Vector3 move = b.velocity * dt;
+			b.life_time -= dt;
+
+			GameObject hit_obj = null;
+			if (player_bullets)
+			{
+				if (move != Vector3.zero && Physics.Raycast(new Ray(b.pos, move), out hit, move.magnitude, bullet.s_enemy_layer_mask))
+					hit_obj = hit.collider.gameObject;
+			}
+			else if (player_controller.s_player && (b.pos + move - player_controller.s_player_pos).sqrMagnitude <= player_controller.s_player_hit_radius_sq)
+				hit_obj = player_controller.s_player;
+
+			b.pos += move;
+			if (hit_obj)
+				hit_obj.SendMessage("OnDamage", damage, SendMessageOptions.DontRequireReceiver);
+			if (hit_obj || b.life_time <= 0)
+				m_bullets.RemoveAt(i);
+		}
+	}
+}
