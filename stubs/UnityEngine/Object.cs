@@ -38,6 +38,17 @@ namespace UnityEngine
 			if (go) go.m_keep = true;
 		}
 
+		// The components of that type on active objects.
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var list = new List<Object>();
+			foreach (GameObject g in EngineHost.s_objects)
+				if (g.m_active)
+					foreach (Component c in g.m_components)
+						if (type.IsInstanceOfType(c)) list.Add(c);
+			return list.ToArray();
+		}
+
 		public static Object Instantiate(Object original) { return Copy(original, false, Vector3.zero, Quaternion.identity); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)

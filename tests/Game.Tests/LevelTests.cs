@@ -1,0 +1,240 @@
+// The level's moving parts: enemy paths, attack waves, the camera's triggers, weapons and bullets.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelTests
+{
+	// Makes player_controller's calls into the level each frame (the player itself needs a whole level).
+	class LevelDriver : MonoBehaviour
+	{
+		public void Update()
+		{
+			camera_movement.s_instance.UpdateInternal();
+			camera_movement.s_instance.UpdateCameraPosition();
+			BulletsManager.UpdateInternalAll();
+		}
+
+		public void LateUpdate() { EnemyManager.UpdateInternalAll(); }
+	}
+
+	class DamageCounter : MonoBehaviour
+	{
+		public List<float> hits = new List<float>();
+		public void OnDamage(float damage) { hits.Add(damage); }
+	}
+
+	static void Level(float camera_speed)
+	{
+		GameObject cam = new GameObject("camera");
+		cam.AddComponent<camera_movement>().speed = camera_speed;
+		cam.AddComponent<LevelDriver>();
+	}
+
+	static SplineControllerEx Template(string name)
+	{
+		GameObject enemy = new GameObject(name);
+		enemy.AddComponent<EnemyInfo>();
+		destroyable d = enemy.AddComponent<destroyable>();
+		d.health = 10;
+		d.on_spawned_destroyed = true;
+		d.reflect_damage_list = d.on_path_destroy = d.physical_child_list = new GameObject[0];
+		d.mesh_renderer_list = new Renderer[0];
+		SplineControllerEx controller = enemy.AddComponent<SplineControllerEx>();
+		enemy.active = false;
+		return controller;
+	}
+
+	static attack_spline Attack(string name, SplineControllerEx attacker, float z, bool trigger)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.position = new Vector3(0, 0, z);
+		if (trigger)
+			obj.AddComponent<BoxCollider>().isTrigger = true;
+		attack_spline attack = obj.AddComponent<attack_spline>();
+		attack.attacker = attacker;
+		attack.use_spline_pos = false;
+		return attack;
+	}
+
+	static GameObject[] Spawned(string name)
+	{
+		return EngineHost.GameObjects.Where(g => g.name == name + "(Clone)").ToArray();
+	}
+
+	static void Near(Vector3 expected, Vector3 actual, float tolerance)
+	{
+		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + ", got " + actual);
+	}
+
+	[Theory]
+	[InlineData(eWrapMode.ONCE)]
+	[InlineData(eWrapMode.LOOP)]
+	public void EnemyPassesItsSplineNodesAtTheirTimesThenStopsOrLoops(eWrapMode wrap_mode)
+	{
+		TestEngine.Reset();
+		attack_spline attack = null;
+		TestEngine.Scene(() => {
+			Level(0);
+			GameObject path = new GameObject("path");
+			Vector3[] points = { Vector3.zero, new Vector3(10, 0, 0), new Vector3(10, 0, 10) };
+			for (int i = 0; i < points.Length; i++) {
+				GameObject node = new GameObject("P" + i);
+				node.transform.parent = path.transform;
+				node.transform.position = points[i];
+			}
+			Spline spline = path.AddComponent<Spline>();
+			spline.Duration = 2;
+			spline.WrapMode = wrap_mode;
+			attack = Attack("attack", Template("enemy"), 0, false);
+			attack.SplineParent = spline;
+		});
+		TestEngine.Frames(1);
+		attack.OnTriggerEnterMy();
+		Transform enemy = Spawned("enemy").Single().transform;
+
+		// Nodes 1 and 2 are at 1 s and 2 s (Duration over two segments).
+		TestEngine.Frames(30);
+		Near(new Vector3(10, 0, 0), enemy.position, 0.6f);
+		TestEngine.Frames(30);
+		Near(new Vector3(10, 0, 10), enemy.position, 0.6f);
+
+		TestEngine.Frames(31);
+		if (wrap_mode == eWrapMode.ONCE)
+			Near(new Vector3(10, 0, 10), enemy.position, 0.001f);
+		else
+			Near(new Vector3(10, 0, 0), enemy.position, 1f);
+		Assert.True(enemy);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void WaveSpawnsItsAttackersSpawnDelayApartAndDropsItsBonusWhereTheLastDies()
+	{
+		TestEngine.Reset();
+		attack_spline attack = null;
+		TestEngine.Scene(() => {
+			Level(0);
+			GameObject coin = new GameObject("coin");
+			coin.active = false;
+			new GameObject("bonuses").AddComponent<BonusManager>().bonus_1 = coin;
+			attack = Attack("attack", Template("enemy"), 0, false);
+			attack.attacker_count = 3;
+			attack.spawn_delay = 0.5f;
+			attack.pos_shift = new Vector3(10, 0, 0);
+			attack.use_spline_pos = true;
+			GameObject anchor = new GameObject("anchor");
+			anchor.transform.parent = attack.transform;
+			anchor.transform.position = new Vector3(0, 0, 50);
+		});
+		TestEngine.Frames(1);
+		attack.OnTriggerEnterMy();
+		Assert.Single(Spawned("enemy"));
+		TestEngine.Frames(12);
+		Assert.Single(Spawned("enemy"));
+		TestEngine.Frames(6);
+		Assert.Equal(2, Spawned("enemy").Length);
+		TestEngine.Frames(15);
+		Assert.Equal(3, Spawned("enemy").Length);
+		TestEngine.Frames(30);
+		GameObject[] enemies = Spawned("enemy");
+		Assert.Equal(new[] { 0f, 10f, 20f }, enemies.Select(e => e.transform.position.x));
+
+		// Killed as a bullet kills: the bonus waits for the last of the three.
+		foreach (int i in new[] { 0, 2, 1 }) {
+			Assert.Empty(Spawned("coin"));
+			enemies[i].SendMessage("OnDamage", 100f);
+		}
+		Near(new Vector3(10, 0, 50), Spawned("coin").Single().transform.position, 0.001f);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void CameraFiresEachTriggerOnceInOrderAndACheckpointLoadSkipsThoseBehindIt()
+	{
+		System.Action build = () => {
+			Level(15);
+			Attack("A", Template("a"), 10, true);
+			Attack("B", Template("b"), 20, true);
+			Attack("C", Template("c"), 30, true);
+			Attack("no trigger", Template("d"), 15, false);
+		};
+		TestEngine.Reset();
+		TestEngine.Scene(build);
+		System.Func<string[]> spawned = () => EngineHost.GameObjects.Select(g => g.name).Where(n => n.EndsWith("(Clone)")).ToArray();
+
+		TestEngine.Frames(30);
+		Assert.Equal(new[] { "a(Clone)" }, spawned());
+		TestEngine.Frames(60);
+		Assert.Equal(new[] { "a(Clone)", "b(Clone)", "c(Clone)" }, spawned());
+
+		// A checkpoint load puts the camera at z 25 and seeks the triggers, as player_controller.OnLoadCheckpoint does.
+		TestEngine.Reset();
+		TestEngine.Scene(build);
+		camera_movement.s_camera_transform.position = new Vector3(0, 0, 25);
+		camera_movement.s_instance.SeekTriggers(false);
+		TestEngine.Frames(30);
+		Assert.Equal(new[] { "c(Clone)" }, spawned());
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void WeaponFiresAtCannonFirerateAndStopsWhenDisabled()
+	{
+		TestEngine.Reset();
+		weapons gun = null;
+		DamageCounter target = null;
+		TestEngine.Scene(() => {
+			Level(0);
+			GameObject bullets = new GameObject("bullets");
+			bullets.layer = 10;
+			GameObject cannon = new GameObject("cannon");
+			GameObject obj = new GameObject("gun");
+			obj.layer = 10;
+			cannon.transform.parent = obj.transform;
+			gun = obj.AddComponent<weapons>();
+			gun.bullet_canon_mng = bullets.AddComponent<BulletsManager>();
+			gun.cannon_list = new[] { cannon.transform };
+			gun.shoot_particle_list = new ParticleEmitter[0];
+			gun.cannon_firerate = 4;
+			gun.first_shoot_delay = 0.5f;
+			GameObject enemy = new GameObject("enemy");
+			enemy.layer = 9;
+			enemy.transform.position = new Vector3(0, 0, 20);
+			enemy.AddComponent<BoxCollider>().size = new Vector3(4, 4, 4);
+			target = enemy.AddComponent<DamageCounter>();
+		});
+		TestEngine.Frames(1);
+		gun.EnableShooting(true);
+		// Shots at 0.5 s, then every 0.25 s: 0.5 to 2.0 s is seven; each reaches the enemy 0.2 s later.
+		TestEngine.Frames(63);
+		gun.EnableShooting(false);
+		TestEngine.Frames(60);
+		Assert.Equal(7, target.hits.Count);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Theory]
+	[InlineData(5.5f, 1)]
+	[InlineData(6.5f, 0)]
+	public void EnemyBulletDamagesThePlayerOnlyWithinTheHitRadius(float side, int hits)
+	{
+		TestEngine.Reset();
+		BulletsManager bullets = null;
+		DamageCounter player = null;
+		TestEngine.Scene(() => {
+			Level(0);
+			bullets = new GameObject("bullets").AddComponent<BulletsManager>();
+			bullets.damage = 25;
+			player = new GameObject("player").AddComponent<DamageCounter>();
+		});
+		player_controller.s_player = player.gameObject;
+		player_controller.s_player_pos = new Vector3(0, 0, 20);
+		player_controller.s_player_hit_radius_sq = 36;
+		TestEngine.Frames(1);
+		bullets.EmitBullet(null, new Vector3(side, 0, 0), Quaternion.identity);
+		TestEngine.Frames(30);
+		Assert.Equal(Enumerable.Repeat(25f, hits), player.hits);
+	}
+}
