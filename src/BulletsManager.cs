@@ -2,9 +2,9 @@ using UnityEngine;
 using System.Collections.Generic;
 
 /// <summary>
-/// Flies the bullets of one kind. A manager on layer 10 carries the player's bullets, which hit enemy colliders
-/// (bullet.s_enemy_layer_mask) on their way; the others carry enemy bullets, which hit the player within
-/// player_controller.s_player_hit_radius_sq. A hit sends OnDamage with damage to the object hit.
+/// Flies the bullets of one kind. The player's bullets hit enemy colliders (bullet.s_enemy_layer_mask) on their way;
+/// enemy bullets hit the player within player_controller.s_player_hit_radius_sq. A hit sends OnDamage with damage
+/// to the object hit.
 /// </summary>
 [System.Serializable]
 public class BulletsManager : MonoBehaviour
@@ -26,7 +26,7 @@ public class BulletsManager : MonoBehaviour
 
 	public void EmitBullet(Transform cannon, Vector3 pos, Quaternion rot)
 	{
-		m_bullets.Add(new bullet(pos, rot * Vector3.forward * speed, life_time));
+		m_bullets.Add(new bullet(pos, rot * Vector3.forward * speed, life_time, cannon.gameObject.layer == 10));
 	}
 
 	public static void UpdateInternalAll()
@@ -43,7 +43,6 @@ public class BulletsManager : MonoBehaviour
 	void UpdateInternal()
 	{
 		float dt = Time.deltaTime;
-		bool player_bullets = gameObject.layer == 10;
 		RaycastHit hit;
 
 		for (int i = m_bullets.Count - 1; i >= 0; --i)
@@ -53,7 +52,7 @@ public class BulletsManager : MonoBehaviour
 			b.life_time -= dt;
 
 			GameObject hit_obj = null;
-			if (player_bullets)
+			if (b.player)
 			{
 				if (move != Vector3.zero && Physics.Raycast(new Ray(b.pos, move), out hit, move.magnitude, bullet.s_enemy_layer_mask))
 					hit_obj = hit.collider.gameObject;

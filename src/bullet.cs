@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// One bullet in flight, moved by its BulletsManager. The masks name the layers bullets test: the player's
-/// layer 10, and the enemies' layers 9 (air) and 12 (ground).
+/// One bullet in flight, moved by its BulletsManager; a player's bullet comes from a cannon on the player's layer 10.
+/// The masks name the layers bullets test: the player's layer 10, and the enemies' layers 9 (air) and 12 (ground).
 /// </summary>
 [System.Serializable]
 public class bullet
@@ -15,9 +15,11 @@ public class bullet
 	public Vector3 pos;
 	public Vector3 velocity;
 	public float life_time;
+	public bool player;
 
-	public bullet(Vector3 _pos, Vector3 _velocity, float _life_time)
+	public bullet(Vector3 _pos, Vector3 _velocity, float _life_time, bool _player)
 	{
+		player = _player;
 		pos = _pos;
 		velocity = _velocity;
 		life_time = _life_time;

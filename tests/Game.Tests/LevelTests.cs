@@ -188,10 +188,9 @@ public class LevelTests
 		TestEngine.Scene(() => {
 			Level(0);
 			GameObject bullets = new GameObject("bullets");
-			bullets.layer = 10;
 			GameObject cannon = new GameObject("cannon");
 			GameObject obj = new GameObject("gun");
-			obj.layer = 10;
+			obj.layer = cannon.layer = 10;
 			cannon.transform.parent = obj.transform;
 			gun = obj.AddComponent<weapons>();
 			gun.bullet_canon_mng = bullets.AddComponent<BulletsManager>();
@@ -233,7 +232,7 @@ public class LevelTests
 		player_controller.s_player_pos = new Vector3(0, 0, 20);
 		player_controller.s_player_hit_radius_sq = 36;
 		TestEngine.Frames(1);
-		bullets.EmitBullet(null, new Vector3(side, 0, 0), Quaternion.identity);
+		bullets.EmitBullet(bullets.transform, new Vector3(side, 0, 0), Quaternion.identity);
 		TestEngine.Frames(30);
 		Assert.Equal(Enumerable.Repeat(25f, hits), player.hits);
 	}
