@@ -56,6 +56,7 @@ namespace UnityScript.Lang
 		}
 
 		public void Add(object value) { m_items.Add(value); }
+		public void Clear() { m_items.Clear(); }
 
 		public int push(object value) { m_items.Add(value); return m_items.Count; }
 
