@@ -1,0 +1,134 @@
+// The start: does the host's part for the game's scripts. It registers the scene table, runs the engine
+// stand-in's frame loop and reads a person's commands from stdin; after each command it prints what the last
+// frame showed.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+
+public static class Program
+{
+	const string c_usage = "commands: frames N | click TEXT | tap X Y | drag X1 Y1 X2 Y2 [N] | key NAME [N] | tilt X Y Z [N] | type TEXT | screen | quit";
+
+	public static int Main(string[] args)
+	{
+		for (int i = 0; i < args.Length; i++) {
+			string value = i + 1 < args.Length ? args[i + 1] : "";
+			if (args[i] == "--platform" && Enum.TryParse(value, out RuntimePlatform platform)) {
+				EngineHost.Platform = platform;
+				i++;
+			}
+			else if (args[i] == "--screen" && value.Split('x').Length == 2
+				&& int.TryParse(value.Split('x')[0], out int w) && int.TryParse(value.Split('x')[1], out int h)) {
+				EngineHost.SetScreen(w, h);
+				i++;
+			}
+			else if (args[i] == "--online")
+				EngineHost.InternetReachable = true;
+			else {
+				Console.Error.WriteLine("usage: Player [--platform Android|IPhonePlayer|OSXPlayer|WindowsPlayer|LinuxPlayer] [--screen WxH] [--online]");
+				return 2;
+			}
+		}
+		Scenes.Register();
+		EngineHost.Start(0);
+		EngineHost.RunFrame();
+		Print();
+		string line;
+		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
+			if (line.Trim() == "quit")
+				break;
+			if (Run(line.Trim()))
+				Print();
+		}
+		return 0;
+	}
+
+	static void Frames(int n)
+	{
+		for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+			EngineHost.RunFrame();
+	}
+
+	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+	static int Count(string[] w, int ix) { return w.Length > ix ? int.Parse(w[ix]) : 1; }
+
+	// Runs one command; false when it was not understood, and then nothing has changed.
+	static bool Run(string line)
+	{
+		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		string rest = line.Length > 0 && line.IndexOf(' ') > 0 ? line.Substring(line.IndexOf(' ') + 1) : "";
+		try {
+			switch (w.Length == 0 ? "" : w[0]) {
+			case "":
+				Frames(1);
+				return true;
+			case "frames":
+				Frames(Count(w, 1));
+				return true;
+			case "screen":
+				return true;
+			case "click":
+				// The text as printed (a line break as \n, spaces around it left out); a control before a label.
+				string want = rest.Trim();
+				GUIRecord r = EngineHost.LastGUI.FirstOrDefault(g => Shown(g.text).Trim() == want && g.kind != "Label" && g.kind != "Box")
+					?? EngineHost.LastGUI.FirstOrDefault(g => Shown(g.text).Trim() == want);
+				if (r == null) {
+					Console.WriteLine("nothing drawn with the text \"" + rest + "\"");
+					return false;
+				}
+				EngineHost.QueueTap(new Vector2(r.rect.x + r.rect.width / 2, r.rect.y + r.rect.height / 2));
+				Frames(2);
+				return true;
+			case "tap":
+				EngineHost.QueueTap(new Vector2(F(w[1]), F(w[2])));
+				Frames(2);
+				return true;
+			case "drag":
+				int n = w.Length > 5 ? int.Parse(w[5]) : 10;
+				EngineHost.QueueDrag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), n);
+				Frames(n + 2);
+				return true;
+			case "key":
+				KeyCode key = Enum.Parse<KeyCode>(w[1], true);
+				EngineHost.HoldKey(key, Count(w, 2));
+				Frames(Count(w, 2));
+				return true;
+			case "tilt":
+				Vector3 a = new Vector3(F(w[1]), F(w[2]), F(w[3]));
+				EngineHost.SetAcceleration(a, Count(w, 4));
+				Frames(Count(w, 4));
+				return true;
+			case "type":
+				EngineHost.TypeText(rest);
+				Frames(1);
+				return true;
+			}
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException || e is OverflowException) {
+		}
+		Console.WriteLine("not understood: " + line + "\n" + c_usage);
+		return false;
+	}
+
+	static string Shown(string text) { return (text ?? "").Replace("\n", "\\n"); }
+
+	static string R(Rect r) { return string.Format(CultureInfo.InvariantCulture, "({0:0},{1:0} {2:0}x{3:0})", r.x, r.y, r.width, r.height); }
+
+	static void Print()
+	{
+		Console.WriteLine("scene " + Application.loadedLevel + " frame " + EngineHost.Frame);
+		foreach (GUIRecord g in EngineHost.LastGUI)
+			Console.WriteLine("  " + g.kind + " " + R(g.rect) + " \"" + Shown(g.text) + "\"" + (g.disabled ? " disabled" : ""));
+		foreach (GameObject go in EngineHost.GameObjects.Where(o => o.active)) {
+			GUIText t = go.guiText;
+			if (t && t.enabled && !string.IsNullOrEmpty(t.text))
+				Console.WriteLine("  GUIText " + go.name + " \"" + Shown(t.text) + "\"");
+			GUITexture x = go.guiTexture;
+			if (x && x.enabled && x.texture)
+				Console.WriteLine("  GUITexture " + go.name + " " + R(x.pixelInset) + " " + x.texture.name);
+		}
+		Console.Out.Flush();
+	}
+}

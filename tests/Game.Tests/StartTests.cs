@@ -1,0 +1,45 @@
+// The start: the boot from scene 0 to the main menu, the way to the first mission, and every scene of the table.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartTests
+{
+	[Fact]
+	public void BootReachesTheMainMenu()
+	{
+		string menu = PlayerRun.Last(PlayerRun.Run(PlayerRun.Boot));
+		Assert.StartsWith("scene 3 ", menu);
+		foreach (string button in new[] { "Continue\" disabled", "New Game\"", "High Scores\"", "Achievements\"", "Settings\"", "Help\"", "Exit game\"" })
+			Assert.Contains("Button (30,", menu.Substring(menu.IndexOf(button) - 25, 25));
+		Assert.Equal("", PlayerRun.Errors);
+	}
+
+	[Fact]
+	public void NewGameGoesThroughTheHelpAndTheLoadingScreenToMissionOne()
+	{
+		string help = "frames 6\ntap 240 400\n";
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nclick Start\n" + help + help + help + "frames 6" + new string('\n', 12));
+		string[] frames = output.Split("\nscene ");
+		Assert.Contains(frames, f => f.StartsWith("5 ") && f.Contains("\"Mission 1\\nGreen Valley\""));
+		Assert.StartsWith("6 ", frames.Last());
+		Assert.Equal("", PlayerRun.Errors);
+	}
+
+	// Each scene opened after the first scene, as the game opens it, in portrait on a phone and in landscape on a desktop.
+	[Theory]
+	[InlineData(RuntimePlatform.Android, 480, 800)]
+	[InlineData(RuntimePlatform.WindowsPlayer, 1280, 720)]
+	public void EverySceneOpensWithoutAnError(RuntimePlatform platform, int width, int height)
+	{
+		for (int i = 0; i < 28; i++) {
+			TestEngine.Reset(width, height, platform);
+			Scenes.Register();
+			EngineHost.Start(0);
+			Application.LoadLevel(i);
+			TestEngine.Frames(4);
+			Assert.True(EngineHost.Errors.Count == 0, "scene " + i + ": " + string.Join("\n", EngineHost.Errors));
+			Assert.True(Application.loadedLevel >= i, "scene " + i + " did not open");
+		}
+	}
+}
