@@ -116,6 +116,9 @@ public static class Program
 
 	static string R(Rect r) { return string.Format(CultureInfo.InvariantCulture, "({0:0},{1:0} {2:0}x{3:0})", r.x, r.y, r.width, r.height); }
 
+	static int s_errors_shown;
+
+	// The scene and frame, the GUI items drawn, the active GUI elements, and the engine's errors since the last print.
 	static void Print()
 	{
 		Console.WriteLine("scene " + Application.loadedLevel + " frame " + EngineHost.Frame);
@@ -129,6 +132,8 @@ public static class Program
 			if (x && x.enabled && x.texture)
 				Console.WriteLine("  GUITexture " + go.name + " " + R(x.pixelInset) + " " + x.texture.name);
 		}
+		for (; s_errors_shown < EngineHost.Errors.Count; s_errors_shown++)
+			Console.WriteLine("  error " + EngineHost.Errors[s_errors_shown]);
 		Console.Out.Flush();
 	}
 }

@@ -1,6 +1,6 @@
 // Runs the built player (Player.dll beside the test assembly) as a child process, so that no static state leaks
 // from one run to the next: the command script goes to its stdin, PLAYERPREFS names a fresh file unless a file
-// is given (to test a restart on the same prefs); what it printed comes back.
+// is given (to test a restart on the same prefs); what it printed to stdout comes back.
 using System;
 using System.Diagnostics;
 using System.IO;
@@ -11,8 +11,8 @@ static class PlayerRun
 	// The frames from scene 0 through the splash and the loading screen to the main menu.
 	public const string Boot = "frames 90";
 
-	// What the last run wrote to stderr: the engine's errors, one a line.
-	public static string Errors = "";
+	// What the last run wrote to stderr: the game's prints and the engine's errors (stdout shows the errors too).
+	public static string Log = "";
 
 	public static string NewPrefs()
 	{
@@ -32,7 +32,7 @@ static class PlayerRun
 			p.StandardInput.Close();
 			string output = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
-			Errors = err.Result;
+			Log = err.Result;
 			if (prefs == null) File.Delete(file);
 			return output;
 		}

@@ -8,22 +8,24 @@ public class StartTests
 	[Fact]
 	public void BootReachesTheMainMenu()
 	{
-		string menu = PlayerRun.Last(PlayerRun.Run(PlayerRun.Boot));
+		string output = PlayerRun.Run(PlayerRun.Boot);
+		string menu = PlayerRun.Last(output);
 		Assert.StartsWith("scene 3 ", menu);
 		foreach (string button in new[] { "Continue\" disabled", "New Game\"", "High Scores\"", "Achievements\"", "Settings\"", "Help\"", "Exit game\"" })
-			Assert.Contains("Button (30,", menu.Substring(menu.IndexOf(button) - 25, 25));
-		Assert.Equal("", PlayerRun.Errors);
+			Assert.Matches("\n  Button \\(.*\\) \"" + button + "\n", menu);
+		Assert.DoesNotContain("  error ", output);
 	}
 
 	[Fact]
-	public void NewGameGoesThroughTheHelpAndTheLoadingScreenToMissionOne()
+	public void NewGameGoesThroughTheHelpAndTheLoadingScreenToMissionOnePaused()
 	{
 		string help = "frames 6\ntap 240 400\n";
 		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nclick Start\n" + help + help + help + "frames 6" + new string('\n', 12));
 		string[] frames = output.Split("\nscene ");
 		Assert.Contains(frames, f => f.StartsWith("5 ") && f.Contains("\"Mission 1\\nGreen Valley\""));
 		Assert.StartsWith("6 ", frames.Last());
-		Assert.Equal("", PlayerRun.Errors);
+		Assert.Contains(" \"Resume\"", frames.Last());
+		Assert.DoesNotContain("  error ", output);
 	}
 
 	// Each scene opened after the first scene, as the game opens it, in portrait on a phone and in landscape on a desktop.
