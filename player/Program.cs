@@ -23,8 +23,10 @@ public static class Program
 				EngineHost.SetScreen(w, h);
 				i++;
 			}
-			else if (args[i] == "--online")
+			else if (args[i] == "--online") {
+				EngineHost.RegisterWebHost(new Uri(globals.GetOnlineScoreLink()).Host, new ScoreServer().Answer);
 				EngineHost.InternetReachable = true;
+			}
 			else {
 				Console.Error.WriteLine("usage: Player [--platform Android|IPhonePlayer|OSXPlayer|WindowsPlayer|LinuxPlayer] [--screen WxH] [--online]");
 				return 2;
