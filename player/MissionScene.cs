@@ -1,111 +1,338 @@
-// The mission scene (6 + 2i): one level for every mission, built as a scene file would hold it.
+// The mission scene (6 + 2i): one level for every mission, built as a scene file would hold it. The camera flies
+// along z at 15 a second and passes, in order: a wave of planes, a checkpoint, ground turrets, a second wave, a
+// checkpoint, the boss (a tank whose three gun turrets break in turn), a third wave and the level end, about
+// 55 seconds in all. Survival mode draws its waves from GameplaySurvival's templates. Textures, clips and skins
+// are blank placeholders named after the field they fill.
 using UnityEngine;
 
-public static class MissionScene
+public static partial class MissionScene
 {
-	static player_controller Player;
-	static GUIQuadMgr Hud;
+	const int c_air_layer = 9, c_ground_layer = 12, c_crushable_layer = 13;
 
-	static GUIQuadObj Quad(string name, float x, float y, int w, int h)
+	static Transform s_gui;
+	static ExplosionSet[] s_explosions;
+
+	static GameObject Obj(string name, Transform parent, Vector3 local_pos)
 	{
 		GameObject obj = new GameObject(name);
-		obj.transform.parent = Hud.transform;
-		GUIQuadObj quad = obj.AddComponent<GUIQuadObj>();
-		quad.location = new Vector2(x, y);
-		quad.width = w;
-		quad.height = h;
-		return quad;
+		obj.transform.parent = parent;
+		obj.transform.localPosition = local_pos;
+		return obj;
 	}
 
-	static T Element<T>(string name) where T : Component
+	static T Add<T>(string name, Transform parent = null) where T : Component
 	{
-		return new GameObject(name).AddComponent<T>();
+		return Obj(name, parent, Vector3.zero).AddComponent<T>();
 	}
 
-	static GameObject Weapons(string name, int levels)
+	static Texture2D Tex(string name)
 	{
-		GameObject root = new GameObject(name);
-		BulletsManager bullets = Element<BulletsManager>(name + " bullets");
-		for (int i = 0; i < levels; i++) {
-			weapons w = Element<weapons>(name + i);
-			w.transform.parent = root.transform;
-			w.gameObject.layer = 10;
-			w.bullet_canon_mng = bullets;
-			w.cannon_list = new Transform[0];
-			w.shoot_particle_list = new ParticleEmitter[0];
-		}
-		return root;
+		return new Texture2D(64, 64) { name = name };
 	}
 
-	static GameObject Bonus(string name)
+	static Material Mat(string name)
 	{
-		GameObject template = new GameObject(name);
-		template.AddComponent<bonus>();
+		return new Material { name = name, mainTexture = Tex(name) };
+	}
+
+	static AudioSource Sound(string name, Transform parent = null, bool loop = false)
+	{
+		AudioSource source = Add<AudioSource>(name, parent);
+		source.clip = new AudioClip { name = name, length = loop ? 0 : 0.5f };
+		source.loop = loop;
+		return source;
+	}
+
+	static Renderer Mesh(string name, Transform parent, Vector3 local_pos)
+	{
+		Renderer r = Obj(name, parent, local_pos).AddComponent<Renderer>();
+		r.sharedMaterial = Mat(name);
+		return r;
+	}
+
+	static ParticleEmitter Emitter(string name, Transform parent)
+	{
+		ParticleEmitter e = Add<ParticleEmitter>(name, parent);
+		e.emit = false;
+		e.gameObject.AddComponent<ParticleRenderer>().sharedMaterial = Mat(name);
+		return e;
+	}
+
+	static T Box<T>(GameObject obj, Vector3 size) where T : Component
+	{
+		BoxCollider box = obj.AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = true;
+		return obj.GetComponent<T>();
+	}
+
+	static GUISkin Skin()
+	{
+		return new GUISkin { name = "mySkin" };
+	}
+
+	static explosion Explosion(string name)
+	{
+		explosion e = Add<explosion>(name);
+		e.sound = Sound("sound", e.transform);
+		Emitter("fire", e.transform);
+		Emitter("smoke", e.transform);
+		return e;
+	}
+
+	static destroyable Destroyable(GameObject obj, float health, eExplosionSetType explosion_type)
+	{
+		destroyable d = obj.AddComponent<destroyable>();
+		d.health = health;
+		d.explosion_type = explosion_type;
+		d.mesh_renderer = Mesh("mesh", obj.transform, Vector3.zero);
+		d.mesh_renderer_list = new Renderer[0];
+		d.material_hit = Mat("material_hit");
+		d.material_destroyed = Mat("material_destroyed");
+		d.reflect_damage_list = d.on_path_destroy = d.physical_child_list = new GameObject[0];
+		d.on_spawned_destroyed = true;
+		return d;
+	}
+
+	// The weapon of an enemy: it takes its bullets from BulletSet and aims at the player.
+	static weapons EnemyGun(GameObject obj, int layer, params Vector3[] cannons)
+	{
+		weapons gun = Gun(obj, layer, null, 1, cannons);
+		gun.first_shoot_delay = 1;
+		return gun;
+	}
+
+	// A plane: its root is placed and moved, its body (layer 9) holds the scripts and flies the animation.
+	static SplineControllerEx PlaneTemplate()
+	{
+		GameObject root = Obj("enemy_plane", null, new Vector3(0, 20, -100)), body = Obj("body", root.transform, Vector3.zero);
+		body.layer = c_air_layer;
+		root.AddComponent<EnemyInfo>().child_obj = body;
+		destroyable d = Destroyable(body, 20, eExplosionSetType.EXPLOSION_SET_SMALL);
+		d.is_plane = true;
+		d.take_player_health = 30;
+		d.collision_take_health = 100;
+		d.deactivate_on_destroy_recursive = true;
+		ai_controller_spline ai = body.AddComponent<ai_controller_spline>();
+		ai.weapons_list = new[] { EnemyGun(body, c_air_layer, new Vector3(0, 0, -3)) };
+		ai.pin_list = new Transform[0];
+		body.AddComponent<Animation>();
+		body.AddComponent<SphereCollider>().isTrigger = true;
+		((SphereCollider)body.collider).radius = 5;
+		SplineControllerEx controller = body.AddComponent<SplineControllerEx>();
+		root.SetActiveRecursively(false);
+		return controller;
+	}
+
+	// A ground turret (layer 12): it fires on its own once spawned and is left as a wreck.
+	static SplineControllerEx TurretTemplate()
+	{
+		GameObject root = Obj("enemy_turret", null, new Vector3(0, 0, -100));
+		root.layer = c_ground_layer;
+		root.AddComponent<EnemyInfo>();
+		destroyable d = Destroyable(root, 40, eExplosionSetType.EXPLOSION_SET_MEDIUM);
+		d.enemy_type = eEnemyType.ET_TURRET;
+		ai_controller_spline ai = root.AddComponent<ai_controller_spline>();
+		ai.weapons_list = new[] { EnemyGun(root, c_ground_layer, new Vector3(0, 4, 3)) };
+		ai.weapons_list[0].cannon_autofire = true;
+		ai.weapons_list[0].cannon_firerate = 0.5f;
+		ai.pin_list = new Transform[0];
+		// Tall enough for the bullets flying at the player's height.
+		Box<Collider>(root, new Vector3(10, 60, 10));
+		SplineControllerEx controller = root.AddComponent<SplineControllerEx>();
+		root.SetActiveRecursively(false);
+		return controller;
+	}
+
+	// The boss: a tank that drives along its path and crushes what lies there; its three gun turrets break one
+	// after another (boss_parts), and the third tells destroyed_counter2 on the tank, which destroys it.
+	static SplineControllerEx BossTemplate()
+	{
+		GameObject root = Obj("boss_panzerjager", null, new Vector3(0, 0, -100));
+		root.AddComponent<EnemyInfo>();
+		destroyable d = Destroyable(root, 100, eExplosionSetType.EXPLOSION_SET_BIG);
+		d.is_vulnerable = false;
+		d.bonus_type = eBonusType.BONUS_BOSS_5;
+		destroyed_counter2 counter = root.AddComponent<destroyed_counter2>();
+		counter.destroy_list = new[] { root };
+		ai_controller_spline ai = root.AddComponent<ai_controller_spline>();
+		ai.weapons_list = new[] { EnemyGun(root, 0, new Vector3(-4, 4, 6), new Vector3(4, 4, 6)) };
+		ai.weapons_list[0].cannon_autofire = true;
+		ai.pin_list = new Transform[0];
+		boss_panzerjager boss = root.AddComponent<boss_panzerjager>();
+		boss.uv_shift_left = Mesh("tread_left", root.transform, new Vector3(-8, 0, 0)).gameObject.AddComponent<uv_shift>();
+		boss.uv_shift_right = Mesh("tread_right", root.transform, new Vector3(8, 0, 0)).gameObject.AddComponent<uv_shift>();
+		boss.hit_material_left = Mat("hit_material_left");
+		boss.hit_material_right = Mat("hit_material_right");
+		boss.explosion_volumetric = Add<ExplosionVolumetric>("explosion_volumetric");
+		boss.explosion_volumetric.explosion_mask = 1 << c_crushable_layer;
+		boss.explosion_volumetric.sound = Sound("sound", boss.explosion_volumetric.transform);
+		boss.explosion_volumetric.gameObject.AddComponent<Renderer>().sharedMaterial = Mat("explosion_volumetric");
+		boss.linked_model_root = Mesh("linked_model_root", root.transform, new Vector3(0, 3, 0)).gameObject;
+		Box<Collider>(root, new Vector3(20, 10, 30));
+
+		GameObject parts_obj = Obj("boss_parts", root.transform, Vector3.zero);
+		parts_obj.layer = c_ground_layer;
+		boss_parts parts = parts_obj.AddComponent<boss_parts>();
+		parts.health = 100;
+		parts.particle_explosion = Emitter("particle_explosion", null).gameObject;
+		parts.na = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+			parts.na[i] = Mesh("part_" + i, parts_obj.transform, new Vector3(6 * i - 6, 4, 0)).gameObject;
+		Box<Collider>(parts_obj, new Vector3(18, 60, 26));
+		SplineControllerEx controller = root.AddComponent<SplineControllerEx>();
+		root.SetActiveRecursively(false);
+		return controller;
+	}
+
+	static Spline Path(string name, float duration, params Vector3[] nodes)
+	{
+		GameObject obj = Obj(name, null, nodes[0]);
+		for (int i = 0; i < nodes.Length; i++)
+			Obj("p" + i, obj.transform, Vector3.zero).transform.position = nodes[i];
+		Spline spline = obj.AddComponent<Spline>();
+		spline.Duration = duration;
+		return spline;
+	}
+
+	// An attack: spawns its attackers at its anchor (or along its spline, shifted as far as the anchor is from
+	// the spline's start) when the camera passes it, if it has a trigger.
+	static attack_spline Attack(string name, Transform parent, Vector3 pos, bool trigger, SplineControllerEx attacker, int count, Vector3 anchor)
+	{
+		GameObject obj = Obj(name, parent, pos);
+		if (trigger)
+			Box<Collider>(obj, new Vector3(200, 10, 2));
+		Obj("anchor", obj.transform, Vector3.zero).transform.position = anchor;
+		attack_spline attack = obj.AddComponent<attack_spline>();
+		attack.attacker = attacker;
+		attack.attacker_count = count;
+		attack.spawn_delay = 0.7f;
+		attack.shoots_cnt = count / 2;
+		attack.shoot_delay = 1.5f;
+		attack.bonus_type = eBonusType.BONUS_RANDOM;
+		return attack;
+	}
+
+	static attack_spline Wave(string name, float z, SplineControllerEx planes, Spline path, float shift_z, eBonusType bonus_type)
+	{
+		attack_spline attack = Attack(name, null, new Vector3(0, 0, z), true, planes, 4, path.transform.position + new Vector3(0, 0, shift_z));
+		attack.SplineParent = path;
+		attack.bonus_type = bonus_type;
+		return attack;
+	}
+
+	// A survival attack: the planes fly their clip while they go along with the camera.
+	static attack_spline SurvivalPlanes(string name, Transform parent, float z, SplineControllerEx planes, float dir)
+	{
+		attack_spline attack = Attack(name, parent, new Vector3(0, 0, z), false, planes, 3, new Vector3(-30 * dir, 20, z + 90));
+		attack.pos_shift = new Vector3(0, 0, 12);
+		attack.anim_clip = new AnimationClip { name = "anim_clip" };
+		attack.anim_clip.SetCurve(string.Empty, typeof(Transform), "m_LocalPosition.x", AnimationCurve.Linear(0, 0, 4, 60 * dir));
+		attack.anim_clip.SetCurve(string.Empty, typeof(Transform), "m_LocalPosition.z", AnimationCurve.Linear(0, 0, 4, -30));
+		attack.follow_camera = attack.gameObject.AddComponent<FollowCamera>();
+		attack.follow_camera.follow_camera_stay_time = 3;
+		return attack;
+	}
+
+	static GameObject Bonus(string name, AudioSource sound_pick)
+	{
+		GameObject template = Obj(name, null, Vector3.zero);
+		template.AddComponent<bonus>().sound_pick = sound_pick;
+		template.AddComponent<Renderer>().sharedMaterial = Mat(name);
 		template.active = false;
 		return template;
 	}
 
 	public static void Build()
 	{
-		GameObject cam = new GameObject("Main Camera");
+		Sound("Music", null, true);
+		GameObject cam = Obj("Main Camera", null, new Vector3(0, 100, 0));
+		cam.transform.rotation = Quaternion.Euler(60, 0, 0);
 		cam.AddComponent<Camera>();
+		cam.AddComponent<AudioListener>();
 		cam.AddComponent<camera_movement>();
-		GameObject gui = new GameObject("gui camera");
-		gui.AddComponent<Camera>();
-		gui.AddComponent<GUIManager>();
-		Hud = gui.AddComponent<GUIQuadMgr>();
-		Hud.texture = new Texture2D(1024, 1024) { name = "hud" };
 
-		BonusManager bonuses = Element<BonusManager>("bonuses");
-		bonuses.bonus_health = Bonus("health");
-		bonuses.bonus_life = Bonus("life");
-		bonuses.bonus_weapon = Bonus("weapon");
-		bonuses.bonus_coin_50 = Bonus("coin 50");
-		bonuses.bonus_sw_shield = Bonus("shield");
+		GameObject gui_cam = Obj("GUIManager", null, new Vector3(0, -1000, 0));
+		gui_cam.AddComponent<Camera>();
+		gui_cam.AddComponent<GUIManager>().gui_camera = gui_cam.camera;
+		s_hud = gui_cam.AddComponent<GUIQuadMgr>();
+		s_hud.texture = Tex("texture");
 
-		Player = Element<player_controller>("player");
-		Player.transform.position = new Vector3(0, 20, 0);
-		Player.player_weapons1 = Weapons("cannon", 3);
-		Player.player_weapons2 = Weapons("bombs", 2);
-		Player.player_weapons3 = Weapons("rockets", 2);
-		Player.plane_models_list = new[] { Element<PlayerPlaneModel>("plane") };
-		Player.special_weapons_list = new PlayerSpecialWeapon[4];
-		for (int i = 0; i < 4; i++) {
-			PlayerSpecialWeapon weapon = Element<PlayerSpecialWeapon>("special " + i);
-			weapon.weapon_type = weapon.weapon_slot = (eSpecialWeaponType)i;
-			weapon.upgrade = 0;
-			weapon.gui_quad_icon = Quad("icon " + i, 0, 0, 100, 100);
-			weapon.gui_quad_counter = Quad("counter " + i, 0, 0, 32, 32);
-			weapon.gui_mac_icon = Element<GUITexture>("mac icon " + i);
-			Player.special_weapons_list[i] = weapon;
-		}
-		Player.gui_manager = Hud;
-		Player.gui_health_bar = Quad("health bar", 445, 76, 0, 20);
-		Player.gui_bomb_reload_bar = Quad("bomb bar", 621, 75, 0, 20);
-		Player.gui_bomb_reload_bar_dark = Quad("bomb bar dark", 621, 75, 133, 20);
-		Player.gui_bomb_btn = Quad("bomb button", 55, 859, 100, 100);
-		Player.gui_background_1 = Quad("hud 1", 64, 64, 128, 128);
-		Player.gui_background_2 = Quad("hud 2", 256, 64, 256, 128);
-		Player.gui_background_3 = Quad("hud 3", 448, 64, 128, 128);
-		Player.gui_background_4 = Quad("hud 4", 576, 64, 128, 128);
-		Player.gui_background_5 = Quad("hud 5", 704, 64, 128, 128);
-		Player.gui_lifes = Quad("lives", 700, 150, 40, 40);
-		Player.gui_background_wide_left = Element<GUITexture>("wide left");
-		Player.gui_background_wide_right = Element<GUITexture>("wide right");
-		Player.gui_cursor = Element<GUITexture>("cursor");
-		Player.gui_sw_selection_bg = Element<GUITexture>("selection");
-		Player.gui_info_texture = Element<GUITexture>("info");
-		Player.gui_info_icon = Element<GUITexture>("info icon");
-		Player.gui_score = Element<GUIText>("score");
-		Player.gui_coins = Element<GUIText>("coins");
-		Player.gui_info_text = Element<GUIText>("info text");
-		Player.joystick_scr = Element<Joystick_2>("joystick");
-		Player.joystick_scr.gui_texture = Element<GUITexture>("knob");
-		Player.joystick_scr.gui_texture_outline = Element<GUITexture>("outline");
+		ExplosionSetList explosions = Add<ExplosionSetList>("ExplosionSetList");
+		string[] sizes = { "small", "medium", "big" };
+		s_explosions = explosions.explosion_sets = new ExplosionSet[3];
+		for (int i = 0; i < 3; i++)
+			s_explosions[i] = new ExplosionSet { explosion_ground = Explosion("explosion_" + sizes[i] + "_ground"), explosion_air = Explosion("explosion_" + sizes[i] + "_air") };
+		explosions.hit_sounds = new[] { Sound("hit_sound_0", explosions.transform), Sound("hit_sound_1", explosions.transform) };
+		explosions.hit_particle = Emitter("hit_particle", explosions.transform);
+		Add<BulletSet>("BulletSet").bullets_managers = new[] { Bullets("enemy_bullets", 50, 10, 4) };
 
-		GameObject pause = new GameObject("pause menu");
-		pause.AddComponent<gui_settings>().in_game = true;
-		pause.AddComponent<gui_pause_menu>();
-		Player.gui_pause_menu = pause;
+		BonusManager bonuses = Add<BonusManager>("BonusManager");
+		AudioSource pick = Sound("sound_pick", bonuses.transform);
+		bonuses.bonus_1 = Bonus("bonus_1", pick);
+		bonuses.bonus_health = Bonus("bonus_health", pick);
+		bonuses.bonus_life = Bonus("bonus_life", pick);
+		bonuses.bonus_weapon = Bonus("bonus_weapon", pick);
+		bonuses.bonus_coin_10 = Bonus("bonus_coin_10", pick);
+		bonuses.bonus_coin_50 = Bonus("bonus_coin_50", pick);
+		bonuses.bonus_coin_100 = Bonus("bonus_coin_100", pick);
+		bonuses.bonus_coin_200 = Bonus("bonus_coin_200", pick);
+		bonuses.bonus_bomb = Bonus("bonus_bomb", pick);
+		bonuses.bonus_sw_rockets = Bonus("bonus_sw_rockets", pick);
+		bonuses.bonus_sw_timewarp = Bonus("bonus_sw_timewarp", pick);
+		bonuses.bonus_sw_shield = Bonus("bonus_sw_shield", pick);
+		bonuses.bonus_sw_lighting = Bonus("bonus_sw_lighting", pick);
+
+		player_controller player = Player();
+		GameObject pause = new GameObject("gui_pause_menu");
+		gui_settings settings = pause.AddComponent<gui_settings>();
+		settings.in_game = true;
+		settings.plane_front = Tex("plane_front");
+		settings.white_texture = Tex("white_texture");
+		settings.calibrate_slide_bar = Tex("calibrate_slide_bar");
+		settings.button_sound = Sound("button_sound", pause.transform);
+		settings.chain_texture = Tex("chain_texture");
+		settings.check_mark = Tex("check_mark");
+		settings.bomb_btn_texture = Tex("bomb_btn_texture");
+		settings.buttons_layout_list = new Texture[6];
+		for (int i = 0; i < 6; i++)
+			settings.buttons_layout_list[i] = Tex("buttons_layout_list_" + i);
+		pause.AddComponent<gui_pause_menu>().mySkin = Skin();
+		player.gui_pause_menu = pause;
+		Add<gui_game_over>("gui_game_over").mySkin = Skin();
+		Add<gui_victory>("gui_victory").mySkin = Skin();
+
+		// The ground, drawn near the camera only.
+		Transform world = Add<WorldClipper>("world").transform;
+		for (int z = 0; z <= 900; z += 100)
+			Mesh("ground_" + z, world, new Vector3(0, 0, z));
+
+		SplineControllerEx planes = PlaneTemplate(), turrets = TurretTemplate(), boss = BossTemplate();
+		Spline from_left = Path("path_from_left", 7, new Vector3(-45, 20, 180), new Vector3(-15, 20, 170), new Vector3(15, 20, 150), new Vector3(45, 20, 115));
+		Spline from_right = Path("path_from_right", 7, new Vector3(45, 20, 440), new Vector3(15, 20, 430), new Vector3(-15, 20, 410), new Vector3(-45, 20, 375));
+		Wave("attack_wave_1", 60, planes, from_left, 0, eBonusType.BONUS_WEAPON);
+		Box<Collider>(Obj("checkpoint_1", null, new Vector3(0, 0, 200)), new Vector3(200, 10, 2));
+		attack_spline ground = Attack("attack_turrets", null, new Vector3(0, 0, 240), true, turrets, 2, new Vector3(0, 0, 360));
+		ground.pos_shift = new Vector3(25, 0, 0);
+		ground.bonus_type = eBonusType.BONUS_COIN_50;
+		Wave("attack_wave_2", 300, planes, from_right, 0, eBonusType.BONUS_RANDOM);
+		Box<Collider>(Obj("checkpoint_2", null, new Vector3(0, 0, 420)), new Vector3(200, 10, 2));
+		attack_spline boss_attack = Attack("attack_boss", null, new Vector3(0, 0, 460), true, boss, 1, new Vector3(0, 0, 600));
+		boss_attack.SplineParent = Path("path_boss", 20, new Vector3(0, 0, 600), new Vector3(12, 0, 680), new Vector3(-12, 0, 760), new Vector3(0, 0, 840));
+		boss_attack.bonus_type = eBonusType.BONUS_LIFE;
+		// A bunker on the tank's way, for it to crush.
+		GameObject bunker = Obj("bunker", world, new Vector3(12, 0, 690));
+		bunker.layer = c_crushable_layer;
+		Destroyable(bunker, 10, eExplosionSetType.EXPLOSION_SET_MEDIUM).on_spawned_destroyed = false;
+		Box<Collider>(bunker, new Vector3(8, 8, 8));
+		Wave("attack_wave_3", 600, planes, from_left, 560, eBonusType.BONUS_COIN_100);
+		Box<Collider>(Obj("level_end", null, new Vector3(0, 0, 800)), new Vector3(200, 10, 2));
+
+		// Survival draws its waves from these; the last two are one group ("_#2"), flown one after the other.
+		Transform survival = Add<GameplaySurvival>("GameplaySurvival").transform;
+		attack_spline survival_turrets = Attack("s1_turrets", survival, Vector3.zero, false, turrets, 2, new Vector3(-15, 0, 120));
+		survival_turrets.pos_shift = new Vector3(30, 0, 0);
+		SurvivalPlanes("s2_planes", survival, 0, planes, 1);
+		SurvivalPlanes("s3_planes_#2", survival, 45, planes, -1);
 	}
 }

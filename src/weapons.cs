@@ -255,7 +255,7 @@ public class weapons : UnityEngine.MonoBehaviour
     public virtual void CreateBullet(UnityEngine.Transform cannon_transform)
     {
         if (m_player_weapon) {
-            if (bullet_particle) {
+            if (bullet_particle && !bullet_canon_mng) {
                 // The shared emitter is moved onto each cannon before emitting, so one emitter
                 // serves all cannons.
                 m_bullet_particle_transform.position = cannon_transform.position;
