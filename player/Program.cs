@@ -32,7 +32,7 @@ public static class Program
 		}
 		Scenes.Register();
 		EngineHost.Start(0);
-		EngineHost.RunFrame();
+		Frames(1);
 		Print();
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
@@ -44,10 +44,15 @@ public static class Program
 		return 0;
 	}
 
+	// The scene that drew the last frame: a frame that loads a scene draws the one it leaves.
+	static int s_drawn;
+
 	static void Frames(int n)
 	{
-		for (int i = 0; i < n && !EngineHost.QuitRequested; i++)
+		for (int i = 0; i < n && !EngineHost.QuitRequested; i++) {
+			s_drawn = Application.loadedLevel;
 			EngineHost.RunFrame();
+		}
 	}
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
@@ -121,7 +126,8 @@ public static class Program
 	// The scene and frame, the GUI items drawn, the active GUI elements, and the engine's errors since the last print.
 	static void Print()
 	{
-		Console.WriteLine("scene " + Application.loadedLevel + " frame " + EngineHost.Frame);
+		Console.WriteLine("scene " + Application.loadedLevel + " frame " + EngineHost.Frame
+			+ (s_drawn != Application.loadedLevel ? " (drawn by scene " + s_drawn + ")" : ""));
 		foreach (GUIRecord g in EngineHost.LastGUI)
 			Console.WriteLine("  " + g.kind + " " + R(g.rect) + " \"" + Shown(g.text) + "\"" + (g.disabled ? " disabled" : ""));
 		foreach (GameObject go in EngineHost.GameObjects.Where(o => o.active)) {
