@@ -123,9 +123,10 @@ public static class Program
 
 	static string R(Rect r) { return string.Format(CultureInfo.InvariantCulture, "({0:0},{1:0} {2:0}x{3:0})", r.x, r.y, r.width, r.height); }
 
-	static int s_errors_shown;
+	static int s_errors_shown, s_urls_shown;
 
-	// The scene and frame, the GUI items drawn, the active GUI elements, and the engine's errors since the last print.
+	// The scene and frame, the GUI items drawn, the active GUI elements, and the engine's errors and the URLs opened
+	// since the last print.
 	static void Print()
 	{
 		Console.WriteLine("scene " + Application.loadedLevel + " frame " + EngineHost.Frame
@@ -142,6 +143,8 @@ public static class Program
 		}
 		for (; s_errors_shown < EngineHost.Errors.Count; s_errors_shown++)
 			Console.WriteLine("  error " + EngineHost.Errors[s_errors_shown]);
+		for (; s_urls_shown < EngineHost.OpenedURLs.Count; s_urls_shown++)
+			Console.WriteLine("  opened " + EngineHost.OpenedURLs[s_urls_shown]);
 		Console.Out.Flush();
 	}
 }

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 // Stands in for the AdMob plug-in's facade (Android banners and interstitials). No ad is fetched or
 // drawn: the facade keeps each request it gets, whether the banner is shown, and an interstitial
-// is ready once one was loaded, until it is shown.
+// is ready once one was loaded, until it is shown. Each request is also written to stderr as a line.
 public class AdMobFacade
 {
 	public readonly List<string> Requests = new List<string>();
@@ -10,29 +10,35 @@ public class AdMobFacade
 	public int InterstitialsShown { get; private set; }
 	bool m_interstitial_loaded;
 
-	public void InitAdMob(bool demo) { Requests.Add("InitAdMob " + demo); }
+	void Request(string request)
+	{
+		Requests.Add(request);
+		System.Console.Error.WriteLine("AdMobFacade " + request);
+	}
 
-	public void InitBannerAds(bool demo) { Requests.Add("InitBannerAds " + demo); }
+	public void InitAdMob(bool demo) { Request("InitAdMob " + demo); }
+
+	public void InitBannerAds(bool demo) { Request("InitBannerAds " + demo); }
 
 	public void ShowAds()
 	{
-		Requests.Add("ShowAds");
+		Request("ShowAds");
 		BannerVisible = true;
 	}
 
 	public void HideAds()
 	{
-		Requests.Add("HideAds");
+		Request("HideAds");
 		BannerVisible = false;
 	}
 
-	public void RequestFreshAd() { Requests.Add("RequestFreshAd"); }
+	public void RequestFreshAd() { Request("RequestFreshAd"); }
 
-	public void OrientationChangedMy() { Requests.Add("OrientationChangedMy"); }
+	public void OrientationChangedMy() { Request("OrientationChangedMy"); }
 
 	public void LoadAdsInterstitial()
 	{
-		Requests.Add("LoadAdsInterstitial");
+		Request("LoadAdsInterstitial");
 		m_interstitial_loaded = true;
 	}
 
@@ -40,7 +46,7 @@ public class AdMobFacade
 
 	public void ShowAdsInterstitial()
 	{
-		Requests.Add("ShowAdsInterstitial");
+		Request("ShowAdsInterstitial");
 		if (m_interstitial_loaded)
 			InterstitialsShown++;
 		m_interstitial_loaded = false;

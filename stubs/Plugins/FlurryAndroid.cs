@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 
 // Stands in for the Flurry analytics plug-in (Android). Nothing is sent anywhere: the user id and
-// each logged event are kept, in order, for whoever wants to look.
+// each logged event are kept, in order, and each event is written to stderr as a line.
 public class FlurryAndroid
 {
 	static FlurryAndroid s_instance;
@@ -18,5 +18,9 @@ public class FlurryAndroid
 
 	public void SetFlurryUserId(string id) { UserId = id; }
 
-	public void FlurryLogEvent(string a, string b, string c, string d) { Events.Add(new[] { a, b, c, d }); }
+	public void FlurryLogEvent(string a, string b, string c, string d)
+	{
+		Events.Add(new[] { a, b, c, d });
+		System.Console.Error.WriteLine("FlurryAndroid event " + string.Join(" ", a, b, c, d));
+	}
 }
