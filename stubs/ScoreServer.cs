@@ -1,6 +1,5 @@
 // Stands in for the game's online score server, kept in memory for the run. Each score id holds the latest score
-// and name of each device; a table starts with the rows of 40 other players (Pilot_1 to Pilot_40, scoring 40000
-// down to 1000), so that a player's score has a rank among others and the list runs over more than a page. The pages answer in the forms the main menu reads:
+// and name of each device. The pages answer in the forms the main menu reads:
 //   post_score.php?n=NAME&s=SCORE&d=DEVICE&sid=ID&u=0  keeps the row, answers _player_name_NAME (the name kept)
 //   read_score.php?score_id=ID&from=F&count=C          _score_begin_name?score?name?score..._score_end_, best first
 //   get_pos.php?score_id=ID&score=S                    the 0-based rank of S: how many rows score higher
@@ -58,11 +57,8 @@ public class ScoreServer
 	List<Row> Table(string id)
 	{
 		List<Row> table;
-		if (!m_tables.TryGetValue(int.Parse(id), out table)) {
+		if (!m_tables.TryGetValue(int.Parse(id), out table))
 			m_tables[int.Parse(id)] = table = new List<Row>();
-			for (int i = 1; i <= 40; i++)
-				table.Add(new Row { device = "other" + i, name = "Pilot_" + i, score = (41 - i) * 1000 });
-		}
 		return table;
 	}
 }

@@ -300,6 +300,9 @@ namespace UnityEngine
 		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
 		{
 			Draw("ScrollView", ref position, "", false);
+			// The view scrolls no further than its content reaches.
+			scrollPosition = new Vector2(Mathf.Clamp(scrollPosition.x, 0, Mathf.Max(0, viewRect.width - position.width)),
+				Mathf.Clamp(scrollPosition.y, 0, Mathf.Max(0, viewRect.height - position.height)));
 			Rect clip = position;
 			if (s_views.Count > 0)
 			{

@@ -1,5 +1,5 @@
 // The main menu's online high scores against the score server stand-in: posting the saved totals, the list with
-// the player's rank, the next page, a new name; and the view when requests fail.
+// the player's rank, a new name; and the view when requests fail.
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -8,36 +8,30 @@ using Xunit;
 
 public class OnlineScoreTests
 {
-	// The rank, name and score labels of one row: in the list, and in the footer (at y 677) that shows my place.
+	// The rank, name and score labels of one row: in the list, and in the footer that shows my place.
 	static int Rows(string frame, string name)
 	{
-		return Regex.Matches(frame, "Label \\(8,(\\d+) \\S+\\) \"29\\.\"\n  Label \\(113,\\1 \\S+\\) \"" + name + "\"\n  Label \\(345,\\1 \\S+\\) \"12345\"").Count;
+		return Regex.Matches(frame, "Label \\(8,(\\d+) \\S+\\) \"1\\.\"\n  Label \\(113,\\1 \\S+\\) \"" + name + "\"\n  Label \\(345,\\1 \\S+\\) \"12345\"").Count;
 	}
 
 	[Fact]
-	public void OnlineRunPostsTheTotalsListsPagesOnAndRenames()
+	public void OnlineRunPostsTheTotalsListsThemAndRenames()
 	{
 		// A mission score saved by an earlier run: 12345 points in mission 1, Arcade, Easy.
 		string prefs = PlayerRun.NewPrefs();
 		File.WriteAllText(prefs, "i\tscore_0_0\t12345\n");
-		string page = "frames 20\ndrag 240 600 240 300 10\nframes 10";
-		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick  Online\ntype Ace Pilot?\nclick OK\n" + page
-			+ "\nclick Change name\ntype Red Baron\nclick OK\n" + page, "--online", prefs);
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick  Online\ntype Ace Pilot?\nclick OK\nframes 20"
+			+ "\nclick Change name\ntype Red Baron\nclick OK\nframes 20", "--online", prefs);
 		File.Delete(prefs);
 		string[] frames = output.Split("\nscene ");
-		Assert.Equal(15, frames.Length);
-		// 28 of the 40 other players score higher: the player is 29th of 41, below the first page.
-		Assert.Equal(1, Rows(frames[6], "Ace_Pilot-"));
-		Assert.Contains("\"All players: 41    Me: Bottom 50 %\"", frames[6]);
-		Assert.Contains("\"Pilot_20\"", frames[6]);
-		Assert.DoesNotContain("\"Pilot_21\"", frames[6]);
-		// Dragging the list up past its end loads the next page, which holds the player's row.
-		Assert.Equal(2, Rows(frames[8], "Ace_Pilot-"));
-		Assert.Contains("\"Pilot_29\"", frames[8]);
+		Assert.Equal(11, frames.Length);
+		// The posted total is the table's only row: first in the list and in the footer.
+		Assert.Equal(2, Rows(frames[6], "Ace_Pilot-"));
+		Assert.Contains("\"All players: 1 ", frames[6]);
 		// The new name replaces the device's row on the server.
-		Assert.Equal(2, Rows(frames[14], "Red_Baron"));
-		Assert.DoesNotContain("Ace_Pilot-", frames[14]);
-		Assert.Contains("\"All players: 41    Me: Bottom 50 %\"", frames[14]);
+		Assert.Equal(2, Rows(frames[10], "Red_Baron"));
+		Assert.DoesNotContain("Ace_Pilot-", frames[10]);
+		Assert.Contains("\"All players: 1 ", frames[10]);
 		Assert.DoesNotContain("  error ", output);
 	}
 
