@@ -6,7 +6,7 @@ public class BonusTests
 {
 	static int State(string what)
 	{
-		player_controller p = MissionLevel.Player;
+		player_controller p = player_controller.s_instance;
 		switch (what) {
 		case "health": return (int)p.health;
 		case "lives": return p.lifes_cnt;
@@ -25,14 +25,13 @@ public class BonusTests
 	public void BonusAheadIsPickedUpWhenThePlayerReachesIt(eBonusType type, string what, int before, int after)
 	{
 		TestEngine.Reset();
-		MissionLevel.Build();
-		player_controller p = MissionLevel.Player;
+		player_controller p = TestEngine.Mission();
 		p.health = before;
 		p.lifes_cnt = before;
 		player_controller.s_player_coins = before;
 		p.weapon_upgrade = before;
 		p.special_weapons[(int)eSpecialWeaponType.SW_SHIELD].upgrade = before;
-		MissionLevel.Click("Resume");
+		TestEngine.Click("Resume");
 
 		BonusManager.s_instance.SpawnBonus(type, p.transform.position + new Vector3(0, 10, 30), false, false);
 		TestEngine.Frames(1);

@@ -184,8 +184,8 @@ public class LevelTests
 	public void WeaponFiresAtCannonFirerateAndStopsWhenDisabled()
 	{
 		TestEngine.Reset();
-		MissionLevel.Build();
-		MissionLevel.Click("Resume");
+		TestEngine.Mission();
+		TestEngine.Click("Resume");
 		GameObject cannon = new GameObject("cannon"), obj = new GameObject("gun");
 		obj.layer = cannon.layer = 10;
 		obj.active = false;
@@ -218,10 +218,9 @@ public class LevelTests
 	public void EnemyBulletDamagesThePlayerOnlyWithinTheHitRadius(float side, bool hit)
 	{
 		TestEngine.Reset();
-		MissionLevel.Build();
-		MissionLevel.Click("Resume");
+		player_controller player = TestEngine.Mission();
+		TestEngine.Click("Resume");
 		BulletsManager bullets = new GameObject("bullets").AddComponent<BulletsManager>();
-		player_controller player = MissionLevel.Player;
 		float health = player.health;
 
 		// Head-on from 60 ahead, side units off the player's line (the hit radius is 6).

@@ -8,17 +8,17 @@ public class PauseMenuTests
 	public void ShopSellsAnUpgradeForItsPriceAndRefusesItWithoutEnoughCoins()
 	{
 		TestEngine.Reset();
-		MissionLevel.Build();
+		player_controller player = TestEngine.Mission();
 		player_controller.s_player_coins = 500;
 		TestEngine.Frames(1);
 
-		MissionLevel.Click("Cannon   300");
+		TestEngine.Click("Cannon   300");
 		Assert.Equal(200, player_controller.s_player_coins);
-		Assert.Equal(1, MissionLevel.Player.weapon_upgrade);
+		Assert.Equal(1, player.weapon_upgrade);
 
-		MissionLevel.Click("Cannon   300");
+		TestEngine.Click("Cannon   300");
 		Assert.Equal(200, player_controller.s_player_coins);
-		Assert.Equal(1, MissionLevel.Player.weapon_upgrade);
+		Assert.Equal(1, player.weapon_upgrade);
 		Assert.Empty(EngineHost.Errors);
 	}
 
@@ -30,14 +30,14 @@ public class PauseMenuTests
 	public void TapOnThePauseStripPausesTheMission(float x, float y, bool paused)
 	{
 		TestEngine.Reset();
-		MissionLevel.Build();
-		MissionLevel.Click("Resume");
+		player_controller player = TestEngine.Mission();
+		TestEngine.Click("Resume");
 		Assert.False(player_controller.s_paused);
 
 		EngineHost.QueueTap(new Vector2(x, y));
 		TestEngine.Frames(2);
 		Assert.Equal(paused, player_controller.s_paused);
-		Assert.Equal(paused, MissionLevel.Player.gui_pause_menu.active);
+		Assert.Equal(paused, player.gui_pause_menu.active);
 		Assert.Empty(EngineHost.Errors);
 	}
 }

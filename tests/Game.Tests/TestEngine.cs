@@ -1,4 +1,5 @@
-// Runs the engine stand-in in the test process: a fresh engine with its own PlayerPrefs file, scenes, frames.
+// Runs the engine stand-in in the test process: a fresh engine with its own PlayerPrefs file, scenes (the mission as
+// the program builds it), frames, clicks.
 using System;
 using System.IO;
 using UnityEngine;
@@ -28,5 +29,26 @@ static class TestEngine
 	public static void Frames(int n)
 	{
 		for (int i = 0; i < n; i++) EngineHost.RunFrame();
+	}
+
+	// Opens the mission scene as the program builds it, started from the main menu: paused, with the pause menu.
+	public static player_controller Mission()
+	{
+		gui_main_menu.s_initialized = true;
+		Scene(MissionScene.Build);
+		Frames(1);
+		return player_controller.s_instance;
+	}
+
+	// Clicks the middle of the control drawn with this text in the last frame; the next frame answers.
+	public static void Click(string text)
+	{
+		foreach (GUIRecord r in EngineHost.LastGUI)
+			if (r.text == text) {
+				EngineHost.QueueClick(new Vector2(r.rect.x + r.rect.width / 2, r.rect.y + r.rect.height / 2));
+				Frames(1);
+				return;
+			}
+		throw new Exception("nothing drawn as " + text);
 	}
 }

@@ -19,7 +19,7 @@ public class VictoryTests
 		EngineHost.Start(26);
 		TestEngine.Frames(1);
 
-		MissionLevel.Click("Continue");
+		TestEngine.Click("Continue");
 		TestEngine.Frames(10);
 		Assert.Equal(next_scene, Application.loadedLevel);
 		Assert.Empty(EngineHost.Errors);
