@@ -31,10 +31,12 @@ static class TestEngine
 		for (int i = 0; i < n; i++) EngineHost.RunFrame();
 	}
 
-	// Opens the mission scene as the program builds it, started from the main menu: paused, with the pause menu.
+	// Opens the mission scene as the program builds it, started from the main menu: paused, with the pause menu,
+	// steered by touch (a desktop scene run before leaves the mouse control in the game's statics).
 	public static player_controller Mission()
 	{
 		gui_main_menu.s_initialized = true;
+		player_controller.SetControllsType((int)eControllsType.CTRL_TOUCH);
 		Scene(MissionScene.Build);
 		Frames(1);
 		return player_controller.s_instance;
