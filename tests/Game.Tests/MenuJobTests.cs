@@ -90,4 +90,102 @@ public class MenuJobTests
 		Assert.Contains("\"Coins: 500\"", f.Last());
 		Assert.DoesNotContain("  error ", output);
 	}
+
+	// Every control of the phone's settings screen, kept in PlayerPrefs and read again by the next start: the next
+	// run shows the values, and its Back buttons write back what it read.
+	[Fact]
+	public void SettingsAreKeptAndReadAgainAfterARestart()
+	{
+		string prefs = PlayerRun.NewPrefs();
+		PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Relative Touch\ntap 300 296\nclick Joypad\ntap 300 296\nclick Touch\ntap 300 296"
+			+ "\nclick Tilt\ntap 300 346\nclick Calibrate Tilt\ntilt 0 -0.5 -0.8 20\nclick Done\ntap 300 560\ntap 300 643"
+			+ "\nclick Buttons\\nLayout\nclick buttons_layout_list_3\nclick Off\nclick Back\nclick Performance /\\nBattery\ntap 395 321\nclick Back\nclick Back", "", prefs);
+		string saved = Prefs(prefs);
+		string[] keys = { "f\trelative_sensitivity\t1.375", "f\tjoypad_sensitivity\t0.625", "f\ttouch_offset_ratio\t0.125",
+			"i\tcontrolls_type\t1", "f\tcontrolls_sensitivity\t0.1625", "f\tmusic_volume\t0.125", "f\tsound_volume\t0.125",
+			"i\tbuttons_layout\t3", "i\tgraphic_quality_new\t0", "i\tbomb_btn_visible\t0" };
+		foreach (string key in keys)
+			Assert.Contains(key + "\n", saved);
+		string zero = saved.Split('\n').Single(l => l.StartsWith("f\tcontrolls_zero_pos\t"));
+		Assert.NotEqual("f\tcontrolls_zero_pos\t-0.5", zero);
+
+		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Buttons\\nLayout\nclick On\nclick Back"
+			+ "\nclick Performance /\\nBattery\nclick Back\nclick Back", "", prefs));
+		Assert.Contains("\"Tilt sensitivity\"", f[2]);
+		Assert.Contains("\"0.163\"", f[2]);
+		Assert.Equal(2, f[2].Split("(278,").Count(x => x.StartsWith("542 180x37) \"0.125\"") || x.StartsWith("625 180x37) \"0.125\"")));
+		// The check mark of layout 3; On differs from the Off that was read, so it is written.
+		Assert.Contains("DrawTexture (375,450 42x47) \"check_mark\"", f[3]);
+		saved = Prefs(prefs);
+		File.Delete(prefs);
+		Assert.Contains("i\tbomb_btn_visible\t1\n", saved);
+		foreach (string key in keys.SkipLast(1).Append(zero))
+			Assert.Contains(key + "\n", saved);
+	}
+
+	// The desktop's own settings screen: mouse, game pad, keyboard and volumes, kept and read again after a restart.
+	[Fact]
+	public void DesktopSettingsAreKeptAndReadAgainAfterARestart()
+	{
+		string prefs = PlayerRun.NewPrefs(), args = "--platform LinuxPlayer --screen 1280x720";
+		PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\ntap 700 82\ntap 840 162\ntap 700 285\ntap 700 361\ntap 700 474\ntap 700 549\nclick Back", args, prefs);
+		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Back", args, prefs));
+		string saved = Prefs(prefs);
+		File.Delete(prefs);
+		Assert.Contains("HorizontalSlider (678,146 180x33) \"3.635\"\n", f[2]);
+		Assert.Contains("HorizontalSlider (678,345 180x33) \"1.125\"\n", f[2]);
+		Assert.Contains("HorizontalSlider (678,458 180x33) \"0.125\"\n", f[2]);
+		Assert.Contains("HorizontalSlider (678,533 180x33) \"0.125\"\n", f[2]);
+		foreach (string key in new[] { "i\tmouse_use_system\t0", "i\tmac_use_default_gamepad_controlls\t0", "f\tmouse_sensitivity\t3.6354167" })
+			Assert.Contains(key + "\n", saved);
+	}
+
+	// Finishing mission 1 in Arcade marks its two Arcade achievements done; the rest of the list stays locked.
+	[Fact]
+	public void AchievementsShowEachOneLockedOrDone()
+	{
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Start" + Tutorial + "\nclick Resume\nframes 1700"
+			+ "\nclick Continue\nframes 40\nclick Exit to menu\nframes 30\nclick Achievements\nframes 3");
+		string list = PlayerRun.Last(output);
+		Assert.StartsWith("scene 3 ", list);
+		Assert.Contains("\"Mission completed in Arcade mode, mission 1\"\n  Label", list);
+		Assert.Contains("\"75% of the enemies killed in Arcade mode, mission 1\"\n  Label", list);
+		Assert.Contains("\"Complete the mission in Survival mode, mission 1\"\n  DrawTexture (8,283 84x93) \"achievement_locked_icon\"", list);
+		Assert.Contains("\"Complete the mission in Arcade mode, mission 2\"\n  DrawTexture (8,483 84x93) \"achievement_locked_icon\"", list);
+		Assert.DoesNotContain("  error ", output);
+	}
+
+	// Help steps through its pages back to the menu; the first start of a mission shows the tutorial pages, a later
+	// start goes straight to the loading screen.
+	[Fact]
+	public void HelpStepsThroughItsPagesAndTheFirstStartShowsTheTutorial()
+	{
+		string page = "\nframes 6\ntap 240 400";
+		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Help" + page + page + page + "\nframes 5\nclick New Game\nframes 20\nclick Start"
+			+ page + page + "\nframes 20\nclick Exit to menu\nframes 30\nclick New Game\nframes 20\nclick Start\nframes 3"));
+		for (int i = 0; i < 3; i++)
+			Assert.Contains("\"help_screen_textures_" + i + "\"", f[2 + 2 * i]);
+		Assert.Contains("\"Tap to continue\"", f[2]);
+		Assert.Contains("\"New Game\"", f[9]);
+		Assert.Contains("\"help_screen_textures_1\"", f[12]);
+		Assert.Contains("\"help_screen_textures_2\"", f[14]);
+		Assert.StartsWith("6 ", f[17]);
+		Assert.DoesNotContain("help_screen", f[f.Length - 1] + f[f.Length - 2]);
+		Assert.Matches("^[45] ", f[f.Length - 1]);
+	}
+
+	// On Android the Landscape button turns the screen to 800x480 and the menu draws in the 854x480 wide layout;
+	// Portrait turns it back.
+	[Fact]
+	public void LandscapeButtonSwitchesTheOrientationAndTheWideLayout()
+	{
+		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick Portrait\nframes 40"));
+		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[1]);
+		Assert.Contains("DrawTexture (0,15 800x450) \"background_texture\"", f[3]);
+		Assert.Contains("Button (269,132 262x37) \"New Game\"", f[3]);
+		Assert.Contains("Button (269,298 262x37) \"  Portrait\"", f[3]);
+		Assert.Contains("Button (280,425 240x50) \"Back\"", f[4]);
+		Assert.Contains("Button (30,219 420x65) \"New Game\"", f[7]);
+		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[7]);
+	}
 }
