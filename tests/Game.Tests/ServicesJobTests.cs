@@ -81,4 +81,44 @@ public class ServicesJobTests
 			AdsUtils.s_ad_mob_facade = null;
 		}
 	}
+
+	// After the last mission's victory (a saved game near its end) on a phone, online: the unlock notice, rating,
+	// the artwork's change, the harder replay; from the main menu's About in landscape: the credits view, a store
+	// link and Back.
+	[Fact]
+	public void EndOfGameSceneCyclesItsArtworkAndItsButtonsDoWhatTheySay()
+	{
+		string output = Run(PlayerRun.Boot + "\nclick Continue\nclick Continue\n" + c_help + "frames 30\nclick Resume\nframes 200\nclick Continue\nframes 5\n"
+			+ "click OK\nclick Rate this app\nframes 130\nclick Continue on higher difficulty\nframes 10", "--online",
+			"i\tlevel_ix\t24\ni\tMissionUnlockedIx\t9\nf\tcamera_pos_z\t760\nf\tplayer_health\t100\n");
+		string[] frames = output.Split("\nscene ");
+		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_0\"") && f.Contains("\"Survival mode\\nunlocked\""));
+		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\n  opened market://details?id=com.TalroRen.AirAttackHD"));
+		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_1\"") && f.Contains("\"Return to Main Menu\""));
+		Assert.StartsWith("5 ", frames.Last());
+		Assert.Contains("\"Arcade - Easy 2\"", frames.Last());
+
+		output = Run(PlayerRun.Boot + "\nclick About\nframes 3\ntap 658 434\nclick Back\nframes 3", "--screen 800x480", "");
+		frames = output.Split("\nscene ");
+		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_1\"") && f.Contains("\"iphone_texture_selected\"")
+			&& f.Contains("\n  opened http://itunes.apple.com/us/app/airattack/id381460099?mt=8"));
+		Assert.StartsWith("1 ", frames.Last());
+		Assert.DoesNotContain("  error ", output);
+	}
+
+	// Online with no notification server: the main menu asks for a banner, gets none, shows none and goes on.
+	[Fact]
+	public void MainMenuShowsNoNotificationBannerWithoutItsServer()
+	{
+		string prefs = PlayerRun.NewPrefs();
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nframes 30", "--online", prefs), menu = PlayerRun.Last(output);
+		string saved = File.ReadAllText(prefs);
+		File.Delete(prefs);
+		Assert.StartsWith("scene 3 ", menu);
+		Assert.Contains(" \"New Game\"", menu);
+		Assert.DoesNotContain("notification_badge_icon", menu);
+		Assert.DoesNotContain("  error ", output);
+		Assert.DoesNotContain("push_notification_index", saved);
+		Assert.DoesNotContain("Notifications", PlayerRun.Log);
+	}
 }
