@@ -20,6 +20,7 @@ public class ServicesJobTests
 		finally { File.Delete(prefs); }
 	}
 
+	// Survival on Hard, stored as the mission select leaves it: Help, then a new game to the first mission, offline.
 	[Fact]
 	public void EventsReachFlurryWithTheModeAndDifficultyLabelWhileTheirWebRequestsFailHarmlessly()
 	{
@@ -39,8 +40,10 @@ public class ServicesJobTests
 		TestEngine.Frames(2);
 	}
 
-	// In process, since the ads come on only after the main menu's package check, when the studio's settings page
-	// answers: the stored settings are read at the first scene, before that check has flagged the build.
+	// In process, since the ads come on only after the main menu's package check has flagged the build, when the
+	// studio's settings page answers and its settings are stored and read (the first scene reads them before the
+	// check). The statics that an earlier run in this process left are set as a new process has them, so the check
+	// runs; ads are left off after.
 	[Theory]
 	[InlineData("666;2;1")]
 	[InlineData(null)]
