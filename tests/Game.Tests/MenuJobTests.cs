@@ -188,4 +188,32 @@ public class MenuJobTests
 		Assert.Contains("Button (30,219 420x65) \"New Game\"", f[7]);
 		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[7]);
 	}
+
+	// The rows of the ten-row table from "9." on: the ninth and the last.
+	const string LastRows = "\"9.\"\n  Label (75,510 300x42) \"Ace\"\n  Label (345,510 120x42) \"2500\"\n  Label (15,555 45x42) \"10.\"\n"
+		+ "  Label (75,555 300x42) \"AirAttack\"\n  Label (345,555 120x42) \"2000\"\n";
+
+	// A game over by lost lives takes far more enemy fire than the level has, so the game is ended the other way that
+	// sets the game-over flag: a saved game near the end of the last mission (its checkpoint kept a total score of
+	// 2500) is won, and the end-of-game screen returns to the menu. The name entry puts the name into the table of
+	// placeholders (10000 down to 1000), which shows it then and after a restart.
+	[Fact]
+	public void AGameOverWithAHighScoreOpensTheNameEntryAndTheTableKeepsTheName()
+	{
+		string prefs = PlayerRun.NewPrefs();
+		File.WriteAllText(prefs, "i\tlevel_ix\t24\ni\tMissionUnlockedIx\t9\nf\tcamera_pos_z\t760\nf\tplayer_health\t100\ni\tplayer_score\t2500\n");
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick Back\nclick Continue\nclick Continue" + Tutorial + "\nclick Resume\nframes 200"
+			+ "\nclick Continue\nframes 5\nclick OK\nclick Return to Main Menu\nframes 100\ntype Ace\nclick OK\nclick =Old=", "", prefs);
+		string again = PlayerRun.Last(PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick =Old=", "", prefs));
+		File.Delete(prefs);
+		string[] f = Frames(output);
+		Assert.DoesNotContain("=Old=", f[2]);
+		Assert.Contains("\"New High Score\"", f[f.Length - 3]);
+		Assert.Contains("\"Score: 2500\"", f[f.Length - 3]);
+		Assert.Contains("TextField (75,467 330x83) \"Ace\"", f[f.Length - 3]);
+		Assert.Contains("\"1.\"\n  Label (75,150 300x42) \"AirAttack\"\n  Label (345,150 120x42) \"10000\"\n", f.Last());
+		Assert.Contains(LastRows, f.Last());
+		Assert.Contains(LastRows, again);
+		Assert.DoesNotContain("  error ", output);
+	}
 }
