@@ -1,5 +1,6 @@
 // Stands in for the engine's WWW on a stand-in network: a request is done at once; a host the host program
-// registered answers it, any other fails as an unreachable network does.
+// registered answers it (a handler registered for "*" answers every other host), any other fails as an unreachable
+// network does.
 using System;
 using System.Text;
 
@@ -17,7 +18,7 @@ namespace UnityEngine
 		{
 			Uri uri;
 			Func<string, string> handler;
-			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !EngineHost.s_webHosts.TryGetValue(uri.Host, out handler)) {
+			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !EngineHost.s_webHosts.TryGetValue(uri.Host, out handler) && !EngineHost.s_webHosts.TryGetValue("*", out handler)) {
 				error = "Could not resolve host";
 				return;
 			}

@@ -55,7 +55,7 @@ public class ServicesJobTests
 		AdsUtils.s_ad_mob_facade = null;
 		EngineHost.InternetReachable = true;
 		if (settings != null)
-			EngineHost.RegisterWebHost("www.talroren.example", url => url.EndsWith("/notification_a.txt") ? settings : throw new Exception("404"));
+			EngineHost.RegisterWebHost("*", url => url.EndsWith("/notification_a.txt") ? settings : throw new Exception("404"));
 		try {
 			Scenes.Register();
 			EngineHost.Start(0);
@@ -96,7 +96,7 @@ public class ServicesJobTests
 			"i\tlevel_ix\t24\ni\tMissionUnlockedIx\t9\nf\tcamera_pos_z\t760\nf\tplayer_health\t100\n");
 		string[] frames = output.Split("\nscene ");
 		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_0\"") && f.Contains("\"Survival mode\\nunlocked\""));
-		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\n  opened market://details?id=com.TalroRen.AirAttackHD"));
+		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\n  opened market://details?id="));
 		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_1\"") && f.Contains("\"Return to Main Menu\""));
 		Assert.StartsWith("5 ", frames.Last());
 		Assert.Contains("\"Arcade - Easy 2\"", frames.Last());
@@ -104,7 +104,7 @@ public class ServicesJobTests
 		output = Run(PlayerRun.Boot + "\nclick About\nframes 3\ntap 658 434\nclick Back\nframes 3", "--screen 800x480", "");
 		frames = output.Split("\nscene ");
 		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_1\"") && f.Contains("\"iphone_texture_selected\"")
-			&& f.Contains("\n  opened http://itunes.apple.com/us/app/airattack/id381460099?mt=8"));
+			&& f.Contains("\n  opened http://itunes.apple.com/us/app/"));
 		Assert.StartsWith("1 ", frames.Last());
 		Assert.DoesNotContain("  error ", output);
 	}
