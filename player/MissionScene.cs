@@ -102,12 +102,27 @@ public static partial class MissionScene
 		return gun;
 	}
 
-	// A plane: its root is placed and moved, its body (layer 9) holds the scripts and flies the animation.
+	// An enemy template, kept inactive: its root is placed and moved, its body holds the scripts (and plays the
+	// attack's clip, relative to the root).
+	static GameObject Enemy(string name, int layer, float y)
+	{
+		GameObject root = Obj(name, null, new Vector3(0, y, -100)), body = Obj("body", root.transform, Vector3.zero);
+		body.layer = layer;
+		root.AddComponent<EnemyInfo>().child_obj = body;
+		return body;
+	}
+
+	static SplineControllerEx Template(GameObject body)
+	{
+		SplineControllerEx controller = body.AddComponent<SplineControllerEx>();
+		body.transform.parent.gameObject.SetActiveRecursively(false);
+		return controller;
+	}
+
+	// A plane (layer 9).
 	static SplineControllerEx PlaneTemplate()
 	{
-		GameObject root = Obj("enemy_plane", null, new Vector3(0, 20, -100)), body = Obj("body", root.transform, Vector3.zero);
-		body.layer = c_air_layer;
-		root.AddComponent<EnemyInfo>().child_obj = body;
+		GameObject body = Enemy("enemy_plane", c_air_layer, 20);
 		destroyable d = Destroyable(body, 20, eExplosionSetType.EXPLOSION_SET_SMALL);
 		d.is_plane = true;
 		d.take_player_health = 30;
@@ -119,70 +134,62 @@ public static partial class MissionScene
 		body.AddComponent<Animation>();
 		body.AddComponent<SphereCollider>().isTrigger = true;
 		((SphereCollider)body.collider).radius = 5;
-		SplineControllerEx controller = body.AddComponent<SplineControllerEx>();
-		root.SetActiveRecursively(false);
-		return controller;
+		return Template(body);
 	}
 
 	// A ground turret (layer 12): it fires on its own once spawned and is left as a wreck.
 	static SplineControllerEx TurretTemplate()
 	{
-		GameObject root = Obj("enemy_turret", null, new Vector3(0, 0, -100));
-		root.layer = c_ground_layer;
-		root.AddComponent<EnemyInfo>();
-		destroyable d = Destroyable(root, 40, eExplosionSetType.EXPLOSION_SET_MEDIUM);
+		GameObject body = Enemy("enemy_turret", c_ground_layer, 0);
+		destroyable d = Destroyable(body, 40, eExplosionSetType.EXPLOSION_SET_MEDIUM);
 		d.enemy_type = eEnemyType.ET_TURRET;
-		ai_controller_spline ai = root.AddComponent<ai_controller_spline>();
-		ai.weapons_list = new[] { EnemyGun(root, c_ground_layer, new Vector3(0, 4, 3)) };
+		ai_controller_spline ai = body.AddComponent<ai_controller_spline>();
+		ai.weapons_list = new[] { EnemyGun(body, c_ground_layer, new Vector3(0, 4, 3)) };
 		ai.weapons_list[0].cannon_autofire = true;
 		ai.weapons_list[0].cannon_firerate = 0.5f;
 		ai.pin_list = new Transform[0];
 		// Tall enough for the bullets flying at the player's height.
-		Box<Collider>(root, new Vector3(10, 60, 10));
-		SplineControllerEx controller = root.AddComponent<SplineControllerEx>();
-		root.SetActiveRecursively(false);
-		return controller;
+		Box<Collider>(body, new Vector3(10, 60, 10));
+		return Template(body);
 	}
 
 	// The boss: a tank that drives along its path and crushes what lies there; its three gun turrets break one
 	// after another (boss_parts), and the third tells destroyed_counter2 on the tank, which destroys it.
 	static SplineControllerEx BossTemplate()
 	{
-		GameObject root = Obj("boss_panzerjager", null, new Vector3(0, 0, -100));
-		root.AddComponent<EnemyInfo>();
-		destroyable d = Destroyable(root, 100, eExplosionSetType.EXPLOSION_SET_BIG);
+		GameObject tank = Enemy("boss_panzerjager", 0, 0);
+		destroyable d = Destroyable(tank, 100, eExplosionSetType.EXPLOSION_SET_BIG);
 		d.is_vulnerable = false;
 		d.bonus_type = eBonusType.BONUS_BOSS_5;
-		destroyed_counter2 counter = root.AddComponent<destroyed_counter2>();
-		counter.destroy_list = new[] { root };
-		ai_controller_spline ai = root.AddComponent<ai_controller_spline>();
-		ai.weapons_list = new[] { EnemyGun(root, 0, new Vector3(-4, 4, 6), new Vector3(4, 4, 6)) };
+		d.deactivate_on_destroy_recursive = true;
+		destroyed_counter2 counter = tank.AddComponent<destroyed_counter2>();
+		counter.destroy_list = new[] { tank };
+		ai_controller_spline ai = tank.AddComponent<ai_controller_spline>();
+		ai.weapons_list = new[] { EnemyGun(tank, 0, new Vector3(-4, 4, 6), new Vector3(4, 4, 6)) };
 		ai.weapons_list[0].cannon_autofire = true;
 		ai.pin_list = new Transform[0];
-		boss_panzerjager boss = root.AddComponent<boss_panzerjager>();
-		boss.uv_shift_left = Mesh("tread_left", root.transform, new Vector3(-8, 0, 0)).gameObject.AddComponent<uv_shift>();
-		boss.uv_shift_right = Mesh("tread_right", root.transform, new Vector3(8, 0, 0)).gameObject.AddComponent<uv_shift>();
+		boss_panzerjager boss = tank.AddComponent<boss_panzerjager>();
+		boss.uv_shift_left = Mesh("tread_left", tank.transform, new Vector3(-8, 0, 0)).gameObject.AddComponent<uv_shift>();
+		boss.uv_shift_right = Mesh("tread_right", tank.transform, new Vector3(8, 0, 0)).gameObject.AddComponent<uv_shift>();
 		boss.hit_material_left = Mat("hit_material_left");
 		boss.hit_material_right = Mat("hit_material_right");
 		boss.explosion_volumetric = Add<ExplosionVolumetric>("explosion_volumetric");
 		boss.explosion_volumetric.explosion_mask = 1 << c_crushable_layer;
 		boss.explosion_volumetric.sound = Sound("sound", boss.explosion_volumetric.transform);
 		boss.explosion_volumetric.gameObject.AddComponent<Renderer>().sharedMaterial = Mat("explosion_volumetric");
-		boss.linked_model_root = Mesh("linked_model_root", root.transform, new Vector3(0, 3, 0)).gameObject;
-		Box<Collider>(root, new Vector3(20, 10, 30));
+		boss.linked_model_root = Mesh("linked_model_root", tank.transform, new Vector3(0, 3, 0)).gameObject;
+		Box<Collider>(tank, new Vector3(20, 10, 30));
 
-		GameObject parts_obj = Obj("boss_parts", root.transform, Vector3.zero);
+		GameObject parts_obj = Obj("boss_parts", tank.transform, Vector3.zero);
 		parts_obj.layer = c_ground_layer;
 		boss_parts parts = parts_obj.AddComponent<boss_parts>();
-		parts.health = 100;
+		parts.health = 300;
 		parts.particle_explosion = Emitter("particle_explosion", null).gameObject;
 		parts.na = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 			parts.na[i] = Mesh("part_" + i, parts_obj.transform, new Vector3(6 * i - 6, 4, 0)).gameObject;
 		Box<Collider>(parts_obj, new Vector3(18, 60, 26));
-		SplineControllerEx controller = root.AddComponent<SplineControllerEx>();
-		root.SetActiveRecursively(false);
-		return controller;
+		return Template(tank);
 	}
 
 	static Spline Path(string name, float duration, params Vector3[] nodes)
@@ -321,7 +328,7 @@ public static partial class MissionScene
 		boss_attack.SplineParent = Path("path_boss", 20, new Vector3(0, 0, 600), new Vector3(12, 0, 680), new Vector3(-12, 0, 760), new Vector3(0, 0, 840));
 		boss_attack.bonus_type = eBonusType.BONUS_LIFE;
 		// A bunker on the tank's way, for it to crush.
-		GameObject bunker = Obj("bunker", world, new Vector3(12, 0, 690));
+		GameObject bunker = Obj("bunker", world, new Vector3(6, 0, 640));
 		bunker.layer = c_crushable_layer;
 		Destroyable(bunker, 10, eExplosionSetType.EXPLOSION_SET_MEDIUM).on_spawned_destroyed = false;
 		Box<Collider>(bunker, new Vector3(8, 8, 8));
