@@ -169,8 +169,10 @@ public static partial class MissionScene
 		p.player_weapons1 = WeaponGroup("player_weapons1", obj.transform, cannon_bullets, 8, 3);
 		p.player_weapons2 = WeaponGroup("player_weapons2", obj.transform, Bullets("bomb_bullets", 40, 40, 2), 0.5f, 2);
 		p.player_weapons3 = WeaponGroup("player_weapons3", obj.transform, rocket_bullets, 2, 2);
-		foreach (Transform cannon in p.player_weapons1.transform)
-			cannon.GetComponent<weapons>().bullet_particle = Emitter("bullet_particle", cannon);
+		// The cannons' bullets hit through their BulletsManager; the emitter holds the bullet speed that the
+		// timewarp reads and changes.
+		foreach (Transform level in p.player_weapons1.transform)
+			level.GetComponent<weapons>().bullet_particle = Emitter("bullet_particle", level);
 		p.turret_player = Gun("turret_player", obj.transform, c_player_layer, cannon_bullets, 3, new Vector3(0, 2, 2)).gameObject;
 		p.side_plane_left = Side("side_plane_left", -13, cannon_bullets);
 		p.side_plane_right = Side("side_plane_right", 13, cannon_bullets);
@@ -229,18 +231,21 @@ public static partial class MissionScene
 		shield.shield_sound = Sound("shield_sound", shield.transform);
 		PlayerSpecialWeaponFlamethrower flames = SpecialWeapon<PlayerSpecialWeaponFlamethrower>(t, eSpecialWeaponType.SW_FLAMETHROWER, eSpecialWeaponType.SW_LIGHTING, 1, true, 4);
 		flames.cannons_enabled = false;
+		PlayerSpecialWeaponSphere sphere = SpecialWeapon<PlayerSpecialWeaponSphere>(t, eSpecialWeaponType.SW_SPHERE, eSpecialWeaponType.SW_LIGHTING, 1, true, 5);
+		PlayerSpecialWeaponTrail trail = SpecialWeapon<PlayerSpecialWeaponTrail>(t, eSpecialWeaponType.SW_TRAIL, eSpecialWeaponType.SW_LIGHTING, 1, true, 6);
+		// Each plane weapon has a part for the player and one for each side plane, at their places.
+		float[] side_x = { 0, -13, 13 };
 		flames.flame_particle_emitters = new ParticleEmitter[3];
+		sphere.special_weapon_gos = new GameObject[3];
+		trail.special_weapon_gos = new GameObject[3];
 		for (int i = 0; i < 3; i++) {
 			flames.flame_particle_emitters[i] = Emitter("flame_" + i, t);
-			flames.flame_particle_emitters[i].transform.localPosition = new Vector3(13 * (i == 2 ? 1 : -i), 0, 6);
+			flames.flame_particle_emitters[i].transform.localPosition = new Vector3(side_x[i], 0, 6);
 			flames.flame_particle_emitters[i].gameObject.active = false;
+			sphere.special_weapon_gos[i] = Fireball("sphere_" + i, t, side_x[i]);
+			trail.special_weapon_gos[i] = Fireball("trail_" + i, t, side_x[i]);
+			trail.special_weapon_gos[i].AddComponent<TrailRenderer>().time = 0.5f;
 		}
-		PlayerSpecialWeaponSphere sphere = SpecialWeapon<PlayerSpecialWeaponSphere>(t, eSpecialWeaponType.SW_SPHERE, eSpecialWeaponType.SW_LIGHTING, 1, true, 5);
-		sphere.special_weapon_gos = new[] { Fireball("sphere", t, 0), Fireball("sphere", t, -13), Fireball("sphere", t, 13) };
-		PlayerSpecialWeaponTrail trail = SpecialWeapon<PlayerSpecialWeaponTrail>(t, eSpecialWeaponType.SW_TRAIL, eSpecialWeaponType.SW_LIGHTING, 1, true, 6);
-		trail.special_weapon_gos = new[] { Fireball("trail", t, 0), Fireball("trail", t, -13), Fireball("trail", t, 13) };
-		foreach (GameObject g in trail.special_weapon_gos)
-			g.AddComponent<TrailRenderer>().time = 0.5f;
 		p.plane_models_list[1].player_special_weapon = sphere;
 		p.special_weapons_list = new PlayerSpecialWeapon[] { timewarp, rockets, lightning, shield, flames, sphere, trail };
 		return p;

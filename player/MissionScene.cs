@@ -58,17 +58,12 @@ public static partial class MissionScene
 		return e;
 	}
 
-	static T Box<T>(GameObject obj, Vector3 size) where T : Component
+	static GameObject Trigger(GameObject obj, Vector3 size)
 	{
 		BoxCollider box = obj.AddComponent<BoxCollider>();
 		box.size = size;
 		box.isTrigger = true;
-		return obj.GetComponent<T>();
-	}
-
-	static GUISkin Skin()
-	{
-		return new GUISkin { name = "mySkin" };
+		return obj;
 	}
 
 	static explosion Explosion(string name)
@@ -149,7 +144,7 @@ public static partial class MissionScene
 		ai.weapons_list[0].cannon_firerate = 0.5f;
 		ai.pin_list = new Transform[0];
 		// Tall enough for the bullets flying at the player's height.
-		Box<Collider>(body, new Vector3(10, 60, 10));
+		Trigger(body, new Vector3(10, 60, 10));
 		return Template(body);
 	}
 
@@ -178,7 +173,7 @@ public static partial class MissionScene
 		boss.explosion_volumetric.sound = Sound("sound", boss.explosion_volumetric.transform);
 		boss.explosion_volumetric.gameObject.AddComponent<Renderer>().sharedMaterial = Mat("explosion_volumetric");
 		boss.linked_model_root = Mesh("linked_model_root", tank.transform, new Vector3(0, 3, 0)).gameObject;
-		Box<Collider>(tank, new Vector3(20, 10, 30));
+		Trigger(tank, new Vector3(20, 10, 30));
 
 		GameObject parts_obj = Obj("boss_parts", tank.transform, Vector3.zero);
 		parts_obj.layer = c_ground_layer;
@@ -188,7 +183,7 @@ public static partial class MissionScene
 		parts.na = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 			parts.na[i] = Mesh("part_" + i, parts_obj.transform, new Vector3(6 * i - 6, 4, 0)).gameObject;
-		Box<Collider>(parts_obj, new Vector3(18, 60, 26));
+		Trigger(parts_obj, new Vector3(18, 60, 26));
 		return Template(tank);
 	}
 
@@ -208,7 +203,7 @@ public static partial class MissionScene
 	{
 		GameObject obj = Obj(name, parent, pos);
 		if (trigger)
-			Box<Collider>(obj, new Vector3(200, 10, 2));
+			Trigger(obj, new Vector3(200, 10, 2));
 		Obj("anchor", obj.transform, Vector3.zero).transform.position = anchor;
 		attack_spline attack = obj.AddComponent<attack_spline>();
 		attack.attacker = attacker;
@@ -304,10 +299,10 @@ public static partial class MissionScene
 		settings.buttons_layout_list = new Texture[6];
 		for (int i = 0; i < 6; i++)
 			settings.buttons_layout_list[i] = Tex("buttons_layout_list_" + i);
-		pause.AddComponent<gui_pause_menu>().mySkin = Skin();
+		pause.AddComponent<gui_pause_menu>().mySkin = Scenes.Skin();
 		player.gui_pause_menu = pause;
-		Add<gui_game_over>("gui_game_over").mySkin = Skin();
-		Add<gui_victory>("gui_victory").mySkin = Skin();
+		Add<gui_game_over>("gui_game_over").mySkin = Scenes.Skin();
+		Add<gui_victory>("gui_victory").mySkin = Scenes.Skin();
 
 		// The ground, drawn near the camera only.
 		Transform world = Add<WorldClipper>("world").transform;
@@ -318,12 +313,12 @@ public static partial class MissionScene
 		Spline from_left = Path("path_from_left", 7, new Vector3(-45, 20, 180), new Vector3(-15, 20, 170), new Vector3(15, 20, 150), new Vector3(45, 20, 115));
 		Spline from_right = Path("path_from_right", 7, new Vector3(45, 20, 440), new Vector3(15, 20, 430), new Vector3(-15, 20, 410), new Vector3(-45, 20, 375));
 		Wave("attack_wave_1", 60, planes, from_left, 0, eBonusType.BONUS_WEAPON);
-		Box<Collider>(Obj("checkpoint_1", null, new Vector3(0, 0, 200)), new Vector3(200, 10, 2));
+		Trigger(Obj("checkpoint_1", null, new Vector3(0, 0, 200)), new Vector3(200, 10, 2));
 		attack_spline ground = Attack("attack_turrets", null, new Vector3(0, 0, 240), true, turrets, 2, new Vector3(0, 0, 360));
 		ground.pos_shift = new Vector3(25, 0, 0);
 		ground.bonus_type = eBonusType.BONUS_COIN_50;
 		Wave("attack_wave_2", 300, planes, from_right, 0, eBonusType.BONUS_RANDOM);
-		Box<Collider>(Obj("checkpoint_2", null, new Vector3(0, 0, 420)), new Vector3(200, 10, 2));
+		Trigger(Obj("checkpoint_2", null, new Vector3(0, 0, 420)), new Vector3(200, 10, 2));
 		attack_spline boss_attack = Attack("attack_boss", null, new Vector3(0, 0, 460), true, boss, 1, new Vector3(0, 0, 600));
 		boss_attack.SplineParent = Path("path_boss", 20, new Vector3(0, 0, 600), new Vector3(12, 0, 680), new Vector3(-12, 0, 760), new Vector3(0, 0, 840));
 		boss_attack.bonus_type = eBonusType.BONUS_LIFE;
@@ -331,9 +326,9 @@ public static partial class MissionScene
 		GameObject bunker = Obj("bunker", world, new Vector3(6, 0, 640));
 		bunker.layer = c_crushable_layer;
 		Destroyable(bunker, 10, eExplosionSetType.EXPLOSION_SET_MEDIUM).on_spawned_destroyed = false;
-		Box<Collider>(bunker, new Vector3(8, 8, 8));
+		Trigger(bunker, new Vector3(8, 8, 8));
 		Wave("attack_wave_3", 600, planes, from_left, 560, eBonusType.BONUS_COIN_100);
-		Box<Collider>(Obj("level_end", null, new Vector3(0, 0, 800)), new Vector3(200, 10, 2));
+		Trigger(Obj("level_end", null, new Vector3(0, 0, 800)), new Vector3(200, 10, 2));
 
 		// Survival draws its waves from these; the last two are one group ("_#2"), flown one after the other.
 		Transform survival = Add<GameplaySurvival>("GameplaySurvival").transform;
