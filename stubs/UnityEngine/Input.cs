@@ -216,8 +216,14 @@ namespace UnityEngine
 			get { return s_orientation; }
 		}
 
+		// The game's own buttons, as its input settings bind them to keys: a special weapon each, and the weapon
+		// selection.
+		static readonly Dictionary<string, KeyCode> s_buttonKeys = new Dictionary<string, KeyCode> {
+			{ "swTimewarp2", KeyCode.Alpha1 }, { "swRockets2", KeyCode.Alpha2 }, { "swLighting2", KeyCode.Alpha3 },
+			{ "swShield2", KeyCode.Alpha4 }, { "swSelectKey", KeyCode.Tab } };
+
 		// An axis has the value the host set while it lasts; "Horizontal" and "Vertical" otherwise follow the
-		// arrow keys. There is no smoothing, so GetAxis and GetAxisRaw agree.
+		// arrow keys, and the game's buttons their keys. There is no smoothing, so GetAxis and GetAxisRaw agree.
 		public static float GetAxisRaw(string axisName)
 		{
 			if (s_reset)
@@ -225,6 +231,9 @@ namespace UnityEngine
 			float v;
 			if (s_axes.TryGetValue(axisName, out v))
 				return v;
+			KeyCode key;
+			if (s_buttonKeys.TryGetValue(axisName, out key))
+				return GetKey(key) ? 1 : 0;
 			if (axisName == "Horizontal")
 				return (GetKey(KeyCode.RightArrow) ? 1 : 0) - (GetKey(KeyCode.LeftArrow) ? 1 : 0);
 			if (axisName == "Vertical")
@@ -245,7 +254,9 @@ namespace UnityEngine
 
 		public static bool GetButtonDown(string buttonName)
 		{
-			return GetButton(buttonName) && !s_axesBefore.ContainsKey(buttonName);
+			KeyCode key;
+			bool before = s_axesBefore.ContainsKey(buttonName) || s_buttonKeys.TryGetValue(buttonName, out key) && s_heldBefore.Contains(key);
+			return GetButton(buttonName) && !before;
 		}
 
 		public static string[] GetJoystickNames()
