@@ -162,7 +162,11 @@ public class camera_movement : MonoBehaviour
 		}
 	}
 
-	void StartLerp()
+	/// <summary>
+	/// Starts player_controller's lerp from the camera's place: the plane rolls twice into its place (on a camera
+	/// path, and as the start movement after a mission's first Resume).
+	/// </summary>
+	public void StartLerp()
 	{
 		player_controller.s_lerp_start_cam_pos = m_transform.position;
 		player_controller.s_lerp_start_cam_rot = m_transform.rotation;

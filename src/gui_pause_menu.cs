@@ -109,6 +109,7 @@ public class gui_pause_menu : MonoBehaviour
 		if (m_first_start)
 		{
 			m_first_start = false;
+			camera_movement.s_instance.StartLerp();
 			pc.StartPositionLerp();
 		}
 	}
