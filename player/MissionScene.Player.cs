@@ -132,7 +132,7 @@ public static partial class MissionScene
 		model.wing_trail_left.transform.localPosition = new Vector3(-5, 0, 0);
 		model.wing_trail_right = Add<TrailRenderer>("wing_trail_right", model.transform);
 		model.wing_trail_right.transform.localPosition = new Vector3(5, 0, 0);
-		model.selection_texture = Tex("selection_texture");
+		model.selection_texture = Tex(name.Replace("plane_model", "selection_texture"));
 		return model;
 	}
 
@@ -209,9 +209,11 @@ public static partial class MissionScene
 		p.joystick_scr.gui_texture.pixelInset = new Rect(60, 60, 64, 64);
 		p.joystick_scr.gui_texture_outline = GuiTexture("gui_texture_outline", p.joystick_scr.transform, 128, 128);
 
-		// Models and special weapons: the first model flies with the four weapons of the shop, the second
-		// brings its own sphere; the flamethrower and the trail are plane weapons of that slot too.
-		p.plane_models_list = new[] { PlaneModel("plane_model_1", obj.transform), PlaneModel("plane_model_2", obj.transform) };
+		// Models and special weapons: each model flies with the four weapons of the shop, and brings its own
+		// weapon for the lightning's slot: the lightning, the sphere, the flamethrower or the trail.
+		p.plane_models_list = new PlayerPlaneModel[4];
+		for (int i = 0; i < 4; i++)
+			p.plane_models_list[i] = PlaneModel("plane_model_" + (i + 1), obj.transform);
 		Transform t = obj.transform;
 		PlayerSpecialWeaponTimewarp timewarp = SpecialWeapon<PlayerSpecialWeaponTimewarp>(t, eSpecialWeaponType.SW_TIMEWARP, eSpecialWeaponType.SW_TIMEWARP, 0, false, 0);
 		timewarp.timewarp_sound = Sound("timewarp_sound", timewarp.transform);
@@ -246,7 +248,10 @@ public static partial class MissionScene
 			trail.special_weapon_gos[i] = Fireball("trail_" + i, t, side_x[i]);
 			trail.special_weapon_gos[i].AddComponent<TrailRenderer>().time = 0.5f;
 		}
+		p.plane_models_list[0].player_special_weapon = lightning;
 		p.plane_models_list[1].player_special_weapon = sphere;
+		p.plane_models_list[2].player_special_weapon = flames;
+		p.plane_models_list[3].player_special_weapon = trail;
 		p.special_weapons_list = new PlayerSpecialWeapon[] { timewarp, rockets, lightning, shield, flames, sphere, trail };
 		return p;
 	}

@@ -133,6 +133,19 @@ public class gui_pause_menu : MonoBehaviour
 		GUI.Box(PlatformUtils.GuiRect(0, 0, 320, 480), string.Empty, new GUIStyle("box_2_dark"));
 		globals.ShadowText(PlatformUtils.GuiRect(50, 5, 220, 50), m_first_start ? globals.GetMissionName(globals.s_mission_ix) : "Paused", new Color(2, 2, 2, 1));
 		globals.ShadowTextSmall(PlatformUtils.GuiRect(0, 50, 320, 30), "Coins: " + player_controller.s_player_coins, new Color(2, 2, 2, 1), eTextAlign.TA_CENTER);
+		// Before the first Resume the plane is chosen beside the coins, each model by its picture (the chosen one
+		// disabled); the model brings its special weapon.
+		PlayerPlaneModel[] models = player_controller.s_instance.plane_models_list;
+		for (int i = 0; m_first_start && i < models.Length; i++)
+		{
+			GUI.enabled = i != player_controller.s_plane_model_ix;
+			if (GUI.Button(PlatformUtils.GuiRect(i < 2 ? 5 + 35 * i : 180 + 35 * i, 50, 30, 30), models[i].selection_texture, new GUIStyle("button_small")))
+			{
+				player_controller.s_plane_model_ix = i;
+				player_controller.s_instance.UpdatePlaneModel();
+			}
+			GUI.enabled = true;
+		}
 		for (int slot = 1; slot <= 10; slot++)
 		{
 			int max_upgrade;
