@@ -114,12 +114,13 @@ public static partial class MissionScene
 		return controller;
 	}
 
-	// A plane (layer 9).
+	// A plane (layer 9): a downed one drops a coin, which scores.
 	static SplineControllerEx PlaneTemplate()
 	{
 		GameObject body = Enemy("enemy_plane", c_air_layer, 20);
 		destroyable d = Destroyable(body, 20, eExplosionSetType.EXPLOSION_SET_SMALL);
 		d.is_plane = true;
+		d.bonus_type = eBonusType.BONUS_COIN;
 		d.take_player_health = 30;
 		d.collision_take_health = 100;
 		d.deactivate_on_destroy_recursive = true;
@@ -132,12 +133,14 @@ public static partial class MissionScene
 		return Template(body);
 	}
 
-	// A ground turret (layer 12): it fires on its own once spawned and is left as a wreck.
+	// A ground turret (layer 12): it fires on its own once spawned and is left as a wreck that drops a charge of
+	// rockets.
 	static SplineControllerEx TurretTemplate()
 	{
 		GameObject body = Enemy("enemy_turret", c_ground_layer, 0);
 		destroyable d = Destroyable(body, 40, eExplosionSetType.EXPLOSION_SET_MEDIUM);
 		d.enemy_type = eEnemyType.ET_TURRET;
+		d.bonus_type = eBonusType.BONUS_SW_ROCKETS;
 		ai_controller_spline ai = body.AddComponent<ai_controller_spline>();
 		ai.weapons_list = new[] { EnemyGun(body, c_ground_layer, new Vector3(0, 4, 3)) };
 		ai.weapons_list[0].cannon_autofire = true;
@@ -322,10 +325,12 @@ public static partial class MissionScene
 		attack_spline boss_attack = Attack("attack_boss", null, new Vector3(0, 0, 460), true, boss, 1, new Vector3(0, 0, 600));
 		boss_attack.SplineParent = Path("path_boss", 20, new Vector3(0, 0, 600), new Vector3(12, 0, 680), new Vector3(-12, 0, 760), new Vector3(0, 0, 840));
 		boss_attack.bonus_type = eBonusType.BONUS_LIFE;
-		// A bunker on the tank's way, for it to crush.
+		// A bunker on the tank's way, for it to crush; it held a health pack.
 		GameObject bunker = Obj("bunker", world, new Vector3(6, 0, 640));
 		bunker.layer = c_crushable_layer;
-		Destroyable(bunker, 10, eExplosionSetType.EXPLOSION_SET_MEDIUM).on_spawned_destroyed = false;
+		destroyable bunker_d = Destroyable(bunker, 10, eExplosionSetType.EXPLOSION_SET_MEDIUM);
+		bunker_d.on_spawned_destroyed = false;
+		bunker_d.bonus_type = eBonusType.BONUS_HEALTH;
 		Trigger(bunker, new Vector3(8, 8, 8));
 		Wave("attack_wave_3", 600, planes, from_left, 560, eBonusType.BONUS_COIN_100);
 		Trigger(Obj("level_end", null, new Vector3(0, 0, 800)), new Vector3(200, 10, 2));
