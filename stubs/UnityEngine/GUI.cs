@@ -310,7 +310,8 @@ namespace UnityEngine
 				float x = Mathf.Max(clip.x, outer.x), y = Mathf.Max(clip.y, outer.y);
 				clip = new Rect(x, y, Mathf.Max(0, Mathf.Min(clip.xMax, outer.xMax) - x), Mathf.Max(0, Mathf.Min(clip.yMax, outer.yMax) - y));
 			}
-			s_views.Add(new View { offset = new Vector2(position.x - scrollPosition.x, position.y - scrollPosition.y), clip = clip });
+			// The content's coordinates count from the view rect's top left, which shows at the view's top left when unscrolled.
+			s_views.Add(new View { offset = new Vector2(position.x - scrollPosition.x - viewRect.x, position.y - scrollPosition.y - viewRect.y), clip = clip });
 			return scrollPosition;
 		}
 

@@ -41,7 +41,7 @@ public class MenuJobTests
 		string[] f = Frames(PlayerRun.Run(script + "\nclick Exit game\nframes 5", args));
 		Assert.Equal(3 + 3 * screens.Length, f.Length);
 		Assert.Contains("\"Continue\" disabled", f[1]);
-		string[] titles = { "\"Difficulty\"", "Label \\S+ \\S+ \"High Scores\"", "Label \\S+ \\S+ \"Achievements\"", "\"Music volume\"" };
+		string[] titles = { "\"Difficulty\"", "Label \\S+ \\S+ \"High Scores\"", "Label \\S+ \\S+ \"Achievements\"(.*\n)*  Label \\S+ \\S+ \"Victor 1\"", "\"Music volume\"" };
 		for (int i = 0; i < screens.Length; i++) {
 			Assert.DoesNotContain("\"New Game\"", f[3 + 3 * i]);
 			Assert.Matches(titles[i], f[3 + 3 * i]);
@@ -174,19 +174,22 @@ public class MenuJobTests
 		Assert.Matches("^[45] ", f[f.Length - 1]);
 	}
 
-	// On Android the Landscape button turns the screen to 800x480 and the menu draws in the 854x480 wide layout;
-	// Portrait turns it back.
+	// On Android the Landscape button turns the screen to 800x480: the main menu draws in the 854x480 wide layout, the
+	// other screens in the middle column; Portrait turns it back.
 	[Fact]
 	public void LandscapeButtonSwitchesTheOrientationAndTheWideLayout()
 	{
-		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick Portrait\nframes 40"));
+		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick New Game\nframes 20\nclick Back"
+			+ "\nclick Portrait\nframes 40"));
 		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[1]);
 		Assert.Contains("DrawTexture (0,15 800x450) \"background_texture\"", f[3]);
 		Assert.Contains("Button (269,132 262x37) \"New Game\"", f[3]);
 		Assert.Contains("Button (269,298 262x37) \"  Portrait\"", f[3]);
 		Assert.Contains("Button (280,425 240x50) \"Back\"", f[4]);
-		Assert.Contains("Button (30,219 420x65) \"New Game\"", f[7]);
-		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[7]);
+		// The mission list inside its scroll view, in the middle column.
+		Assert.Contains("ScrollView (240,165 325x260) \"\"\n  Box (241,342 318x36) \"Mission 1 - Green Valley\"\n  DrawTexture (244,205 312x145) \"green_textures_0\"", f[7]);
+		Assert.Contains("Button (30,219 420x65) \"New Game\"", f[10]);
+		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[10]);
 	}
 
 	// The rows of the ten-row table from "9." on: the ninth and the last.
