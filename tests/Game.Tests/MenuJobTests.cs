@@ -41,7 +41,7 @@ public class MenuJobTests
 		string[] f = Frames(PlayerRun.Run(script + "\nclick Exit game\nframes 5", args));
 		Assert.Equal(3 + 3 * screens.Length, f.Length);
 		Assert.Contains("\"Continue\" disabled", f[1]);
-		string[] titles = { "\"Difficulty\"", "Label \\S+ \\S+ \"High Scores\"", "Label \\S+ \\S+ \"Achievements\"", "\"Music volume\"" };
+		string[] titles = { "\"Difficulty\"", "Label \\S+ \\S+ \"High Scores\"", "Label \\S+ \\S+ \"Achievements\"(.*\n)*  Label \\S+ \\S+ \"Victor 1\"", "\"Music volume\"" };
 		for (int i = 0; i < screens.Length; i++) {
 			Assert.DoesNotContain("\"New Game\"", f[3 + 3 * i]);
 			Assert.Matches(titles[i], f[3 + 3 * i]);
@@ -174,18 +174,49 @@ public class MenuJobTests
 		Assert.Matches("^[45] ", f[f.Length - 1]);
 	}
 
-	// On Android the Landscape button turns the screen to 800x480 and the menu draws in the 854x480 wide layout;
-	// Portrait turns it back.
+	// On Android the Landscape button turns the screen to 800x480: the main menu draws in the 854x480 wide layout, the
+	// other screens in the middle column; Portrait turns it back.
 	[Fact]
 	public void LandscapeButtonSwitchesTheOrientationAndTheWideLayout()
 	{
-		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick Portrait\nframes 40"));
+		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick New Game\nframes 20\nclick Back"
+			+ "\nclick Portrait\nframes 40"));
 		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[1]);
 		Assert.Contains("DrawTexture (0,15 800x450) \"background_texture\"", f[3]);
 		Assert.Contains("Button (269,132 262x37) \"New Game\"", f[3]);
 		Assert.Contains("Button (269,298 262x37) \"  Portrait\"", f[3]);
 		Assert.Contains("Button (280,425 240x50) \"Back\"", f[4]);
-		Assert.Contains("Button (30,219 420x65) \"New Game\"", f[7]);
-		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[7]);
+		// The mission list inside its scroll view, in the middle column.
+		Assert.Contains("ScrollView (240,165 325x260) \"\"\n  Box (241,342 318x36) \"Mission 1 - Green Valley\"\n  DrawTexture (244,205 312x145) \"green_textures_0\"", f[7]);
+		Assert.Contains("Button (30,219 420x65) \"New Game\"", f[10]);
+		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[10]);
+	}
+
+	// The rows of the ten-row table from "9." on: the ninth and the last.
+	const string LastRows = "\"9.\"\n  Label (75,510 300x42) \"Ace\"\n  Label (345,510 120x42) \"2500\"\n  Label (15,555 45x42) \"10.\"\n"
+		+ "  Label (75,555 300x42) \"AirAttack\"\n  Label (345,555 120x42) \"2000\"\n";
+
+	// A game over by lost lives takes far more enemy fire than the level has, so the game is ended the other way that
+	// sets the game-over flag: a saved game near the end of the last mission (its checkpoint kept a total score of
+	// 2500) is won, and the end-of-game screen returns to the menu. The name entry puts the name into the table of
+	// placeholders (10000 down to 1000), which shows it then and after a restart.
+	[Fact]
+	public void AGameOverWithAHighScoreOpensTheNameEntryAndTheTableKeepsTheName()
+	{
+		string prefs = PlayerRun.NewPrefs();
+		File.WriteAllText(prefs, "i\tlevel_ix\t24\ni\tMissionUnlockedIx\t9\nf\tcamera_pos_z\t760\nf\tplayer_health\t100\ni\tplayer_score\t2500\n");
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick Back\nclick Continue\nclick Continue" + Tutorial + "\nclick Resume\nframes 200"
+			+ "\nclick Continue\nframes 5\nclick OK\nclick Return to Main Menu\nframes 100\ntype Ace\nclick OK\nclick =Old=", "", prefs);
+		string again = PlayerRun.Last(PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick =Old=", "", prefs));
+		File.Delete(prefs);
+		string[] f = Frames(output);
+		Assert.DoesNotContain("=Old=", f[2]);
+		Assert.Contains("\"New High Score\"", f[f.Length - 3]);
+		Assert.Contains("\"Score: 2500\"", f[f.Length - 3]);
+		Assert.Contains("TextField (75,467 330x83) \"Ace\"", f[f.Length - 3]);
+		Assert.Contains("\"1.\"\n  Label (75,150 300x42) \"AirAttack\"\n  Label (345,150 120x42) \"10000\"\n", f.Last());
+		Assert.Contains(LastRows, f.Last());
+		Assert.Contains(LastRows, again);
+		Assert.DoesNotContain("  error ", output);
 	}
 }
