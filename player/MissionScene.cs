@@ -114,13 +114,12 @@ public static partial class MissionScene
 		return controller;
 	}
 
-	// A plane (layer 9): a downed one drops a coin, which scores.
+	// A plane (layer 9).
 	static SplineControllerEx PlaneTemplate()
 	{
 		GameObject body = Enemy("enemy_plane", c_air_layer, 20);
 		destroyable d = Destroyable(body, 20, eExplosionSetType.EXPLOSION_SET_SMALL);
 		d.is_plane = true;
-		d.bonus_type = eBonusType.BONUS_COIN;
 		d.take_player_health = 30;
 		d.collision_take_health = 100;
 		d.deactivate_on_destroy_recursive = true;
@@ -319,7 +318,7 @@ public static partial class MissionScene
 		Trigger(Obj("checkpoint_1", null, new Vector3(0, 0, 200)), new Vector3(200, 10, 2));
 		attack_spline ground = Attack("attack_turrets", null, new Vector3(0, 0, 240), true, turrets, 2, new Vector3(0, 0, 360));
 		ground.pos_shift = new Vector3(25, 0, 0);
-		ground.bonus_type = eBonusType.BONUS_COIN_50;
+		ground.bonus_type = eBonusType.BONUS_COIN;
 		Wave("attack_wave_2", 300, planes, from_right, 0, eBonusType.BONUS_RANDOM);
 		Trigger(Obj("checkpoint_2", null, new Vector3(0, 0, 420)), new Vector3(200, 10, 2));
 		attack_spline boss_attack = Attack("attack_boss", null, new Vector3(0, 0, 460), true, boss, 1, new Vector3(0, 0, 600));
