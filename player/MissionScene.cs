@@ -124,7 +124,10 @@ public static partial class MissionScene
 		d.collision_take_health = 100;
 		d.deactivate_on_destroy_recursive = true;
 		ai_controller_spline ai = body.AddComponent<ai_controller_spline>();
-		ai.weapons_list = new[] { EnemyGun(body, c_air_layer, new Vector3(0, 0, -3)) };
+		// Survival steps a wave's weapon up (EnemyWeaponType): its own, then the double and the triple gun.
+		ai.weapons_list = new[] { EnemyGun(body, c_air_layer, new Vector3(0, 0, -3)),
+			EnemyGun(Obj("gun_double", body.transform, Vector3.zero), c_air_layer, new Vector3(-1, 0, -3), new Vector3(1, 0, -3)),
+			EnemyGun(Obj("gun_triple", body.transform, Vector3.zero), c_air_layer, new Vector3(-2, 0, -3), new Vector3(0, 0, -3), new Vector3(2, 0, -3)) };
 		ai.pin_list = new Transform[0];
 		body.AddComponent<Animation>();
 		body.AddComponent<SphereCollider>().isTrigger = true;

@@ -1,0 +1,99 @@
+// The jobs of Survival mode, run through the player as a person does: opening and starting it, its waves, its
+// checkpoints with Continue and the level end, and its scores and saves kept apart from Arcade's.
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class SurvivalJobTests
+{
+	// Survival opens once the Arcade missions are done. These keys are the ones the game writes then: VersionCode at
+	// the first start, and at the end of Arcade's last mission (player_controller.SaveCheckpointStatic(true)) the
+	// unlocked index past the last mission, the Arcade checkpoint wrapped to mission 1's level and its difficulty up by 3.
+	const string ArcadeDone = "i\tVersionCode\t2\ni\tMissionUnlockedIx\t10\ni\tlevel_ix\t5\ni\tdifficulty\t3\n";
+
+	// New Game in Survival (with a difficulty, or "" for Easy), the tutorial pages of the first start, the mission.
+	static string Start(string difficulty, string then = "\nframes 20")
+	{
+		return PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Survival" + difficulty + "\nclick Start\nframes 6\ntap 240 400\nframes 6\ntap 240 400" + then;
+	}
+
+	// Continue, the Survival slot, Continue: the mission at its checkpoint, paused in its shop.
+	const string Continue = PlayerRun.Boot + "\nclick Continue\nclick Survival\nclick Continue\nframes 40";
+
+	static string Prefs(string seed)
+	{
+		string file = PlayerRun.NewPrefs();
+		File.WriteAllText(file, seed);
+		return file;
+	}
+
+	static int Key(string file, string key)
+	{
+		Match m = Regex.Match(File.ReadAllText(file), "\n[if]\t" + key + "\t([-0-9.]+)\n");
+		Assert.True(m.Success, key + " not kept");
+		return (int)float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	[Fact]
+	public void SurvivalOpensOnceArcadeIsDoneAndStartsWithTheSurvivalCoins()
+	{
+		string prefs = Prefs(ArcadeDone);
+		string output = PlayerRun.Run(Start("", new string('\n', 25)), "", prefs);
+		File.Delete(prefs);
+		string[] f = output.Split("\nscene ");
+		Assert.Matches("\"Start\"\n", f[4]);
+		Assert.DoesNotContain("unlock", f[4]);
+		Assert.Contains("\"Survival - Easy\"", f.Last(x => x.StartsWith("5 ")));
+		Assert.StartsWith("6 ", f.Last());
+		Assert.Contains("GUIText gui_coins \"1000\"", f.Last());
+		Assert.Contains("Game_New Survival_Easy", PlayerRun.Log);
+		Assert.DoesNotContain("  error ", output);
+	}
+
+	// On Hard the first checkpoint (13 s in) keeps at least four waves past the count's start of 100, every template
+	// used (the group's second one only through its first), and the planes' weapon stepped twice on their first use.
+	[Fact]
+	public void WavesComeFromTheTemplatesByTheirRules()
+	{
+		string prefs = Prefs(ArcadeDone);
+		string output = PlayerRun.Run(Start("\nclick Hard") + "\nclick Resume\nframes 420", "", prefs);
+		Assert.Contains("\"Checkpoint\"", PlayerRun.Last(output));
+		Assert.True(Key(prefs, "swavescnt") >= 104);
+		for (int i = 0; i < 3; i++)
+			Assert.Equal(1, Key(prefs, "sattwu" + i));
+		Assert.Equal(2, Key(prefs, "sattaswt1"));
+		Assert.Equal(2, Key(prefs, "sattaswt2"));
+		File.Delete(prefs);
+		Assert.DoesNotContain("  error ", output);
+	}
+
+	// A checkpoint keeps the wave count and the templates; Continue in Survival loads them, so the second checkpoint
+	// counts on from the first (a fresh count would be back near 105). Continued from there with a life bought in the
+	// shop, the level end shows "Mission Completed", drops the boss's coins, keeps the result under Survival's keys
+	// (Arcade's kill percentage stays), completes the mission's Survival achievement and brings the victory scene.
+	[Fact]
+	public void CheckpointsKeepTheWavesContinueLoadsThemAndTheLevelEndBringsVictory()
+	{
+		string prefs = Prefs(ArcadeDone + "i\tkill_percentage_0_0\t90\n");
+		PlayerRun.Run(Start("") + "\nclick Resume\nframes 420", "", prefs);
+		int waves = Key(prefs, "swavescnt");
+		Assert.Equal(6, Key(prefs, "level_ix_survival"));
+		PlayerRun.Run(Continue + "\nclick Resume\nframes 450", "", prefs);
+		Assert.True(Key(prefs, "swavescnt") >= waves + 4);
+		Assert.Equal(420, Key(prefs, "camera_pos_z_survival") / 10 * 10);
+		string output = PlayerRun.Run(Continue + "\nclick Lifes   600\nclick Resume\nframes 850\nframes 250\nframes 150", "", prefs);
+		string[] f = output.Split("\nscene ");
+		int coins = int.Parse(Regex.Match(f[f.Length - 3], "gui_coins \"(\\d+)\"").Groups[1].Value);
+		Assert.Contains("GUIText gui_info_text \"Mission Completed\"", f[f.Length - 3]);
+		Assert.True(int.Parse(Regex.Match(f[f.Length - 2], "gui_coins \"(\\d+)\"").Groups[1].Value) > coins);
+		Assert.StartsWith("26 ", f.Last());
+		Assert.Contains("\"Mission Completed\"", f.Last());
+		Assert.Equal(7, Key(prefs, "level_ix_survival"));
+		Assert.True(Key(prefs, "kill_percentage_0_0_survival") > 0);
+		Assert.Equal(90, Key(prefs, "kill_percentage_0_0"));
+		Assert.Equal(1, Key(prefs, "ach_0_1_0"));
+		File.Delete(prefs);
+		Assert.DoesNotContain("  error ", output);
+	}
+}
