@@ -96,4 +96,32 @@ public class SurvivalJobTests
 		File.Delete(prefs);
 		Assert.DoesNotContain("  error ", output);
 	}
+
+	// On a desktop, with Arcade's result of mission 1 (globals.SaveHighScores) and a checkpoint of Arcade's mission 3
+	// (player_controller.SaveCheckpointStatic(false)) kept as the game writes them: the mission select shows each mode's
+	// own result, a Survival checkpoint is kept under its own keys, and Continue still loads Arcade's mission 3 with
+	// Arcade's coins and score.
+	[Fact]
+	public void SurvivalResultsAndCheckpointsAreKeptApartFromArcades()
+	{
+		string prefs = Prefs("i\tVersionCode\t2\ni\tMissionUnlockedIx\t10\ni\tscore_0_0\t500\ni\tkill_percentage_0_0\t90\ni\tlevel_ix\t10\ni\tdifficulty\t0\n"
+			+ "f\tcamera_pos_z\t204\nf\tplayer_health\t100\ni\tplayer_lifes_cnt\t3\ni\tplayer_score\t2500\ni\tplayer_coins\t2000\n");
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Survival\nclick Arcade\nclick Survival\nclick Start\nframes 6"
+			+ "\ntap 640 360\nframes 6\ntap 640 360\nframes 20\nclick Resume\nframes 420\nkey Escape\nframes 3\nclick Exit to menu\nframes 30"
+			+ "\nclick Continue\nclick Arcade\nclick Continue\nframes 40", "--platform LinuxPlayer --screen 1280x720", prefs);
+		string[] f = output.Split("\nscene ");
+		Assert.DoesNotContain("Kill Percentage: 90%", f[4]);
+		Assert.Contains("\"Score: 500       Kill Percentage: 90%\"\n", f[5]);
+		Assert.Contains("Button (642,135 237x75) \"Survival\"\n", f[f.Length - 3]);
+		Assert.StartsWith("10 ", f.Last());
+		Assert.Contains("\"Mission 3 - Siberian Taiga\"", f.Last());
+		Assert.Contains("GUIText gui_score \"2500\"\n  GUIText gui_coins \"2000\"", f.Last());
+		Assert.Equal(10, Key(prefs, "level_ix"));
+		Assert.Equal(204, Key(prefs, "camera_pos_z"));
+		Assert.Equal(6, Key(prefs, "level_ix_survival"));
+		Assert.True(Key(prefs, "camera_pos_z_survival") > 0);
+		Assert.True(Key(prefs, "stats_spawned_survival") > 0);
+		File.Delete(prefs);
+		Assert.DoesNotContain("  error ", output);
+	}
 }
