@@ -110,7 +110,9 @@ namespace UnityEngine
 			Step step = s_steps.Dequeue();
 			Vector2 at = new Vector2(step.point.x, Screen.height - step.point.y);
 			Vector2 delta = step.phase == TouchPhase.Began ? Vector2.zero : new Vector2(at.x - s_mouse.x, at.y - s_mouse.y);
-			s_touches = new[] { new Touch { position = at, deltaPosition = delta, phase = step.phase, tapCount = 1 } };
+			// A desktop has a mouse and no touch screen.
+			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
+				s_touches = new[] { new Touch { position = at, deltaPosition = delta, phase = step.phase, tapCount = 1 } };
 			s_mouse = new Vector3(at.x, at.y, 0);
 			s_mouseDown = step.phase == TouchPhase.Began;
 			s_mouseUp = step.phase == TouchPhase.Ended;
