@@ -4,20 +4,14 @@
 // about 480 and are passed at 720, checkpoint 2 comes at 840, then the boss, and victory at about 1710.
 using System;
 using System.Collections.Concurrent;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
 public class ArcadePlayJobTests
 {
-	const string Play = "\nclick New Game\nframes 20\nclick Start\nframes 6\ntap 240 400\nframes 6\ntap 240 400\nframes 20", Start = PlayerRun.Boot + Play;
+	const string Start = PlayerRun.Boot + PlayerRun.NewGame;
 	const string Desktop = "--platform LinuxPlayer --screen 1280x720";
-
-	static string[] Frames(string output)
-	{
-		return output.Split("\nscene ");
-	}
 
 	static string Printed(string frame, string name)
 	{
@@ -27,11 +21,6 @@ public class ArcadePlayJobTests
 	static int Frame(string frame)
 	{
 		return int.Parse(Regex.Match(frame, "frame (\\d+)").Groups[1].Value);
-	}
-
-	static string Pref(string prefs, string key)
-	{
-		return Regex.Match(prefs, "\n[if]\t" + key + "\t([^\n]+)\n").Groups[1].Value;
 	}
 
 	// The HUD's quads drawn in a frame, as (x, y, w, h).
@@ -62,11 +51,8 @@ public class ArcadePlayJobTests
 	// The mission flown on a phone without a hand on the controls, from the paused start to victory: the output,
 	// and the PlayerPrefs the run left.
 	static readonly Lazy<Tuple<string, string>> s_hands_off = new Lazy<Tuple<string, string>>(() => {
-		string prefs = PlayerRun.NewPrefs();
-		string output = PlayerRun.Run(Start + "\nframes 300\nclick Resume" + string.Concat(Enumerable.Repeat("\nframes 30", 60)), "", prefs);
-		string saved = File.ReadAllText(prefs);
-		File.Delete(prefs);
-		return Tuple.Create(output, saved);
+		string output = PlayerRun.Run(Start + "\nframes 300\nclick Resume" + string.Concat(Enumerable.Repeat("\nframes 30", 60)));
+		return Tuple.Create(output, PlayerRun.Saved);
 	});
 
 	// The mission opens paused with its pause menu; nothing moves until Resume, then the camera reaches checkpoint 1
@@ -74,7 +60,7 @@ public class ArcadePlayJobTests
 	[Fact]
 	public void TheMissionStartsPausedAndResumeStartsPlay()
 	{
-		string[] f = Frames(s_hands_off.Value.Item1);
+		string[] f = PlayerRun.Frames(s_hands_off.Value.Item1);
 		int menu = Array.FindIndex(f, x => x.StartsWith("6 "));
 		Assert.Contains("\"Mission 1 - Green Valley\"", f[menu]);
 		Assert.Contains("\"Resume\"", f[menu + 1]);
@@ -93,7 +79,7 @@ public class ArcadePlayJobTests
 	static string Fly(string type, string args, string hold, string first, string steer, string bomb)
 	{
 		string settings = type == "" ? "" : "\nclick Settings\nclick " + type + "\nclick Back";
-		return s_flights.GetOrAdd(type + args, _ => PlayerRun.Run(PlayerRun.Boot + settings + Play + "\nclick Resume\n" + first + "\n" + hold + " 480\n" + steer
+		return s_flights.GetOrAdd(type + args, _ => PlayerRun.Run(PlayerRun.Boot + settings + PlayerRun.NewGame + "\nclick Resume\n" + first + "\n" + hold + " 480\n" + steer
 			+ "\n" + hold + " 150\n" + bomb + "\n" + hold + " 5\n" + hold + " 100", args));
 	}
 
@@ -108,7 +94,7 @@ public class ArcadePlayJobTests
 	public void ThePlaneFliesWhereItsControlsSteerAndFiresCannonsAndBombs(string type, string args, string hold, string first, string steer, string bomb)
 	{
 		string output = Fly(type, args, hold, first, steer, bomb);
-		string[] f = Frames(output);
+		string[] f = PlayerRun.Frames(output);
 		Assert.StartsWith("6 ", f[f.Length - 6]);
 		Assert.InRange(int.Parse(Printed(f[f.Length - 6], "gui_score")) % 100, 0, 10);
 		Assert.Equal(20, int.Parse(Printed(f[f.Length - 4], "gui_score")) % 100);
@@ -126,7 +112,7 @@ public class ArcadePlayJobTests
 	[Fact]
 	public void EnemiesComeFireAndFallAndTheirLastLeavesItsBonus()
 	{
-		string[] f = Frames(s_hands_off.Value.Item1);
+		string[] f = PlayerRun.Frames(s_hands_off.Value.Item1);
 		string prefs = s_hands_off.Value.Item2;
 		int cp1 = Array.FindIndex(f, x => x.Contains("\"Checkpoint\"")), cp2 = Array.FindIndex(f, cp1 + 5, x => x.Contains("\"Checkpoint\""));
 		Assert.Equal("0", Printed(f[cp1], "gui_score"));
@@ -134,11 +120,11 @@ public class ArcadePlayJobTests
 		Assert.Equal("10", Printed(f[cp2], "gui_score"));
 		Assert.InRange(HealthBar(f[cp2]), 1, 40);
 		Assert.Contains(f.Skip(cp2), x => HealthBar(x) > HealthBar(f[cp2]) + 20);
-		Assert.Equal("10", Pref(prefs, "stats_spawned"));
-		Assert.InRange(int.Parse(Pref(prefs, "stats_destroyed")), 5, 10);
-		Assert.Equal("1", Pref(prefs, "stats_killed_ET_TURRET"));
-		Assert.NotEqual("0", Pref(prefs, "stats_killed_ET_FORMATION"));
-		Assert.Equal("1", Pref(prefs, "wu"));
+		Assert.Equal("10", PlayerRun.Pref(prefs, "stats_spawned"));
+		Assert.InRange(int.Parse(PlayerRun.Pref(prefs, "stats_destroyed")), 5, 10);
+		Assert.Equal("1", PlayerRun.Pref(prefs, "stats_killed_ET_TURRET"));
+		Assert.NotEqual("0", PlayerRun.Pref(prefs, "stats_killed_ET_FORMATION"));
+		Assert.Equal("1", PlayerRun.Pref(prefs, "wu"));
 	}
 
 	// Picked up: the turret's charge of rockets shows its counter and is kept, the health pack shortens the health
@@ -147,16 +133,16 @@ public class ArcadePlayJobTests
 	[Fact]
 	public void BonusesPickedUpDoWhatTheyAreForAndTheHudShowsIt()
 	{
-		string[] f = Frames(s_hands_off.Value.Item1);
+		string[] f = PlayerRun.Frames(s_hands_off.Value.Item1);
 		string prefs = s_hands_off.Value.Item2;
 		int cp1 = Array.FindIndex(f, x => x.Contains("\"Checkpoint\"")), cp2 = Array.FindIndex(f, cp1 + 5, x => x.Contains("\"Checkpoint\""));
 		Assert.Equal(0, Counters(f[cp1]));
 		Assert.Equal(1, Counters(f[cp2]));
-		Assert.Equal("1", Pref(prefs, "sw_rockets"));
+		Assert.Equal("1", PlayerRun.Pref(prefs, "sw_rockets"));
 		Assert.Contains(Enumerable.Range(cp2, f.Length - cp2 - 1), i => HealthBar(f[i]) > 0 && HealthBar(f[i + 1]) > 0 && HealthBar(f[i + 1]) < HealthBar(f[i]) - 20);
-		Assert.Equal("4", Pref(prefs, "player_lifes_cnt"));
+		Assert.Equal("4", PlayerRun.Pref(prefs, "player_lifes_cnt"));
 		Assert.InRange(int.Parse(Printed(f.Last(x => x.StartsWith("6 ")), "gui_coins")), 400, 2000);
-		string[] steered = Frames(Fly("Touch", "", "frames", "", "drag 240 700 300 600 10", "tap 43 757"));
+		string[] steered = PlayerRun.Frames(Fly("Touch", "", "frames", "", "drag 240 700 300 600 10", "tap 43 757"));
 		Assert.Equal("120", Printed(steered[steered.Length - 4], "gui_score"));
 	}
 
@@ -167,24 +153,22 @@ public class ArcadePlayJobTests
 	[Fact]
 	public void SpecialWeaponsChargedInTheShopFireByTapOrKeyAndDoTheirWork()
 	{
-		string prefs = PlayerRun.NewPrefs();
-		string[] f = Frames(PlayerRun.Run(Start + "\nclick Timewarp   150\nclick SuperRockets   150\nclick Resume\nframes 640\ntap 437 757\nframes 80\ntap 437 671"
-			+ string.Concat(Enumerable.Repeat("\nframes 10", 25)), "", prefs));
-		string saved = File.ReadAllText(prefs);
-		File.Delete(prefs);
+		string[] f = PlayerRun.Frames(PlayerRun.Run(Start + "\nclick Timewarp   150\nclick SuperRockets   150\nclick Resume\nframes 640\ntap 437 757\nframes 80\ntap 437 671"
+			+ string.Concat(Enumerable.Repeat("\nframes 10", 25))));
+		string saved = PlayerRun.Saved;
 		int menu = Array.FindIndex(f, x => x.StartsWith("6 "));
 		Assert.Equal(0, Counters(f[menu]));
 		Assert.Equal(2, Counters(f[menu + 3]));
 		Assert.Equal(1, Counters(f[menu + 5]));
 		Assert.Equal(1, Counters(f[menu + 7]));
-		Assert.True(int.Parse(Pref(saved, "stats_destroyed")) > int.Parse(Pref(s_hands_off.Value.Item2, "stats_destroyed")));
-		string[] h = Frames(s_hands_off.Value.Item1);
+		Assert.True(int.Parse(PlayerRun.Pref(saved, "stats_destroyed")) > int.Parse(PlayerRun.Pref(s_hands_off.Value.Item2, "stats_destroyed")));
+		string[] h = PlayerRun.Frames(s_hands_off.Value.Item1);
 		int resume = Frame(h.First(x => x.StartsWith("6 ") && !x.Contains("\"Resume\""))), r = Frame(f[menu + 3]);
 		int cp2 = Frame(h.First(x => x.Contains("\"Checkpoint\"") && Frame(x) - resume > 600)) - resume;
 		Assert.DoesNotContain("Checkpoint", f.First(x => Frame(x) >= r + cp2));
 		Assert.Contains(f, x => x.Contains("\"Checkpoint\"") && Frame(x) > r + cp2);
 
-		f = Frames(PlayerRun.Run(Start + "\nclick Shield   150\nclick Lightning   150\nclick Resume\ntap 640 600\nframes 400\ndrag 640 360 740 360 30\nframes 170\nkey Alpha3\nframes 180", Desktop));
+		f = PlayerRun.Frames(PlayerRun.Run(Start + "\nclick Shield   150\nclick Lightning   150\nclick Resume\ntap 640 600\nframes 400\ndrag 640 360 740 360 30\nframes 170\nkey Alpha3\nframes 180", Desktop));
 		Assert.Equal(2, Counters(f[f.Length - 5]));
 		Assert.Equal(1, Counters(f[f.Length - 4]));
 		Assert.Equal(0, HealthBar(f[f.Length - 3], 75));

@@ -9,26 +9,8 @@ using Xunit;
 
 public class ArcadeProgressJobTests
 {
-	const string Load = PlayerRun.Boot + "\nclick Continue\nclick Continue\nframes 40";
-
 	// The level's checkpoints are at z 200 and 420; a save made in portrait at the second one holds z 424.
-	static string Save(int camera_z, string more)
-	{
-		return "i\tlevel_ix\t6\nf\tplayer_health\t100\ni\ttutorial_views_cnt3\t1\nf\tcamera_pos_z\t" + camera_z + "\n" + more;
-	}
-
-	static string Run(string script, string prefs_text, string args = "")
-	{
-		string prefs = PlayerRun.NewPrefs();
-		File.WriteAllText(prefs, prefs_text);
-		try { return PlayerRun.Run(script, args, prefs); }
-		finally { File.Delete(prefs); }
-	}
-
-	static string[] Frames(string output)
-	{
-		return output.Split("\nscene ");
-	}
+	const string Load = PlayerRun.Boot + PlayerRun.Continue;
 
 	// With 650 coins the shop sells the cannon for 300 and, with 350 left, refuses the turret at 400; Resume plays on.
 	// On a phone a tap beside the HUD's top strip does nothing, a tap on it pauses, and so does Menu; on a desktop
@@ -38,9 +20,9 @@ public class ArcadeProgressJobTests
 	[InlineData("--platform WindowsPlayer --screen 1280x720", "key Escape")]
 	public void PauseMenuShopSellsForCoinsResumesAndExits(string args, string pauses)
 	{
-		string output = Run(Load + "\nclick Cannon   300\nclick Turret   400\nclick Resume\nframes 30\n" + pauses + "\nclick Exit to menu\nframes 40",
-			Save(200, "i\tplayer_coins\t650\n"), args);
-		string[] f = Frames(output);
+		string output = PlayerRun.Run(Load + "\nclick Cannon   300\nclick Turret   400\nclick Resume\nframes 30\n" + pauses + "\nclick Exit to menu\nframes 40",
+			args, seed: PlayerRun.Save(6, 200, "i\tplayer_coins\t650\n"));
+		string[] f = PlayerRun.Frames(output);
 		Assert.Contains("\"Coins: 650\"", f[4]);
 		Assert.Contains("\"Coins: 350\"", f[5]);
 		Assert.Matches("\"Turret   400\" disabled\n", f[5]);
@@ -65,9 +47,9 @@ public class ArcadeProgressJobTests
 	public void EnemyFireCostsLivesUntilGameOverWhoseRetryAndExitWork()
 	{
 		string play = "\nclick Resume" + string.Concat(Enumerable.Repeat("\nframes 30", 30));
-		string output = Run(Load + play + "\nclick Retry\nframes 40" + play + "\nclick Exit to menu\nframes 40",
-			Save(424, "i\tdifficulty\t2\ni\tplayer_lifes_cnt\t2\ni\tplayer_score\t5000\n"));
-		string[] f = Frames(output);
+		string output = PlayerRun.Run(Load + play + "\nclick Retry\nframes 40" + play + "\nclick Exit to menu\nframes 40",
+			seed: PlayerRun.Save(6, 424, "i\tdifficulty\t2\ni\tplayer_lifes_cnt\t2\ni\tplayer_score\t5000\n"));
+		string[] f = PlayerRun.Frames(output);
 		int hit = Array.FindIndex(f, x => s_health_bar.IsMatch(x)), over = Array.FindIndex(f, x => x.StartsWith("25 "));
 		Assert.InRange(Array.FindIndex(f, hit, x => !s_health_bar.IsMatch(x)), hit + 1, over - 1);
 		Assert.Contains("\"Game Over\"", f[over]);
@@ -87,16 +69,15 @@ public class ArcadeProgressJobTests
 	[Fact]
 	public void ACheckpointPassedKeepsScoreCoinsLivesAndUpgradesForContinue()
 	{
-		string prefs = PlayerRun.NewPrefs();
-		File.WriteAllText(prefs, Save(200, "i\tplayer_coins\t2000\ni\tplayer_score\t5000\n"));
+		string prefs = PlayerRun.NewPrefs(PlayerRun.Save(6, 200, "i\tplayer_coins\t2000\ni\tplayer_score\t5000\n"));
 		string first = PlayerRun.Run(Load + "\nclick Cannon   300\nclick Cannon   300\nclick Lifes   600\nclick Shield   150\nclick Resume\nframes 460", "", prefs);
-		string saved = File.ReadAllText(prefs);
+		string saved = PlayerRun.Saved;
 		string again = PlayerRun.Last(PlayerRun.Run(Load, "", prefs));
 		File.Delete(prefs);
 		Assert.Contains("GUIText gui_info_text \"Checkpoint\"", PlayerRun.Last(first));
 		Assert.Matches("\nf\tcamera_pos_z\t42\\d", saved);
 		Assert.Contains("i\tsw_shield\t1\n", saved);
-		string coins = Regex.Match(saved, "\ni\tplayer_coins\t(\\d+)\n").Groups[1].Value, score = Regex.Match(saved, "\ni\tplayer_score\t(\\d+)\n").Groups[1].Value;
+		string coins = PlayerRun.Pref(saved, "player_coins"), score = PlayerRun.Pref(saved, "player_score");
 		Assert.True(int.Parse(coins) > 500, coins);
 		Assert.StartsWith("scene 6 ", again);
 		Assert.Contains("\"Coins: " + coins + "\"", again);
@@ -113,9 +94,9 @@ public class ArcadeProgressJobTests
 	[Fact]
 	public void VictoryShowsTheResultAndContinueOpensTheNextMissionNowUnlocked()
 	{
-		string output = Run(Load + "\nclick Resume\nframes 900\nclick Continue\nframes 40\nclick Exit to menu\nframes 40\nclick New Game\nframes 20"
-			+ "\ndrag 240 500 240 300 10\nframes 20", Save(424, "i\tplayer_score\t5000\ni\tstats_mission_score\t120\n"));
-		string[] f = Frames(output);
+		string output = PlayerRun.Run(Load + "\nclick Resume\nframes 900\nclick Continue\nframes 40\nclick Exit to menu\nframes 40\nclick New Game\nframes 20"
+			+ "\ndrag 240 500 240 300 10\nframes 20", seed: PlayerRun.Save(6, 424, "i\tplayer_score\t5000\ni\tstats_mission_score\t120\n"));
+		string[] f = PlayerRun.Frames(output);
 		Assert.StartsWith("26 ", f[6]);
 		Assert.Contains("\"Mission Completed\"", f[6]);
 		Assert.Contains("\"Score: 120\"", f[6]);

@@ -6,23 +6,10 @@ using Xunit;
 
 public class MenuJobTests
 {
-	// Taps through the tutorial pages that the first start of a mission shows.
-	const string TutorialTaps = "\nframes 6\ntap 240 400\nframes 6\ntap 240 400", Tutorial = TutorialTaps + "\nframes 20";
-
-	static string[] Frames(string output)
-	{
-		return output.Split("\nscene ");
-	}
-
-	static string Prefs(string file)
-	{
-		return File.ReadAllText(file);
-	}
-
 	[Fact]
 	public void BootShowsTheFirstSceneTheSplashesTheLoadingScreenAndTheMenu()
 	{
-		string[] f = Frames(PlayerRun.Run("frames 10\nframes 55\nframes 5\nframes 20"));
+		string[] f = PlayerRun.Frames(PlayerRun.Run("frames 10\nframes 55\nframes 5\nframes 20"));
 		Assert.Matches("^scene 0 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"loading_texture\"", f[0]);
 		Assert.Matches("^1 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"splash_texture_0\"", f[1]);
 		Assert.Matches("^1 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"splash_texture_1\"", f[2]);
@@ -38,7 +25,7 @@ public class MenuJobTests
 	{
 		string[] screens = { "New Game", "High Scores", "Achievements", "Settings" };
 		string script = PlayerRun.Boot + string.Concat(screens.Select(s => "\nclick " + s + "\nframes 3\nclick Back"));
-		string[] f = Frames(PlayerRun.Run(script + "\nclick Exit game\nframes 5", args));
+		string[] f = PlayerRun.Frames(PlayerRun.Run(script + "\nclick Exit game\nframes 5", args));
 		Assert.Equal(3 + 3 * screens.Length, f.Length);
 		Assert.Contains("\"Continue\" disabled", f[1]);
 		string[] titles = { "\"Difficulty\"", "Label \\S+ \\S+ \"High Scores\"", "Label \\S+ \\S+ \"Achievements\"(.*\n)*  Label \\S+ \\S+ \"Victor 1\"", "\"Music volume\"" };
@@ -54,8 +41,8 @@ public class MenuJobTests
 	public void MissionSelectStartsTheChosenMissionThroughItsLoadingScreen()
 	{
 		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Survival\nclick Arcade\ndrag 240 500 240 300 10\nframes 20"
-			+ "\ndrag 240 300 240 500 10\nframes 20\nclick Hard\nclick Start" + TutorialTaps + new string('\n', 25));
-		string[] f = Frames(output);
+			+ "\ndrag 240 300 240 500 10\nframes 20\nclick Hard\nclick Start" + PlayerRun.Page + PlayerRun.Page + new string('\n', 25));
+		string[] f = PlayerRun.Frames(output);
 		Assert.Contains("\"Mission 1 - Green Valley\"", f[3]);
 		Assert.Matches("\"Start\"\n", f[3]);
 		Assert.Contains("\"Complete all missions in Arcade mode to unlock\"", f[4]);
@@ -75,9 +62,9 @@ public class MenuJobTests
 	[Fact]
 	public void ContinueLoadsTheMissionLeftAtACheckpoint()
 	{
-		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Start" + Tutorial + "\nclick Resume\nframes 450"
+		string output = PlayerRun.Run(PlayerRun.Boot + PlayerRun.NewGame + "\nclick Resume\nframes 450"
 			+ "\nkey Escape\nframes 3\nclick Exit to menu\nframes 30\nclick Continue\nframes 3\nclick Continue\nframes 30");
-		string[] f = Frames(output);
+		string[] f = PlayerRun.Frames(output);
 		Assert.Contains("\"Coins: 300\"", f[f.Length - 11]);
 		Assert.Contains("\"Checkpoint\"", f[f.Length - 9]);
 		Assert.Matches("\"Continue\"\n", f[f.Length - 5]);
@@ -100,7 +87,7 @@ public class MenuJobTests
 		PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Relative Touch\ntap 300 296\nclick Joypad\ntap 300 296\nclick Touch\ntap 300 296"
 			+ "\nclick Tilt\ntap 300 346\nclick Calibrate Tilt\ntilt 0 -0.5 -0.8 20\nclick Done\ntap 300 560\ntap 300 643"
 			+ "\nclick Buttons\\nLayout\nclick buttons_layout_list_3\nclick Off\nclick Back\nclick Performance /\\nBattery\ntap 395 321\nclick Back\nclick Back", "", prefs);
-		string saved = Prefs(prefs);
+		string saved = PlayerRun.Saved;
 		string[] keys = { "f\trelative_sensitivity\t1.375", "f\tjoypad_sensitivity\t0.625", "f\ttouch_offset_ratio\t0.125",
 			"i\tcontrolls_type\t1", "f\tcontrolls_sensitivity\t0.1625", "f\tmusic_volume\t0.125", "f\tsound_volume\t0.125",
 			"i\tbuttons_layout\t3", "i\tgraphic_quality_new\t0", "i\tbomb_btn_visible\t0" };
@@ -109,14 +96,14 @@ public class MenuJobTests
 		string zero = saved.Split('\n').Single(l => l.StartsWith("f\tcontrolls_zero_pos\t"));
 		Assert.NotEqual("f\tcontrolls_zero_pos\t-0.5", zero);
 
-		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Buttons\\nLayout\nclick On\nclick Back"
+		string[] f = PlayerRun.Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Buttons\\nLayout\nclick On\nclick Back"
 			+ "\nclick Performance /\\nBattery\nclick Back\nclick Back", "", prefs));
 		Assert.Contains("\"Tilt sensitivity\"", f[2]);
 		Assert.Contains("\"0.163\"", f[2]);
 		Assert.Equal(2, f[2].Split("(278,").Count(x => x.StartsWith("542 180x37) \"0.125\"") || x.StartsWith("625 180x37) \"0.125\"")));
 		// The check mark of layout 3; On differs from the Off that was read, so it is written.
 		Assert.Contains("DrawTexture (375,450 42x47) \"check_mark\"", f[3]);
-		saved = Prefs(prefs);
+		saved = PlayerRun.Saved;
 		File.Delete(prefs);
 		Assert.Contains("i\tbomb_btn_visible\t1\n", saved);
 		foreach (string key in keys.SkipLast(1).Append(zero))
@@ -129,8 +116,8 @@ public class MenuJobTests
 	{
 		string prefs = PlayerRun.NewPrefs(), args = "--platform LinuxPlayer --screen 1280x720";
 		PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\ntap 700 82\ntap 840 162\ntap 700 285\ntap 700 361\ntap 700 474\ntap 700 549\nclick Back", args, prefs);
-		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Back", args, prefs));
-		string saved = Prefs(prefs);
+		string[] f = PlayerRun.Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Settings\nclick Back", args, prefs));
+		string saved = PlayerRun.Saved;
 		File.Delete(prefs);
 		Assert.Contains("HorizontalSlider (678,146 180x33) \"3.635\"\n", f[2]);
 		Assert.Contains("HorizontalSlider (678,345 180x33) \"1.125\"\n", f[2]);
@@ -144,7 +131,7 @@ public class MenuJobTests
 	[Fact]
 	public void AchievementsShowEachOneLockedOrDone()
 	{
-		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Start" + Tutorial + "\nclick Resume\nframes 1700"
+		string output = PlayerRun.Run(PlayerRun.Boot + PlayerRun.NewGame + "\nclick Resume\nframes 1700"
 			+ "\nclick Continue\nframes 40\nclick Exit to menu\nframes 30\nclick Achievements\nframes 3");
 		string list = PlayerRun.Last(output);
 		Assert.StartsWith("scene 3 ", list);
@@ -160,9 +147,9 @@ public class MenuJobTests
 	[Fact]
 	public void HelpStepsThroughItsPagesAndTheFirstStartShowsTheTutorial()
 	{
-		string page = "\nframes 6\ntap 240 400";
-		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Help" + page + page + page + "\nframes 5\nclick New Game\nframes 20\nclick Start"
-			+ page + page + "\nframes 20\nclick Exit to menu\nframes 30\nclick New Game\nframes 20\nclick Start\nframes 3"));
+		string page = PlayerRun.Page;
+		string[] f = PlayerRun.Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Help" + page + page + page + "\nframes 5" + PlayerRun.NewGame
+			+ "\nclick Exit to menu\nframes 30\nclick New Game\nframes 20\nclick Start\nframes 3"));
 		for (int i = 0; i < 3; i++)
 			Assert.Contains("\"help_screen_textures_" + i + "\"", f[2 + 2 * i]);
 		Assert.Contains("\"Tap to continue\"", f[2]);
@@ -179,7 +166,7 @@ public class MenuJobTests
 	[Fact]
 	public void LandscapeButtonSwitchesTheOrientationAndTheWideLayout()
 	{
-		string[] f = Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick New Game\nframes 20\nclick Back"
+		string[] f = PlayerRun.Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick New Game\nframes 20\nclick Back"
 			+ "\nclick Portrait\nframes 40"));
 		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[1]);
 		Assert.Contains("DrawTexture (0,15 800x450) \"background_texture\"", f[3]);
@@ -203,13 +190,12 @@ public class MenuJobTests
 	[Fact]
 	public void AGameOverWithAHighScoreOpensTheNameEntryAndTheTableKeepsTheName()
 	{
-		string prefs = PlayerRun.NewPrefs();
-		File.WriteAllText(prefs, "i\tlevel_ix\t24\ni\tMissionUnlockedIx\t9\nf\tcamera_pos_z\t760\nf\tplayer_health\t100\ni\tplayer_score\t2500\n");
-		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick Back\nclick Continue\nclick Continue" + Tutorial + "\nclick Resume\nframes 200"
+		string prefs = PlayerRun.NewPrefs(PlayerRun.Save(24, 760, "i\tMissionUnlockedIx\t9\ni\tplayer_score\t2500\n"));
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick Back" + PlayerRun.Continue + "\nclick Resume\nframes 200"
 			+ "\nclick Continue\nframes 5\nclick OK\nclick Return to Main Menu\nframes 100\ntype Ace\nclick OK\nclick =Old=", "", prefs);
 		string again = PlayerRun.Last(PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick =Old=", "", prefs));
 		File.Delete(prefs);
-		string[] f = Frames(output);
+		string[] f = PlayerRun.Frames(output);
 		Assert.DoesNotContain("=Old=", f[2]);
 		Assert.Contains("\"New High Score\"", f[f.Length - 3]);
 		Assert.Contains("\"Score: 2500\"", f[f.Length - 3]);

@@ -1,6 +1,5 @@
 // The main menu's online high scores against the score server stand-in: posting the saved totals, the list with
 // the player's rank, a new name; and the view when requests fail.
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -18,12 +17,9 @@ public class OnlineScoreTests
 	public void OnlineRunPostsTheTotalsListsThemAndRenames()
 	{
 		// A mission score saved by an earlier run: 12345 points in mission 1, Arcade, Easy.
-		string prefs = PlayerRun.NewPrefs();
-		File.WriteAllText(prefs, "i\tscore_0_0\t12345\n");
 		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick  Online\ntype Ace Pilot?\nclick OK\nframes 20"
-			+ "\nclick Change name\ntype Red Baron\nclick OK\nframes 20", "--online", prefs);
-		File.Delete(prefs);
-		string[] frames = output.Split("\nscene ");
+			+ "\nclick Change name\ntype Red Baron\nclick OK\nframes 20", "--online", seed: "i\tscore_0_0\t12345\n");
+		string[] frames = PlayerRun.Frames(output);
 		Assert.Equal(11, frames.Length);
 		// The posted total is the table's only row: first in the list and in the footer.
 		Assert.Equal(2, Rows(frames[6], "Ace_Pilot-"));
@@ -35,13 +31,6 @@ public class OnlineScoreTests
 		Assert.DoesNotContain("  error ", output);
 	}
 
-	static void Click(string text)
-	{
-		Rect r = EngineHost.LastGUI.First(g => g.text == text && g.kind == "Button").rect;
-		EngineHost.QueueTap(new Vector2(r.x + r.width / 2, r.y + r.height / 2));
-		TestEngine.Frames(2);
-	}
-
 	[Fact]
 	public void OfflineTheOnlineViewShowsNoRowsAndNoError()
 	{
@@ -51,12 +40,10 @@ public class OnlineScoreTests
 		// A network that looks reachable but where the score host does not answer.
 		TestEngine.Reset();
 		EngineHost.InternetReachable = true;
-		Scenes.Register();
-		EngineHost.Start(0);
-		TestEngine.Frames(90);
-		Click("High Scores");
-		Click(" Online");
-		Click("OK");
+		TestEngine.Boot();
+		TestEngine.Click("High Scores");
+		TestEngine.Click(" Online");
+		TestEngine.Click("OK");
 		TestEngine.Frames(20);
 		string[] texts = EngineHost.LastGUI.Select(g => g.text).ToArray();
 		Assert.Contains("Online High Scores", texts);

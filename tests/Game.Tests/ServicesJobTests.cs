@@ -2,7 +2,6 @@
 // stand-in, ads reaching the AdMob stand-in as the stored settings allow, the end-of-game scene, and the main menu's
 // notification banner with no server.
 using System;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -10,34 +9,17 @@ using Xunit;
 
 public class ServicesJobTests
 {
-	const string c_help = "frames 6\ntap 240 400\nframes 6\ntap 240 400\nframes 6\ntap 240 400\n";
-
-	static string Run(string script, string args, string prefs_text)
-	{
-		string prefs = PlayerRun.NewPrefs();
-		File.WriteAllText(prefs, prefs_text);
-		try { return PlayerRun.Run(script, args, prefs); }
-		finally { File.Delete(prefs); }
-	}
-
 	// Survival on Hard, stored as the mission select leaves it: Help, then a new game to the first mission, offline.
 	[Fact]
 	public void EventsReachFlurryWithTheModeAndDifficultyLabelWhileTheirWebRequestsFailHarmlessly()
 	{
-		string output = Run(PlayerRun.Boot + "\nclick Help\n" + c_help + "frames 5\nclick New Game\nclick Start\n" + c_help + "frames 40", "",
-			"i\tMissionUnlockedIx\t10\ni\tMissionSelectGameMode\t1\ni\tMissionSelectDifficulty\t2\n");
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick Help" + PlayerRun.Page + PlayerRun.Page + PlayerRun.Page + "\nframes 5" + PlayerRun.NewGame + "\nframes 40",
+			"", seed: "i\tMissionUnlockedIx\t10\ni\tMissionSelectGameMode\t1\ni\tMissionSelectDifficulty\t2\n");
 		Assert.StartsWith("scene 6 ", PlayerRun.Last(output));
 		Assert.Contains("FlurryAndroid event Others Help Survival_Hard 1\n", PlayerRun.Log);
 		Assert.Contains("FlurryAndroid event Mission_1 Game_New Survival_Hard 1\n", PlayerRun.Log);
 		Assert.Contains("FlurryAndroid event Mission_1 StartCoins Survival_Hard ", PlayerRun.Log);
 		Assert.DoesNotContain("  error ", output);
-	}
-
-	static void Click(string text)
-	{
-		GUIRecord r = EngineHost.LastGUI.First(g => g.text == text && g.kind != "Label");
-		EngineHost.QueueTap(new Vector2(r.rect.x + r.rect.width / 2, r.rect.y + r.rect.height / 2));
-		TestEngine.Frames(2);
 	}
 
 	// In process, since the ads come on only after the main menu's package check has flagged the build, when the
@@ -57,12 +39,10 @@ public class ServicesJobTests
 		if (settings != null)
 			EngineHost.RegisterWebHost("*", url => url.EndsWith("/notification_a.txt") ? settings : throw new Exception("404"));
 		try {
-			Scenes.Register();
-			EngineHost.Start(0);
-			TestEngine.Frames(90);
-			Click("New Game");
-			Click("Start");
-			for (int i = 0; i < 3; i++) {
+			TestEngine.Boot();
+			TestEngine.Click("New Game");
+			TestEngine.Click("Start");
+			for (int i = 0; i < 2; i++) {
 				TestEngine.Frames(6);
 				EngineHost.QueueTap(new Vector2(240, 400));
 				TestEngine.Frames(2);
@@ -91,18 +71,17 @@ public class ServicesJobTests
 	[Fact]
 	public void EndOfGameSceneCyclesItsArtworkAndItsButtonsDoWhatTheySay()
 	{
-		string output = Run(PlayerRun.Boot + "\nclick Continue\nclick Continue\n" + c_help + "frames 30\nclick Resume\nframes 200\nclick Continue\nframes 5\n"
-			+ "click OK\nclick Rate this app\nframes 130\nclick Continue on higher difficulty\nframes 10", "--online",
-			"i\tlevel_ix\t24\ni\tMissionUnlockedIx\t9\nf\tcamera_pos_z\t760\nf\tplayer_health\t100\n");
-		string[] frames = output.Split("\nscene ");
+		string output = PlayerRun.Run(PlayerRun.Boot + PlayerRun.Continue + "\nclick Resume\nframes 200\nclick Continue\nframes 5\n"
+			+ "click OK\nclick Rate this app\nframes 130\nclick Continue on higher difficulty\nframes 10", "--online", seed: PlayerRun.Save(24, 760, "i\tMissionUnlockedIx\t9\n"));
+		string[] frames = PlayerRun.Frames(output);
 		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_0\"") && f.Contains("\"Survival mode\\nunlocked\""));
 		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\n  opened market://details?id="));
 		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_1\"") && f.Contains("\"Return to Main Menu\""));
 		Assert.StartsWith("5 ", frames.Last());
 		Assert.Contains("\"Arcade - Easy 2\"", frames.Last());
 
-		output = Run(PlayerRun.Boot + "\nclick About\nframes 3\ntap 658 434\nclick Back\nframes 3", "--screen 800x480", "");
-		frames = output.Split("\nscene ");
+		output = PlayerRun.Run(PlayerRun.Boot + "\nclick About\nframes 3\ntap 658 434\nclick Back\nframes 3", "--screen 800x480");
+		frames = PlayerRun.Frames(output);
 		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_1\"") && f.Contains("\"iphone_texture_selected\"")
 			&& f.Contains("\n  opened http://itunes.apple.com/us/app/"));
 		Assert.StartsWith("1 ", frames.Last());
@@ -113,15 +92,12 @@ public class ServicesJobTests
 	[Fact]
 	public void MainMenuShowsNoNotificationBannerWithoutItsServer()
 	{
-		string prefs = PlayerRun.NewPrefs();
-		string output = PlayerRun.Run(PlayerRun.Boot + "\nframes 30", "--online", prefs), menu = PlayerRun.Last(output);
-		string saved = File.ReadAllText(prefs);
-		File.Delete(prefs);
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nframes 30", "--online"), menu = PlayerRun.Last(output);
 		Assert.StartsWith("scene 3 ", menu);
 		Assert.Contains(" \"New Game\"", menu);
 		Assert.DoesNotContain("notification_badge_icon", menu);
 		Assert.DoesNotContain("  error ", output);
-		Assert.DoesNotContain("push_notification_index", saved);
+		Assert.DoesNotContain("push_notification_index", PlayerRun.Saved);
 		Assert.DoesNotContain("Notifications", PlayerRun.Log);
 	}
 }

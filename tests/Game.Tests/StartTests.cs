@@ -19,9 +19,8 @@ public class StartTests
 	[Fact]
 	public void NewGameGoesThroughTheHelpAndTheLoadingScreenToMissionOnePaused()
 	{
-		string help = "frames 6\ntap 240 400\n";
-		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nclick Start\n" + help + help + help + "frames 6" + new string('\n', 12));
-		string[] frames = output.Split("\nscene ");
+		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nclick Start" + PlayerRun.Page + PlayerRun.Page + PlayerRun.Page + "\nframes 6" + new string('\n', 12));
+		string[] frames = PlayerRun.Frames(output);
 		Assert.Contains(frames, f => f.StartsWith("5 ") && f.Contains("\"Mission 1\\nGreen Valley\""));
 		Assert.StartsWith("6 ", frames.Last());
 		Assert.Contains(" \"Resume\"", frames.Last());
@@ -36,8 +35,7 @@ public class StartTests
 	{
 		for (int i = 0; i < 28; i++) {
 			TestEngine.Reset(width, height, platform);
-			Scenes.Register();
-			EngineHost.Start(0);
+			TestEngine.Boot(0);
 			Application.LoadLevel(i);
 			TestEngine.Frames(4);
 			Assert.True(EngineHost.Errors.Count == 0, "scene " + i + ": " + string.Join("\n", EngineHost.Errors));

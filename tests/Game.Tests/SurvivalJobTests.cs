@@ -15,33 +15,25 @@ public class SurvivalJobTests
 	// New Game in Survival (with a difficulty, or "" for Easy), the tutorial pages of the first start, the mission.
 	static string Start(string difficulty, string then = "\nframes 20")
 	{
-		return PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Survival" + difficulty + "\nclick Start\nframes 6\ntap 240 400\nframes 6\ntap 240 400" + then;
+		return PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Survival" + difficulty + "\nclick Start" + PlayerRun.Page + PlayerRun.Page + then;
 	}
 
 	// Continue, the Survival slot, Continue: the mission at its checkpoint, paused in its shop.
 	const string Continue = PlayerRun.Boot + "\nclick Continue\nclick Survival\nclick Continue\nframes 40";
 
-	static string Prefs(string seed)
+	// An int or float key as the last run left it.
+	static int Key(string key)
 	{
-		string file = PlayerRun.NewPrefs();
-		File.WriteAllText(file, seed);
-		return file;
-	}
-
-	static int Key(string file, string key)
-	{
-		Match m = Regex.Match(File.ReadAllText(file), "\n[if]\t" + key + "\t([-0-9.]+)\n");
-		Assert.True(m.Success, key + " not kept");
-		return (int)float.Parse(m.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+		string value = PlayerRun.Pref(PlayerRun.Saved, key);
+		Assert.True(value != "", key + " not kept");
+		return (int)float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	[Fact]
 	public void SurvivalOpensOnceArcadeIsDoneAndStartsWithTheSurvivalCoins()
 	{
-		string prefs = Prefs(ArcadeDone);
-		string output = PlayerRun.Run(Start("", new string('\n', 25)), "", prefs);
-		File.Delete(prefs);
-		string[] f = output.Split("\nscene ");
+		string output = PlayerRun.Run(Start("", new string('\n', 25)), seed: ArcadeDone);
+		string[] f = PlayerRun.Frames(output);
 		Assert.Matches("\"Start\"\n", f[4]);
 		Assert.DoesNotContain("unlock", f[4]);
 		Assert.Contains("\"Survival - Easy\"", f.Last(x => x.StartsWith("5 ")));
@@ -56,15 +48,13 @@ public class SurvivalJobTests
 	[Fact]
 	public void WavesComeFromTheTemplatesByTheirRules()
 	{
-		string prefs = Prefs(ArcadeDone);
-		string output = PlayerRun.Run(Start("\nclick Hard") + "\nclick Resume\nframes 420", "", prefs);
+		string output = PlayerRun.Run(Start("\nclick Hard") + "\nclick Resume\nframes 420", seed: ArcadeDone);
 		Assert.Contains("\"Checkpoint\"", PlayerRun.Last(output));
-		Assert.True(Key(prefs, "swavescnt") >= 104);
+		Assert.True(Key("swavescnt") >= 104);
 		for (int i = 0; i < 3; i++)
-			Assert.Equal(1, Key(prefs, "sattwu" + i));
-		Assert.Equal(2, Key(prefs, "sattaswt1"));
-		Assert.Equal(2, Key(prefs, "sattaswt2"));
-		File.Delete(prefs);
+			Assert.Equal(1, Key("sattwu" + i));
+		Assert.Equal(2, Key("sattaswt1"));
+		Assert.Equal(2, Key("sattaswt2"));
 		Assert.DoesNotContain("  error ", output);
 	}
 
@@ -75,24 +65,24 @@ public class SurvivalJobTests
 	[Fact]
 	public void CheckpointsKeepTheWavesContinueLoadsThemAndTheLevelEndBringsVictory()
 	{
-		string prefs = Prefs(ArcadeDone + "i\tkill_percentage_0_0\t90\n");
+		string prefs = PlayerRun.NewPrefs(ArcadeDone + "i\tkill_percentage_0_0\t90\n");
 		PlayerRun.Run(Start("") + "\nclick Resume\nframes 420", "", prefs);
-		int waves = Key(prefs, "swavescnt");
-		Assert.Equal(6, Key(prefs, "level_ix_survival"));
+		int waves = Key("swavescnt");
+		Assert.Equal(6, Key("level_ix_survival"));
 		PlayerRun.Run(Continue + "\nclick Resume\nframes 450", "", prefs);
-		Assert.True(Key(prefs, "swavescnt") >= waves + 4);
-		Assert.Equal(420, Key(prefs, "camera_pos_z_survival") / 10 * 10);
+		Assert.True(Key("swavescnt") >= waves + 4);
+		Assert.Equal(420, Key("camera_pos_z_survival") / 10 * 10);
 		string output = PlayerRun.Run(Continue + "\nclick Lifes   600\nclick Resume\nframes 850\nframes 250\nframes 150", "", prefs);
-		string[] f = output.Split("\nscene ");
+		string[] f = PlayerRun.Frames(output);
 		int coins = int.Parse(Regex.Match(f[f.Length - 3], "gui_coins \"(\\d+)\"").Groups[1].Value);
 		Assert.Contains("GUIText gui_info_text \"Mission Completed\"", f[f.Length - 3]);
 		Assert.True(int.Parse(Regex.Match(f[f.Length - 2], "gui_coins \"(\\d+)\"").Groups[1].Value) > coins);
 		Assert.StartsWith("26 ", f.Last());
 		Assert.Contains("\"Mission Completed\"", f.Last());
-		Assert.Equal(7, Key(prefs, "level_ix_survival"));
-		Assert.True(Key(prefs, "kill_percentage_0_0_survival") > 0);
-		Assert.Equal(90, Key(prefs, "kill_percentage_0_0"));
-		Assert.Equal(1, Key(prefs, "ach_0_1_0"));
+		Assert.Equal(7, Key("level_ix_survival"));
+		Assert.True(Key("kill_percentage_0_0_survival") > 0);
+		Assert.Equal(90, Key("kill_percentage_0_0"));
+		Assert.Equal(1, Key("ach_0_1_0"));
 		File.Delete(prefs);
 		Assert.DoesNotContain("  error ", output);
 	}
@@ -104,24 +94,23 @@ public class SurvivalJobTests
 	[Fact]
 	public void SurvivalResultsAndCheckpointsAreKeptApartFromArcades()
 	{
-		string prefs = Prefs("i\tVersionCode\t2\ni\tMissionUnlockedIx\t10\ni\tscore_0_0\t500\ni\tkill_percentage_0_0\t90\ni\tlevel_ix\t10\ni\tdifficulty\t0\n"
-			+ "f\tcamera_pos_z\t204\nf\tplayer_health\t100\ni\tplayer_lifes_cnt\t3\ni\tplayer_score\t2500\ni\tplayer_coins\t2000\n");
+		string seed = "i\tVersionCode\t2\ni\tMissionUnlockedIx\t10\ni\tscore_0_0\t500\ni\tkill_percentage_0_0\t90\ni\tlevel_ix\t10\ni\tdifficulty\t0\n"
+			+ "f\tcamera_pos_z\t204\nf\tplayer_health\t100\ni\tplayer_lifes_cnt\t3\ni\tplayer_score\t2500\ni\tplayer_coins\t2000\n";
 		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nframes 20\nclick Survival\nclick Arcade\nclick Survival\nclick Start\nframes 6"
 			+ "\ntap 640 360\nframes 6\ntap 640 360\nframes 20\nclick Resume\nframes 420\nkey Escape\nframes 3\nclick Exit to menu\nframes 30"
-			+ "\nclick Continue\nclick Arcade\nclick Continue\nframes 40", "--platform LinuxPlayer --screen 1280x720", prefs);
-		string[] f = output.Split("\nscene ");
+			+ "\nclick Continue\nclick Arcade\nclick Continue\nframes 40", "--platform LinuxPlayer --screen 1280x720", seed: seed);
+		string[] f = PlayerRun.Frames(output);
 		Assert.DoesNotContain("Kill Percentage: 90%", f[4]);
 		Assert.Contains("\"Score: 500       Kill Percentage: 90%\"\n", f[5]);
 		Assert.Contains("Button (642,135 237x75) \"Survival\"\n", f[f.Length - 3]);
 		Assert.StartsWith("10 ", f.Last());
 		Assert.Contains("\"Mission 3 - Siberian Taiga\"", f.Last());
 		Assert.Contains("GUIText gui_score \"2500\"\n  GUIText gui_coins \"2000\"", f.Last());
-		Assert.Equal(10, Key(prefs, "level_ix"));
-		Assert.Equal(204, Key(prefs, "camera_pos_z"));
-		Assert.Equal(6, Key(prefs, "level_ix_survival"));
-		Assert.True(Key(prefs, "camera_pos_z_survival") > 0);
-		Assert.True(Key(prefs, "stats_spawned_survival") > 0);
-		File.Delete(prefs);
+		Assert.Equal(10, Key("level_ix"));
+		Assert.Equal(204, Key("camera_pos_z"));
+		Assert.Equal(6, Key("level_ix_survival"));
+		Assert.True(Key("camera_pos_z_survival") > 0);
+		Assert.True(Key("stats_spawned_survival") > 0);
 		Assert.DoesNotContain("  error ", output);
 	}
 }

@@ -1,7 +1,8 @@
-// Runs the engine stand-in in the test process: a fresh engine with its own PlayerPrefs file, scenes (the mission as
-// the program builds it), frames, clicks.
+// Runs the engine stand-in in the test process: a fresh engine with its own PlayerPrefs file, scenes (the player's
+// table, or the mission as the program builds it), frames, clicks.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 static class TestEngine
@@ -12,7 +13,7 @@ static class TestEngine
 	public static void Reset(int width = 480, int height = 800, RuntimePlatform platform = RuntimePlatform.Android)
 	{
 		if (s_prefs != null) File.Delete(s_prefs);
-		s_prefs = Path.Combine(Path.GetTempPath(), "playerprefs-" + Guid.NewGuid().ToString("N"));
+		s_prefs = PlayerRun.NewPrefs();
 		Environment.SetEnvironmentVariable("PLAYERPREFS", s_prefs);
 		EngineHost.Reset();
 		EngineHost.SetScreen(width, height);
@@ -42,15 +43,19 @@ static class TestEngine
 		return player_controller.s_instance;
 	}
 
-	// Clicks the middle of the control drawn with this text in the last frame; the next frame answers.
+	// The player's scene table started at scene 0, run for frames (PlayerRun.Boot's 90 reach the main menu).
+	public static void Boot(int frames = 90)
+	{
+		Scenes.Register();
+		EngineHost.Start(0);
+		Frames(frames);
+	}
+
+	// Taps the middle of the control drawn with this text in the last frame, as the player's click does.
 	public static void Click(string text)
 	{
-		foreach (GUIRecord r in EngineHost.LastGUI)
-			if (r.text == text) {
-				EngineHost.QueueClick(new Vector2(r.rect.x + r.rect.width / 2, r.rect.y + r.rect.height / 2));
-				Frames(1);
-				return;
-			}
-		throw new Exception("nothing drawn as " + text);
+		GUIRecord r = EngineHost.LastGUI.First(g => g.text == text && g.kind != "Label");
+		EngineHost.QueueTap(new Vector2(r.rect.x + r.rect.width / 2, r.rect.y + r.rect.height / 2));
+		Frames(2);
 	}
 }
