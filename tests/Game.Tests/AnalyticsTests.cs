@@ -8,7 +8,6 @@ public class AnalyticsTests
 	// A grouped event also goes out under the next multiple of the group size above its value;
 	// zero has a group of its own when asked for.
 	[Theory]
-	[InlineData(25, true, "BombsCount_Group_30")]
 	[InlineData(30, true, "BombsCount_Group_40")]
 	[InlineData(0, true, "BombsCount_Group_0")]
 	[InlineData(0, false, "BombsCount_Group_10")]

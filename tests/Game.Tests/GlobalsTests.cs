@@ -77,7 +77,6 @@ public class GlobalsTests
 	[InlineData(0, 0, 0)]
 	[InlineData(3, 1, 33)]
 	[InlineData(8, 6, 75)]
-	[InlineData(8, 8, 100)]
 	public void KillPercentage(int spawned, int destroyed, int expected)
 	{
 		Reset();

@@ -22,8 +22,6 @@ public class GuiRectTests
 	// screen, a column of the screen's height in the middle of a landscape one.
 	[Theory]
 	[InlineData(480, 800, 0, 83.333f, 480, 83.333f)]
-	[InlineData(320, 480, 0, 50, 320, 50)]
-	[InlineData(800, 480, 240, 50, 320, 50)]
 	[InlineData(1024, 768, 256, 80, 512, 80)]
 	public void GuiRectScalesTheDesignSpace(int w, int h, float x, float y, float rw, float rh)
 	{

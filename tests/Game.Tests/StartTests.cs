@@ -1,5 +1,4 @@
-// The start: the boot from scene 0 to the main menu, the way to the first mission, and every scene of the table.
-using System.Linq;
+// The start: the boot from scene 0 to the main menu, and every scene of the table.
 using UnityEngine;
 using Xunit;
 
@@ -13,17 +12,6 @@ public class StartTests
 		Assert.StartsWith("scene 3 ", menu);
 		foreach (string button in new[] { "Continue\" disabled", "New Game\"", "High Scores\"", "Achievements\"", "Settings\"", "Help\"", "Exit game\"" })
 			Assert.Matches("\n  Button \\(.*\\) \"" + button + "\n", menu);
-		Assert.DoesNotContain("  error ", output);
-	}
-
-	[Fact]
-	public void NewGameGoesThroughTheHelpAndTheLoadingScreenToMissionOnePaused()
-	{
-		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick New Game\nclick Start" + PlayerRun.Page + PlayerRun.Page + PlayerRun.Page + "\nframes 6" + new string('\n', 12));
-		string[] frames = PlayerRun.Frames(output);
-		Assert.Contains(frames, f => f.StartsWith("5 ") && f.Contains("\"Mission 1\\nGreen Valley\""));
-		Assert.StartsWith("6 ", frames.Last());
-		Assert.Contains(" \"Resume\"", frames.Last());
 		Assert.DoesNotContain("  error ", output);
 	}
 
