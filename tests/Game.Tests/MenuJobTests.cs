@@ -2,6 +2,7 @@
 // Continue, settings, high scores with the name entry, achievements, help and the tutorial, the orientation.
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 public class MenuJobTests
@@ -179,10 +180,6 @@ public class MenuJobTests
 		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[10]);
 	}
 
-	// The rows of the ten-row table from "9." on: the ninth and the last.
-	const string LastRows = "\"9.\"\n  Label (75,510 300x42) \"Ace\"\n  Label (345,510 120x42) \"2500\"\n  Label (15,555 45x42) \"10.\"\n"
-		+ "  Label (75,555 300x42) \"AirAttack\"\n  Label (345,555 120x42) \"2000\"\n";
-
 	// A game over by lost lives takes far more enemy fire than the level has, so the game is ended the other way that
 	// sets the game-over flag: a saved game near the end of the last mission (its checkpoint kept a total score of
 	// 2500) is won, and the end-of-game screen returns to the menu. The name entry puts the name into the table of
@@ -200,9 +197,13 @@ public class MenuJobTests
 		Assert.Contains("\"New High Score\"", f[f.Length - 3]);
 		Assert.Contains("\"Score: 2500\"", f[f.Length - 3]);
 		Assert.Contains("TextField (75,467 330x83) \"Ace\"", f[f.Length - 3]);
-		Assert.Contains("\"1.\"\n  Label (75,150 300x42) \"AirAttack\"\n  Label (345,150 120x42) \"10000\"\n", f.Last());
-		Assert.Contains(LastRows, f.Last());
-		Assert.Contains(LastRows, again);
+		// The first row holds a placeholder; the ninth the name typed, the last the placeholder of 2000.
+		string placeholder = Regex.Match(f.Last(), "\"1\\.\"\n  Label \\(75,150 300x42\\) (\"[^\"]+\")\n  Label \\(345,150 120x42\\) \"10000\"\n").Groups[1].Value;
+		Assert.NotEqual("", placeholder);
+		string last_rows = "\"9.\"\n  Label (75,510 300x42) \"Ace\"\n  Label (345,510 120x42) \"2500\"\n  Label (15,555 45x42) \"10.\"\n"
+			+ "  Label (75,555 300x42) " + placeholder + "\n  Label (345,555 120x42) \"2000\"\n";
+		Assert.Contains(last_rows, f.Last());
+		Assert.Contains(last_rows, again);
 		Assert.DoesNotContain("  error ", output);
 	}
 }

@@ -1,5 +1,5 @@
-// The jobs of the outside services and the end-of-game screen, run as a player does: analytics reaching the Flurry
-// stand-in, ads reaching the AdMob stand-in as the stored settings allow, the end-of-game scene, and the main menu's
+// The jobs of the outside services and the end-of-game screen, run as a player does: analytics reaching the analytics
+// service stand-in, ads reaching the ad service stand-in as the stored settings allow, the end-of-game scene, and the main menu's
 // notification banner with no server.
 using System;
 using System.Linq;
