@@ -13,7 +13,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool isTrigger;
-		public bool enabled = true;
 
 		public virtual Bounds bounds { get { return new Bounds(transform.position, Vector3.zero); } }
 
@@ -23,20 +22,19 @@ namespace UnityEngine
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center, size = Vector3.one;
+		public Vector3 size = Vector3.one;
 
 		public override Bounds bounds
 		{
 			get {
-				Vector3 s = transform.lossyScale, b = Vector3.Scale(size, s);
-				return new Bounds(transform.position + Vector3.Scale(center, s), new Vector3(Math.Abs(b.x), Math.Abs(b.y), Math.Abs(b.z)));
+				Vector3 b = Vector3.Scale(size, transform.lossyScale);
+				return new Bounds(transform.position, new Vector3(Math.Abs(b.x), Math.Abs(b.y), Math.Abs(b.z)));
 			}
 		}
 	}
 
 	public class SphereCollider : Collider
 	{
-		public Vector3 center;
 		public float radius = 0.5f;
 
 		internal override float Radius
@@ -49,7 +47,7 @@ namespace UnityEngine
 
 		public override Bounds bounds
 		{
-			get { return new Bounds(transform.position + Vector3.Scale(center, transform.lossyScale), Vector3.one * (2 * Radius)); }
+			get { return new Bounds(transform.position, Vector3.one * (2 * Radius)); }
 		}
 	}
 
@@ -111,15 +109,7 @@ namespace UnityEngine
 			return hits;
 		}
 
-		static List<Collider> Colliders()
-		{
-			var list = new List<Collider>();
-			foreach (GameObject g in EngineHost.s_objects)
-				if (g.m_active)
-					foreach (Component c in g.m_components)
-						if (c is Collider k && k.enabled) list.Add(k);
-			return list;
-		}
+		static Collider[] Colliders() { return Array.ConvertAll(Object.FindObjectsOfType(typeof(Collider)), o => (Collider)o); }
 
 		static bool Hit(Collider c, Ray ray, out float d)
 		{
@@ -165,10 +155,10 @@ namespace UnityEngine
 		// one of the two is a trigger; both objects' scripts get it.
 		internal static void SendTriggers()
 		{
-			List<Collider> cols = Colliders();
+			Collider[] cols = Colliders();
 			var now = new HashSet<(Collider, Collider)>();
-			for (int i = 0; i < cols.Count; i++)
-				for (int j = i + 1; j < cols.Count; j++)
+			for (int i = 0; i < cols.Length; i++)
+				for (int j = i + 1; j < cols.Length; j++)
 					if ((cols[i].isTrigger || cols[j].isTrigger) && !ReferenceEquals(cols[i].gameObject, cols[j].gameObject) && Overlap(cols[i], cols[j]))
 						now.Add((cols[i], cols[j]));
 			foreach ((Collider a, Collider b) in now) {

@@ -109,12 +109,10 @@ namespace UnityEngine
 			get
 			{
 				Camera first = null;
-				foreach (GameObject go in EngineHost.GameObjects)
+				foreach (Camera c in FindObjectsOfType(typeof(Camera)))
 				{
-					if (!go.active) continue;
-					Camera c = go.GetComponent(typeof(Camera)) as Camera;
-					if (c == null || !c.enabled) continue;
-					if (go.name == "Main Camera") return c;
+					if (!c.enabled) continue;
+					if (c.name == "Main Camera") return c;
 					if (first == null) first = c;
 				}
 				return first;
