@@ -30,7 +30,7 @@ namespace UnityEngine
 		public readonly string text;
 		public readonly bool disabled;
 
-		public GUIRecord(string kind, Rect rect, string text, bool disabled)
+		internal GUIRecord(string kind, Rect rect, string text, bool disabled)
 		{
 			this.kind = kind;
 			this.rect = rect;
@@ -155,7 +155,7 @@ namespace UnityEngine
 
 		// The frame's GUI: the click pass (MouseUp at the queued point) if a click is queued, then the Repaint
 		// pass at the mouse position, whose records EngineHost.LastGUI keeps.
-		public static void RunFramePasses(Action callOnGUI)
+		internal static void RunFramePasses(Action callOnGUI)
 		{
 			if (s_click.HasValue)
 			{

@@ -92,7 +92,7 @@ namespace UnityEngine
 			TouchScreenKeyboard.s_open = null;
 		}
 
-		public static void BeginFrameInternal()
+		internal static void BeginFrameInternal()
 		{
 			s_reset = false;
 			s_heldBefore = s_held;
@@ -122,7 +122,7 @@ namespace UnityEngine
 		}
 
 		// The frame is over: every hold has one frame less.
-		public static void EndFrameInternal()
+		internal static void EndFrameInternal()
 		{
 			foreach (KeyCode k in new List<KeyCode>(s_keyFrames.Keys))
 				if (--s_keyFrames[k] <= 0)
