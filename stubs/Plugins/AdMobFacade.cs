@@ -1,12 +1,11 @@
 using System.Collections.Generic;
 
 // Stands in for the AdMob plug-in's facade (Android banners and interstitials). No ad is fetched or
-// drawn: the facade keeps each request it gets, whether the banner is shown, and an interstitial
-// is ready once one was loaded, until it is shown. Each request is also written to stderr as a line.
+// drawn: the facade keeps each request it gets, and an interstitial is ready once one was loaded,
+// until it is shown. Each request is also written to stderr as a line.
 public class AdMobFacade
 {
 	public readonly List<string> Requests = new List<string>();
-	public bool BannerVisible { get; private set; }
 	public int InterstitialsShown { get; private set; }
 	bool m_interstitial_loaded;
 
@@ -20,17 +19,9 @@ public class AdMobFacade
 
 	public void InitBannerAds(bool demo) { Request("InitBannerAds " + demo); }
 
-	public void ShowAds()
-	{
-		Request("ShowAds");
-		BannerVisible = true;
-	}
+	public void ShowAds() { Request("ShowAds"); }
 
-	public void HideAds()
-	{
-		Request("HideAds");
-		BannerVisible = false;
-	}
+	public void HideAds() { Request("HideAds"); }
 
 	public void RequestFreshAd() { Request("RequestFreshAd"); }
 

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, ClampForever = 8 }
+	public enum WrapMode { Default = 0, Once = 1, Loop = 2 }
 
 	public class AnimationCurve
 	{
@@ -63,7 +63,6 @@ namespace UnityEngine
 
 	public class AnimationClip : Object
 	{
-		public WrapMode wrapMode;
 		internal List<(string path, Type type, string property, AnimationCurve curve)> m_curves = new List<(string, Type, string, AnimationCurve)>();
 		internal List<AnimationEvent> m_events = new List<AnimationEvent>();
 
@@ -96,9 +95,6 @@ namespace UnityEngine
 		public float speed = 1;
 		/// <summary>Seconds into the clip.</summary>
 		public float time;
-		/// <summary>Default uses the clip's, then the Animation's wrap mode.</summary>
-		public WrapMode wrapMode;
-		public float length { get { return clip.length; } }
 		internal bool m_playing;
 		internal Animation m_owner;
 
@@ -177,14 +173,13 @@ namespace UnityEngine
 			{
 				if (!s.m_playing) continue;
 				float len = s.clip.length, from = s.time, t = s.time + Time.deltaTime * s.speed;
-				WrapMode wrap = s.wrapMode != WrapMode.Default ? s.wrapMode : s.clip.wrapMode != WrapMode.Default ? s.clip.wrapMode : wrapMode;
 				bool ends = false;
-				if (wrap == WrapMode.Loop && len > 0)
+				if (wrapMode == WrapMode.Loop && len > 0)
 					while (t >= len) { FireEvents(s, from, len, false); from = 0; t -= len; }
 				else if (t >= len)
 				{
 					t = len;
-					ends = wrap != WrapMode.ClampForever;
+					ends = true;
 				}
 				s.time = t;
 				ApplyCurves(s.clip, t);

@@ -6,9 +6,9 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { Android, IPhonePlayer, OSXPlayer, WindowsPlayer, LinuxPlayer }
 
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
+	public enum ScreenOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
@@ -22,7 +22,6 @@ namespace UnityEngine
 		}
 
 		public static string bundleIdentifier { get { return "stand.in.bundle"; } }
-		public static bool isEditor { get { return false; } }
 		public static int targetFrameRate { get; set; }
 		public static int loadedLevel { get { return EngineHost.s_level; } }
 		public static int levelCount { get { return EngineHost.s_scenes.Count; } }

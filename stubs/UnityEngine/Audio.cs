@@ -12,7 +12,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1;
-		public float pitch = 1;
 		public bool loop;
 		public bool ignoreListenerVolume;
 		public float minDistance = 1, maxDistance = 500;

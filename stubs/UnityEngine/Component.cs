@@ -20,8 +20,6 @@ namespace UnityEngine
 		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Collider collider { get { return GetComponent<Collider>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
 
 		// Called once a frame, after the scripts' Update, on every component of every active object.
@@ -100,11 +98,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			EngineHost.s_invokes.RemoveAll(v => ReferenceEquals(v.owner, this) && v.name == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineHost.s_invokes.Exists(v => ReferenceEquals(v.owner, this) && v.name == methodName);
 		}
 	}
 

@@ -61,7 +61,6 @@ namespace UnityEngine
 				return;
 			k.text = text;
 			k.active = false;
-			k.done = true;
 			TouchScreenKeyboard.s_open = null;
 		}
 

@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	public enum EventType { MouseUp, ScrollWheel, Repaint, Used }
 
-	public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
+	public enum ScaleMode { StretchToFill, ScaleToFit }
 
 	public class Event
 	{
@@ -42,12 +42,11 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text { get; set; }
-		public Texture image { get; set; }
 
+		// The image is not recorded: a button drawn with content records its text.
 		public GUIContent(string text, Texture image)
 		{
 			this.text = text;
-			this.image = image;
 		}
 	}
 
@@ -124,10 +123,8 @@ namespace UnityEngine
 		public static GUISkin skin { get; set; }
 		public static Color color { get; set; }
 		public static Color contentColor { get; set; }
-		public static Color backgroundColor { get; set; }
 		public static bool enabled { get; set; }
 		public static Matrix4x4 matrix { get; set; }
-		public static int depth { get; set; }
 
 		static GUI()
 		{
@@ -136,7 +133,7 @@ namespace UnityEngine
 
 		static void ResetState()
 		{
-			color = contentColor = backgroundColor = new Color(1, 1, 1, 1);
+			color = contentColor = new Color(1, 1, 1, 1);
 			enabled = true;
 			matrix = Matrix4x4.identity;
 			s_views.Clear();
@@ -146,7 +143,6 @@ namespace UnityEngine
 		{
 			ResetState();
 			skin = null;
-			depth = 0;
 			s_last = new List<GUIRecord>();
 			s_click = null;
 			s_typed = null;

@@ -27,7 +27,6 @@ namespace UnityEngine
 		public Material material
 		{
 			get { return m_material ?? (m_material = new Material()); }
-			set { m_material = value; }
 		}
 	}
 

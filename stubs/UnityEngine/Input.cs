@@ -7,27 +7,24 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space, Delete, Pause, Menu, KeypadEnter,
+		Tab, Return, Escape, Space, Pause, Menu, KeypadEnter,
 		UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift, LeftControl, RightControl,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+		Alpha1, Alpha2, Alpha3, Alpha4,
 		JoystickButton0, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
 		JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9,
 		JoystickButton10, JoystickButton11, JoystickButton12, JoystickButton13, JoystickButton14,
 		JoystickButton15, JoystickButton16, JoystickButton17, JoystickButton18, JoystickButton19,
 	}
 
-	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
+	public enum DeviceOrientation { Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
 	}
 
 	// An on-screen keyboard: it stays active until the host types text, which becomes its text.
@@ -37,7 +34,6 @@ namespace UnityEngine
 
 		public string text { get; set; }
 		public bool active { get; set; }
-		public bool done { get; set; }
 
 		public static TouchScreenKeyboard Open(string text)
 		{
@@ -109,10 +105,9 @@ namespace UnityEngine
 				return;
 			Step step = s_steps.Dequeue();
 			Vector2 at = new Vector2(step.point.x, Screen.height - step.point.y);
-			Vector2 delta = step.phase == TouchPhase.Began ? Vector2.zero : new Vector2(at.x - s_mouse.x, at.y - s_mouse.y);
 			// A desktop has a mouse and no touch screen.
 			if (Application.platform == RuntimePlatform.Android || Application.platform == RuntimePlatform.IPhonePlayer)
-				s_touches = new[] { new Touch { position = at, deltaPosition = delta, phase = step.phase, tapCount = 1 } };
+				s_touches = new[] { new Touch { position = at, phase = step.phase } };
 			s_mouse = new Vector3(at.x, at.y, 0);
 			s_mouseDown = step.phase == TouchPhase.Began;
 			s_mouseUp = step.phase == TouchPhase.Ended;
@@ -191,16 +186,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button)
 		{
 			return button == 0 && s_mouseUp;
-		}
-
-		public static int touchCount
-		{
-			get { return s_touches.Length; }
-		}
-
-		public static Touch GetTouch(int index)
-		{
-			return s_touches[index];
 		}
 
 		public static Touch[] touches

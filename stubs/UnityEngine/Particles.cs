@@ -10,7 +10,6 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		/// <summary>Seconds left to live.</summary>
 		public float energy { get; set; }
-		public float size { get; set; }
 	}
 
 	public class ParticleEmitter : Component
@@ -30,8 +29,6 @@ namespace UnityEngine
 			set { m_particles = new List<Particle>(value); }
 		}
 
-		public int particleCount { get { return m_particles.Count; } }
-
 		/// <summary>Adds count particles at the emitter, moving with localVelocity turned into world space.</summary>
 		public void Emit(int count)
 		{
@@ -41,7 +38,6 @@ namespace UnityEngine
 				p.position = transform.position;
 				p.velocity = transform.rotation * localVelocity;
 				p.energy = Random.Range(minEnergy, maxEnergy);
-				p.size = maxSize;
 				m_particles.Add(p);
 			}
 		}

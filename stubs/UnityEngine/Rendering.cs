@@ -11,7 +11,7 @@ namespace UnityEngine
 		public int height { get; set; }
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Texture
 	{
@@ -70,7 +70,6 @@ namespace UnityEngine
 				}
 				return m_material;
 			}
-			set { m_material = value; }
 		}
 	}
 
@@ -153,7 +152,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
+	public enum QualityLevel { Fastest, Fast, Good }
 
 	public static class QualitySettings
 	{

@@ -43,17 +43,9 @@ namespace UnityScript.Lang
 
 		public static implicit operator Array(System.Array a) { return new Array(a); }
 
-		public object this[int index] { get { return m_items[index]; } set { m_items[index] = value; } }
+		public object this[int index] { get { return m_items[index]; } }
 
-		public int length
-		{
-			get { return m_items.Count; }
-			set
-			{
-				if (value < m_items.Count) m_items.RemoveRange(value, m_items.Count - value);
-				while (m_items.Count < value) m_items.Add(null);
-			}
-		}
+		public int length { get { return m_items.Count; } }
 
 		public void Add(object value) { m_items.Add(value); }
 		public void Clear() { m_items.Clear(); }

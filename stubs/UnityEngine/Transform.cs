@@ -76,16 +76,8 @@ namespace UnityEngine
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 
-		// A child by name, or a path of names separated by '/'.
-		public Transform Find(string name)
-		{
-			Transform t = this;
-			foreach (string part in name.Split('/')) {
-				t = t.m_children.Find(c => c.name == part);
-				if (t is null) return null;
-			}
-			return t;
-		}
+		// The child of that name.
+		public Transform Find(string name) { return m_children.Find(c => c.name == name); }
 
 		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 	}

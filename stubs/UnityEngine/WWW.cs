@@ -12,7 +12,6 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public bool isDone { get { return true; } }
 		public int size { get { return Encoding.UTF8.GetByteCount(text); } }
-		public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 
 		public WWW(string url)
 		{
