@@ -1,6 +1,7 @@
 // The mission's player: the plane with its two models, three weapon groups, the special weapons, side planes and
 // turret, and the HUD (quads under the GUIQuadMgr, texts and textures, the joystick).
 using UnityEngine;
+using static Scenes;
 
 public static partial class MissionScene
 {
@@ -30,7 +31,6 @@ public static partial class MissionScene
 	{
 		GUIText t = Add<GUIText>(name, parent);
 		t.transform.localPosition = new Vector3(x, y, 0);
-		t.text = string.Empty;
 		return t;
 	}
 
@@ -50,7 +50,7 @@ public static partial class MissionScene
 			w.cannon_list[i] = Obj("cannon_" + i, obj.transform, cannons[i]).transform;
 			w.cannon_list[i].gameObject.layer = layer;
 		}
-		w.shoot_particle = Emitter("shoot_particle", obj.transform);
+		w.shoot_particle = Add<ParticleEmitter>("shoot_particle", obj.transform);
 		w.shoot_particle_list = new ParticleEmitter[0];
 		w.shoot_sound = Sound("shoot_sound", obj.transform);
 		return w;
@@ -88,7 +88,6 @@ public static partial class MissionScene
 		w.toggle = toggle;
 		w.exclusive = !toggle;
 		w.max_upgrade = toggle ? 1 : 5;
-		w.input_name = string.Empty;
 		w.game_state_name = "sw_" + type.ToString().Substring(3).ToLower();
 		w.gui_quad_icon = Quad(name + "_icon", 0, 0, 100, 100, 100 * ix, 0);
 		w.gui_quad_counter = Quad(name + "_counter", 0, 0, 32, 32, 168, 288);
@@ -109,14 +108,11 @@ public static partial class MissionScene
 	{
 		GameObject obj = Obj(name, player, new Vector3(x, 0, 8));
 		obj.layer = c_player_layer;
-		obj.AddComponent<Renderer>().sharedMaterial = Mat(name);
 		obj.AddComponent<SphereCollider>().isTrigger = true;
 		((SphereCollider)obj.collider).radius = 8;
 		PlayerFireballDamage damage = obj.AddComponent<PlayerFireballDamage>();
 		damage.damage = 10;
 		damage.layer_mask = (1 << c_air_layer) | (1 << c_ground_layer);
-		damage.particle_explosion = Emitter("particle_explosion", obj.transform).gameObject;
-		damage.explosion_hit = s_explosions[0].explosion_air;
 		obj.SetActiveRecursively(false);
 		return obj;
 	}
@@ -126,8 +122,8 @@ public static partial class MissionScene
 		PlayerPlaneModel model = Add<PlayerPlaneModel>(name, player);
 		model.plane_renderer = Mesh(name, model.transform, Vector3.zero);
 		model.material_hit = Mat("material_hit");
-		model.shadow = Mesh("shadow", model.transform, Vector3.zero).transform;
-		model.shield = Mesh("shield", model.transform, Vector3.zero).gameObject;
+		model.shadow = Obj("shadow", model.transform, Vector3.zero).transform;
+		model.shield = Obj("shield", model.transform, Vector3.zero);
 		model.wing_trail_left = Add<TrailRenderer>("wing_trail_left", model.transform);
 		model.wing_trail_left.transform.localPosition = new Vector3(-5, 0, 0);
 		model.wing_trail_right = Add<TrailRenderer>("wing_trail_right", model.transform);
@@ -143,9 +139,8 @@ public static partial class MissionScene
 		Gun(obj, c_player_layer, bullets, 4, new Vector3(0, 0, 4)).cannon_autofire = true;
 		SidePlane side = obj.AddComponent<SidePlane>();
 		side.m_explosion = s_explosions[0].explosion_air;
-		side.plane_model = Mesh("plane_model", obj.transform, Vector3.zero).transform;
-		side.shadow = Mesh("shadow", obj.transform, Vector3.zero).transform;
-		side.shadow_offset = new Vector3(0, 0.5f, 0);
+		side.plane_model = Obj("plane_model", obj.transform, Vector3.zero).transform;
+		side.shadow = Obj("shadow", obj.transform, Vector3.zero).transform;
 		return side;
 	}
 
@@ -154,12 +149,11 @@ public static partial class MissionScene
 		GameObject obj = Obj("player", null, new Vector3(0, 20, 0));
 		obj.layer = c_player_layer;
 		player_controller p = obj.AddComponent<player_controller>();
-		obj.AddComponent<Rigidbody>().isKinematic = true;
-		obj.rigidbody.useGravity = false;
+		obj.AddComponent<Rigidbody>();
 		SphereCollider collider = obj.AddComponent<SphereCollider>();
 		collider.isTrigger = true;
 		collider.radius = 5;
-		p.particle_explosion = Emitter("particle_explosion", obj.transform).gameObject;
+		p.particle_explosion = Add<ParticleEmitter>("particle_explosion", obj.transform).gameObject;
 		p.explosion_type = eExplosionSetType.EXPLOSION_SET_MEDIUM;
 		p.start_coins = 300;
 		p.shadow_offset = new Vector3(0, 0.5f, 0);
@@ -172,7 +166,7 @@ public static partial class MissionScene
 		// The cannons' bullets hit through their BulletsManager; the emitter holds the bullet speed that the
 		// timewarp reads and changes.
 		foreach (Transform level in p.player_weapons1.transform)
-			level.GetComponent<weapons>().bullet_particle = Emitter("bullet_particle", level);
+			level.GetComponent<weapons>().bullet_particle = Add<ParticleEmitter>("bullet_particle", level);
 		p.turret_player = Gun("turret_player", obj.transform, c_player_layer, cannon_bullets, 3, new Vector3(0, 2, 2)).gameObject;
 		p.side_plane_left = Side("side_plane_left", -13, cannon_bullets);
 		p.side_plane_right = Side("side_plane_right", 13, cannon_bullets);
@@ -227,7 +221,7 @@ public static partial class MissionScene
 		fan.gameObject.active = false;
 		rockets.special_weapon_rockets = fan;
 		PlayerSpecialWeaponLightning lightning = SpecialWeapon<PlayerSpecialWeaponLightning>(t, eSpecialWeaponType.SW_LIGHTING, eSpecialWeaponType.SW_LIGHTING, 0, false, 2);
-		lightning.special_weapon_lighting = Emitter("special_weapon_lighting", lightning.transform);
+		lightning.special_weapon_lighting = Add<ParticleEmitter>("special_weapon_lighting", lightning.transform);
 		lightning.lighting_sound = Sound("lighting_sound", lightning.transform);
 		PlayerSpecialWeaponShield shield = SpecialWeapon<PlayerSpecialWeaponShield>(t, eSpecialWeaponType.SW_SHIELD, eSpecialWeaponType.SW_SHIELD, 0, false, 3);
 		shield.shield_sound = Sound("shield_sound", shield.transform);
@@ -241,12 +235,11 @@ public static partial class MissionScene
 		sphere.special_weapon_gos = new GameObject[3];
 		trail.special_weapon_gos = new GameObject[3];
 		for (int i = 0; i < 3; i++) {
-			flames.flame_particle_emitters[i] = Emitter("flame_" + i, t);
+			flames.flame_particle_emitters[i] = Add<ParticleEmitter>("flame_" + i, t);
 			flames.flame_particle_emitters[i].transform.localPosition = new Vector3(side_x[i], 0, 6);
 			flames.flame_particle_emitters[i].gameObject.active = false;
 			sphere.special_weapon_gos[i] = Fireball("sphere_" + i, t, side_x[i]);
 			trail.special_weapon_gos[i] = Fireball("trail_" + i, t, side_x[i]);
-			trail.special_weapon_gos[i].AddComponent<TrailRenderer>().time = 0.5f;
 		}
 		p.plane_models_list[0].player_special_weapon = lightning;
 		p.plane_models_list[1].player_special_weapon = sphere;

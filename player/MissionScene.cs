@@ -4,6 +4,7 @@
 // 55 seconds in all. Survival mode draws its waves from GameplaySurvival's templates. Textures, clips and skins
 // are blank placeholders named after the field they fill.
 using UnityEngine;
+using static Scenes;
 
 public static partial class MissionScene
 {
@@ -12,35 +13,9 @@ public static partial class MissionScene
 	static Transform s_gui;
 	static ExplosionSet[] s_explosions;
 
-	static GameObject Obj(string name, Transform parent, Vector3 local_pos)
-	{
-		GameObject obj = new GameObject(name);
-		obj.transform.parent = parent;
-		obj.transform.localPosition = local_pos;
-		return obj;
-	}
-
-	static T Add<T>(string name, Transform parent = null) where T : Component
-	{
-		return Obj(name, parent, Vector3.zero).AddComponent<T>();
-	}
-
-	static Texture2D Tex(string name)
-	{
-		return new Texture2D(64, 64) { name = name };
-	}
-
 	static Material Mat(string name)
 	{
-		return new Material { name = name, mainTexture = Tex(name) };
-	}
-
-	static AudioSource Sound(string name, Transform parent = null, bool loop = false)
-	{
-		AudioSource source = Add<AudioSource>(name, parent);
-		source.clip = new AudioClip { name = name, length = loop ? 0 : 0.5f };
-		source.loop = loop;
-		return source;
+		return new Material { name = name };
 	}
 
 	static Renderer Mesh(string name, Transform parent, Vector3 local_pos)
@@ -48,14 +23,6 @@ public static partial class MissionScene
 		Renderer r = Obj(name, parent, local_pos).AddComponent<Renderer>();
 		r.sharedMaterial = Mat(name);
 		return r;
-	}
-
-	static ParticleEmitter Emitter(string name, Transform parent)
-	{
-		ParticleEmitter e = Add<ParticleEmitter>(name, parent);
-		e.emit = false;
-		e.gameObject.AddComponent<ParticleRenderer>().sharedMaterial = Mat(name);
-		return e;
 	}
 
 	static GameObject Trigger(GameObject obj, Vector3 size)
@@ -70,8 +37,8 @@ public static partial class MissionScene
 	{
 		explosion e = Add<explosion>(name);
 		e.sound = Sound("sound", e.transform);
-		Emitter("fire", e.transform);
-		Emitter("smoke", e.transform);
+		Add<ParticleEmitter>("fire", e.transform);
+		Add<ParticleEmitter>("smoke", e.transform);
 		return e;
 	}
 
@@ -177,14 +144,14 @@ public static partial class MissionScene
 		boss.explosion_volumetric.explosion_mask = 1 << c_crushable_layer;
 		boss.explosion_volumetric.sound = Sound("sound", boss.explosion_volumetric.transform);
 		boss.explosion_volumetric.gameObject.AddComponent<Renderer>().sharedMaterial = Mat("explosion_volumetric");
-		boss.linked_model_root = Mesh("linked_model_root", tank.transform, new Vector3(0, 3, 0)).gameObject;
+		boss.linked_model_root = Obj("linked_model_root", tank.transform, new Vector3(0, 3, 0));
 		Trigger(tank, new Vector3(20, 10, 30));
 
 		GameObject parts_obj = Obj("boss_parts", tank.transform, Vector3.zero);
 		parts_obj.layer = c_ground_layer;
 		boss_parts parts = parts_obj.AddComponent<boss_parts>();
 		parts.health = 300;
-		parts.particle_explosion = Emitter("particle_explosion", null).gameObject;
+		parts.particle_explosion = Add<ParticleEmitter>("particle_explosion").gameObject;
 		parts.na = new GameObject[3];
 		for (int i = 0; i < 3; i++)
 			parts.na[i] = Mesh("part_" + i, parts_obj.transform, new Vector3(6 * i - 6, 4, 0)).gameObject;
@@ -245,7 +212,6 @@ public static partial class MissionScene
 	{
 		GameObject template = Obj(name, null, Vector3.zero);
 		template.AddComponent<bonus>().sound_pick = sound_pick;
-		template.AddComponent<Renderer>().sharedMaterial = Mat(name);
 		template.active = false;
 		return template;
 	}
@@ -256,7 +222,6 @@ public static partial class MissionScene
 		GameObject cam = Obj("Main Camera", null, new Vector3(0, 100, 0));
 		cam.transform.rotation = Quaternion.Euler(60, 0, 0);
 		cam.AddComponent<Camera>();
-		cam.AddComponent<AudioListener>();
 		cam.AddComponent<camera_movement>();
 
 		GameObject gui_cam = Obj("GUIManager", null, new Vector3(0, -1000, 0));
@@ -271,7 +236,7 @@ public static partial class MissionScene
 		for (int i = 0; i < 3; i++)
 			s_explosions[i] = new ExplosionSet { explosion_ground = Explosion("explosion_" + sizes[i] + "_ground"), explosion_air = Explosion("explosion_" + sizes[i] + "_air") };
 		explosions.hit_sounds = new[] { Sound("hit_sound_0", explosions.transform), Sound("hit_sound_1", explosions.transform) };
-		explosions.hit_particle = Emitter("hit_particle", explosions.transform);
+		explosions.hit_particle = Add<ParticleEmitter>("hit_particle", explosions.transform);
 		Add<BulletSet>("BulletSet").bullets_managers = new[] { Bullets("enemy_bullets", 50, 10, 4) };
 
 		BonusManager bonuses = Add<BonusManager>("BonusManager");
@@ -292,22 +257,11 @@ public static partial class MissionScene
 
 		player_controller player = Player();
 		GameObject pause = new GameObject("gui_pause_menu");
-		gui_settings settings = pause.AddComponent<gui_settings>();
-		settings.in_game = true;
-		settings.plane_front = Tex("plane_front");
-		settings.white_texture = Tex("white_texture");
-		settings.calibrate_slide_bar = Tex("calibrate_slide_bar");
-		settings.button_sound = Sound("button_sound", pause.transform);
-		settings.chain_texture = Tex("chain_texture");
-		settings.check_mark = Tex("check_mark");
-		settings.bomb_btn_texture = Tex("bomb_btn_texture");
-		settings.buttons_layout_list = new Texture[6];
-		for (int i = 0; i < 6; i++)
-			settings.buttons_layout_list[i] = Tex("buttons_layout_list_" + i);
-		pause.AddComponent<gui_pause_menu>().mySkin = Scenes.Skin();
+		Settings(pause, Sound("button_sound", pause.transform)).in_game = true;
+		pause.AddComponent<gui_pause_menu>().mySkin = Skin();
 		player.gui_pause_menu = pause;
-		Add<gui_game_over>("gui_game_over").mySkin = Scenes.Skin();
-		Add<gui_victory>("gui_victory").mySkin = Scenes.Skin();
+		Add<gui_game_over>("gui_game_over").mySkin = Skin();
+		Add<gui_victory>("gui_victory").mySkin = Skin();
 
 		// The ground, drawn near the camera only.
 		Transform world = Add<WorldClipper>("world").transform;

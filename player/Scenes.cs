@@ -22,9 +22,18 @@ public static class Scenes
 		EngineHost.RegisterScene(27, "end of game", EndOfGame);
 	}
 
-	public static T Add<T>(string name) where T : Component
+	// An object under parent (null: at the top), placed at local_pos from it.
+	public static GameObject Obj(string name, Transform parent, Vector3 local_pos)
 	{
-		return new GameObject(name).AddComponent<T>();
+		GameObject obj = new GameObject(name);
+		obj.transform.parent = parent;
+		obj.transform.localPosition = local_pos;
+		return obj;
+	}
+
+	public static T Add<T>(string name, Transform parent = null) where T : Component
+	{
+		return Obj(name, parent, Vector3.zero).AddComponent<T>();
 	}
 
 	public static Texture2D Tex(string name, int w = 256, int h = 256)
@@ -45,12 +54,27 @@ public static class Scenes
 		return new GUISkin { name = name };
 	}
 
-	public static AudioSource Sound(string name, bool loop = false)
+	public static AudioSource Sound(string name, Transform parent = null, bool loop = false)
 	{
-		AudioSource source = Add<AudioSource>(name);
-		source.clip = new AudioClip { name = name, length = loop ? 0 : 0.2f };
+		AudioSource source = Add<AudioSource>(name, parent);
+		source.clip = new AudioClip { name = name, length = loop ? 0 : 0.5f };
 		source.loop = loop;
 		return source;
+	}
+
+	// The settings screen, on the main menu and on a mission's pause menu.
+	public static gui_settings Settings(GameObject obj, AudioSource button_sound)
+	{
+		gui_settings settings = obj.AddComponent<gui_settings>();
+		settings.plane_front = Tex("plane_front");
+		settings.white_texture = Tex("white_texture", 4, 4);
+		settings.calibrate_slide_bar = Tex("calibrate_slide_bar", 24, 84);
+		settings.button_sound = button_sound;
+		settings.chain_texture = Tex("chain_texture", 16, 64);
+		settings.check_mark = Tex("check_mark", 32, 32);
+		settings.bomb_btn_texture = Tex("bomb_btn_texture", 64, 64);
+		settings.buttons_layout_list = Texs("buttons_layout_list", 6);
+		return settings;
 	}
 
 	// What the game keeps across scenes (globals with the input helper, the shared resources), and the first
@@ -61,8 +85,6 @@ public static class Scenes
 		keep.AddComponent<globals>();
 		keep.AddComponent<InputMy>();
 		PreloadSharedResources shared = Add<PreloadSharedResources>("PreloadSharedResources");
-		shared.gui_skin = Skin("gui_skin");
-		shared.textures = Texs("textures", 2);
 		shared.materials_load = new Material[] { new Material { name = "materials_load", mainTexture = Tex("materials_load") } };
 		LoadingScreen("loading_texture");
 	}
@@ -86,7 +108,7 @@ public static class Scenes
 
 	static void MainMenu()
 	{
-		Sound("Music", true);
+		Sound("Music", null, true);
 		AudioSource button_sound = Sound("button_sound");
 		Add<ScreenOrientationHandler>("ScreenOrientationHandler");
 
@@ -96,15 +118,7 @@ public static class Scenes
 		fonts.font_medium = new Font { name = "font_medium" };
 		fonts.font_large = new Font { name = "font_large" };
 
-		gui_settings settings = obj.AddComponent<gui_settings>();
-		settings.plane_front = Tex("plane_front");
-		settings.white_texture = Tex("white_texture", 4, 4);
-		settings.calibrate_slide_bar = Tex("calibrate_slide_bar", 24, 84);
-		settings.button_sound = button_sound;
-		settings.chain_texture = Tex("chain_texture", 16, 64);
-		settings.check_mark = Tex("check_mark", 32, 32);
-		settings.bomb_btn_texture = Tex("bomb_btn_texture", 64, 64);
-		settings.buttons_layout_list = Texs("buttons_layout_list", 6);
+		Settings(obj, button_sound);
 
 		GameObject debug = new GameObject("debug_texture");
 		debug.AddComponent<GUITexture>().texture = Tex("debug_texture");
@@ -119,13 +133,10 @@ public static class Scenes
 		menu.egypt_textures = Texs("egypt_textures", 2);
 		menu.sea_textures = Texs("sea_textures", 4);
 		menu.help_screen_textures = Texs("help_screen_textures", 3);
-		menu.button_sound = button_sound;
 		menu.background_texture = Tex("background_texture", 320, 480);
 		menu.star_texture = Tex("star_texture", 16, 16);
 		menu.achievement_locked_icon = Tex("achievement_locked_icon", 128, 128);
 		menu.mission_gradient_texture = Tex("mission_gradient_texture", 16, 64);
-		menu.game_center_icon = Tex("game_center_icon", 32, 32);
-		menu.open_feint_icon = Tex("open_feint_icon", 32, 32);
 		menu.online_score_icon = Tex("online_score_icon", 32, 32);
 		menu.portrait_texture = Tex("portrait_texture", 32, 32);
 		menu.landscape_texture = Tex("landscape_texture", 32, 32);
@@ -134,7 +145,7 @@ public static class Scenes
 
 	static void GameOver()
 	{
-		Sound("Music", true);
+		Sound("Music", null, true);
 		gui_game_over_level screen = Add<gui_game_over_level>("gui_game_over_level");
 		screen.mySkin = Skin();
 		screen.gui_game_over_texture = Tex("gui_game_over_texture", 320, 480);
@@ -149,7 +160,7 @@ public static class Scenes
 
 	static void EndOfGame()
 	{
-		Sound("Music", true);
+		Sound("Music", null, true);
 		gui_victory_finished_game_level screen = Add<gui_victory_finished_game_level>("gui_victory_finished_game_level");
 		screen.mySkin = Skin();
 		screen.screen_textures = Texs("screen_textures", 3);
