@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A control point of a Spline: position, rotation, the time the path reaches it and its ease in/out.
+/// A control point of a Spline: position, rotation and the time the path reaches it. Spline's Hermite path has no
+/// ease in/out, so the constructor's io is not kept.
 /// </summary>
 [System.Serializable]
 public class SplineNode
@@ -9,15 +10,13 @@ public class SplineNode
 	public Vector3 Point;
 	public Quaternion Rot;
 	public float Time;
-	public Vector2 EaseIO;
 
 	public SplineNode(Vector3 p, Quaternion q, float t, Vector2 io)
 	{
 		Point = p;
 		Rot = q;
 		Time = t;
-		EaseIO = io;
 	}
 
-	public SplineNode(SplineNode o) : this(o.Point, o.Rot, o.Time, o.EaseIO) { }
+	public SplineNode(SplineNode o) : this(o.Point, o.Rot, o.Time, Vector2.zero) { }
 }
