@@ -15,7 +15,5 @@ public class GUIManager : MonoBehaviour
 	public virtual void Awake()
 	{
 		s_instance = this;
-		if (!gui_camera)
-			gui_camera = camera;
 	}
 }
