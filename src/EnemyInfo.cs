@@ -34,6 +34,15 @@ public class EnemyInfo : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The transform that places the enemy c belongs to: its EnemyInfo's, or c's own without one.
+	/// </summary>
+	internal static Transform RootOf(Component c)
+	{
+		EnemyInfo enemy_info = Of(c);
+		return enemy_info ? enemy_info.transform : c.transform;
+	}
+
+	/// <summary>
 	/// A live, active copy of this template (kept inactive in the scene) at the template's place.
 	/// </summary>
 	public EnemyInfo SpawnEnemy()

@@ -33,8 +33,7 @@ public class SplineControllerEx : MonoBehaviour
 
 	public Transform GetTransformRef()
 	{
-		EnemyInfo enemy_info = GetEnemyInfo();
-		return enemy_info ? enemy_info.transform : transform;
+		return EnemyInfo.RootOf(this);
 	}
 
 	public Vector3 GetPosOffset()

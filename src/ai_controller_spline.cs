@@ -83,7 +83,7 @@ public class ai_controller_spline : MonoBehaviour
 	{
 		yield return new WaitForSeconds(delay);
 
-		Transform root = GetRoot();
+		Transform root = EnemyInfo.RootOf(this);
 		destroyable target = (destroyable)GetComponent(typeof(destroyable));
 		while (time > 0 || root.position.z < camera_movement.s_camera_pos.z + 300)
 		{
@@ -113,12 +113,6 @@ public class ai_controller_spline : MonoBehaviour
 	IEnumerator DelayedDestroy()
 	{
 		yield return new WaitForSeconds(delayed_destroy_time);
-		Destroy(GetRoot().gameObject);
-	}
-
-	Transform GetRoot()
-	{
-		EnemyInfo enemy_info = EnemyInfo.Of(this);
-		return enemy_info ? enemy_info.transform : transform;
+		Destroy(EnemyInfo.RootOf(this).gameObject);
 	}
 }
