@@ -312,7 +312,7 @@ public class PlatformUtils
 		s_double_tap = false;
 	}
 
-	// ---- the Xperia Play touch pad ----
+	// ---- the touch pad of a phone with a slide-out game pad ----
 
 	/// <summary>
 	/// The touch pad can be used while the game pad is slid out, which puts the screen in landscape.

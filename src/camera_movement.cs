@@ -163,8 +163,8 @@ public class camera_movement : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Starts player_controller's lerp from the camera's place: the plane rolls twice into its place (on a camera
-	/// path, and as the start movement after a mission's first Resume).
+	/// Starts player_controller's lerp from the camera's place, in which the plane rolls two full turns into its
+	/// place: on entering and leaving a camera path, and as the start movement after a mission's first Resume.
 	/// </summary>
 	public void StartLerp()
 	{
