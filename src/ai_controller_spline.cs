@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// A spawned enemy's fire and dog fight. weapons_list holds its weapons by EnemyWeaponType; entry 0
+/// A spawned enemy's fire. weapons_list holds its weapons by EnemyWeaponType; entry 0
 /// (EWT_DEFAULT) is its own weapon.
 /// </summary>
 [System.Serializable]
@@ -12,8 +12,6 @@ public class ai_controller_spline : MonoBehaviour
 	public Transform[] pin_list;
 	public bool fall_always;
 	public float delayed_destroy_time = 3;
-	public float dog_fight_speed = 40;
-	public float dog_fight_dist = 40;
 
 	float m_turret_delay;
 
@@ -70,39 +68,9 @@ public class ai_controller_spline : MonoBehaviour
 		return w;
 	}
 
-	/// <summary>
-	/// After delay the enemy keeps dog_fight_dist ahead of the player for time seconds, then flies off ahead
-	/// and is removed out of sight.
-	/// </summary>
-	public void StartDogFight(eDogFightType t, float time, float delay)
-	{
-		StartCoroutine(DogFight(time, delay));
-	}
-
-	IEnumerator DogFight(float time, float delay)
-	{
-		yield return new WaitForSeconds(delay);
-
-		Transform root = EnemyInfo.RootOf(this);
-		destroyable target = (destroyable)GetComponent(typeof(destroyable));
-		while (time > 0 || root.position.z < camera_movement.s_camera_pos.z + 300)
-		{
-			if (target && target.IsDestroyed())
-				yield break;
-
-			time -= Time.deltaTime;
-			Vector3 dest = time > 0 ? player_controller.s_player_pos + Vector3.forward * dog_fight_dist : root.position + Vector3.forward * 100;
-			Vector3 dir = dest - root.position;
-			float step = (dog_fight_speed + camera_movement.s_speed) * Time.deltaTime;
-			if (dir.magnitude > 0.01f)
-			{
-				root.rotation = Quaternion.LookRotation(dir);
-				root.position += dir.normalized * Mathf.Min(step, dir.magnitude);
-			}
-			yield return null;
-		}
-		Destroy(root.gameObject);
-	}
+	// eDogFightType has no kind but DFT_NONE, and Attack_spline starts a dog fight only for another kind: no
+	// enemy flies one.
+	public void StartDogFight(eDogFightType t, float time, float delay) { }
 
 	// A plane falling down is removed after delayed_destroy_time.
 	public void SetDelayedDestroy()
