@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 
-// Stands in for the AdMob plug-in's facade (Android banners and interstitials). No ad is fetched or
-// drawn: the facade keeps each request it gets, and an interstitial is ready once one was loaded,
-// until it is shown. Each request is also written to stderr as a line.
+// Stands in for the ad plug-in's facade that the game calls AdMobFacade (banners and interstitials on
+// phones). No ad is fetched or drawn: the facade keeps each request it gets, and an interstitial is
+// ready once one was loaded, until it is shown. Each request is also written to stderr as a line.
 public class AdMobFacade
 {
 	public readonly List<string> Requests = new List<string>();

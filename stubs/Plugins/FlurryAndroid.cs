@@ -1,7 +1,8 @@
 using System.Collections.Generic;
 
-// Stands in for the Flurry analytics plug-in (Android). Nothing is sent anywhere: the user id and
-// each logged event are kept, in order, and each event is written to stderr as a line.
+// Stands in for the analytics plug-in that the game calls FlurryAndroid (on phones). Nothing is sent
+// anywhere: the user id and each logged event are kept, in order, and each event is written to
+// stderr as a line.
 public class FlurryAndroid
 {
 	static FlurryAndroid s_instance;

@@ -1,5 +1,5 @@
-// Stands in for the MOGA game controller plug-in (Android). No MOGA controller is ever connected
-// here, so no key is pressed and every axis is at rest.
+// Stands in for the phone game controller plug-in that the game calls MogaController. No controller
+// is ever connected here, so no key is pressed and every axis is at rest.
 public static class MogaController
 {
 	public static bool IsConnected() { return false; }

@@ -1,5 +1,5 @@
-// Stands in for the iCade arcade cabinet binding (iOS). No iCade is attached here, so no button is
-// ever down.
+// Stands in for the arcade cabinet binding that the game calls iCadeBinding (on phones). No cabinet
+// is attached here, so no button is ever down.
 public static class iCadeBinding
 {
 	public static void updateState() { }
