@@ -14,12 +14,12 @@ public static class Program
 	{
 		for (int i = 0; i < args.Length; i++) {
 			string value = i + 1 < args.Length ? args[i + 1] : "";
+			string[] size = value.Split('x');
 			if (args[i] == "--platform" && Enum.TryParse(value, out RuntimePlatform platform)) {
 				EngineHost.Platform = platform;
 				i++;
 			}
-			else if (args[i] == "--screen" && value.Split('x').Length == 2
-				&& int.TryParse(value.Split('x')[0], out int w) && int.TryParse(value.Split('x')[1], out int h)) {
+			else if (args[i] == "--screen" && size.Length == 2 && int.TryParse(size[0], out int w) && int.TryParse(size[1], out int h)) {
 				EngineHost.SetScreen(w, h);
 				i++;
 			}
@@ -38,9 +38,10 @@ public static class Program
 		Print();
 		string line;
 		while (!EngineHost.QuitRequested && (line = Console.ReadLine()) != null) {
-			if (line.Trim() == "quit")
+			line = line.Trim();
+			if (line == "quit")
 				break;
-			if (Run(line.Trim()))
+			if (Run(line))
 				Print();
 		}
 		return 0;
@@ -59,13 +60,14 @@ public static class Program
 
 	static float F(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-	static int Count(string[] w, int ix) { return w.Length > ix ? int.Parse(w[ix]) : 1; }
+	static int Count(string[] w, int ix, int otherwise = 1) { return w.Length > ix ? int.Parse(w[ix]) : otherwise; }
 
 	// Runs one command; false when it was not understood, and then nothing has changed.
 	static bool Run(string line)
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		string rest = line.Length > 0 && line.IndexOf(' ') > 0 ? line.Substring(line.IndexOf(' ') + 1) : "";
+		int space = line.IndexOf(' ');
+		string rest = space > 0 ? line.Substring(space + 1) : "";
 		try {
 			switch (w.Length == 0 ? "" : w[0]) {
 			case "":
@@ -93,7 +95,7 @@ public static class Program
 				Frames(2);
 				return true;
 			case "drag":
-				int n = w.Length > 5 ? int.Parse(w[5]) : 10;
+				int n = Count(w, 5, 10);
 				EngineHost.QueueDrag(new Vector2(F(w[1]), F(w[2])), new Vector2(F(w[3]), F(w[4])), n);
 				Frames(n + 2);
 				return true;
