@@ -29,8 +29,9 @@ public class ScoreServer
 		switch (path.Substring(path.LastIndexOf('/') + 1)) {
 		case "post_score.php":
 			List<Row> table = Table(Value(p, "sid"));
-			Row row = table.FirstOrDefault(r => r.device == Value(p, "d"));
-			if (row == null) table.Add(row = new Row { device = Value(p, "d") });
+			string device = Value(p, "d");
+			Row row = table.FirstOrDefault(r => r.device == device);
+			if (row == null) table.Add(row = new Row { device = device });
 			row.name = Value(p, "n");
 			row.score = int.Parse(Value(p, "s"));
 			return "_player_name_" + row.name;
@@ -56,9 +57,10 @@ public class ScoreServer
 
 	List<Row> Table(string id)
 	{
+		int key = int.Parse(id);
 		List<Row> table;
-		if (!m_tables.TryGetValue(int.Parse(id), out table))
-			m_tables[int.Parse(id)] = table = new List<Row>();
+		if (!m_tables.TryGetValue(key, out table))
+			m_tables[key] = table = new List<Row>();
 		return table;
 	}
 }
