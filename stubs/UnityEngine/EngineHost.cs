@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -94,10 +95,9 @@ namespace UnityEngine
 					Send(s, "Start", null);
 				}
 			Each("Update");
-			foreach (GameObject g in s_objects.ToArray())
-				foreach (Component c in g.m_components.ToArray())
-					if (g.m_active && c && (!(c is Behaviour b) || b.enabled))
-						try { c.EngineUpdate(); } catch (Exception e) { Error(e); }
+			foreach (Component c in Components())
+				if (c.m_gameObject.m_active && c && (!(c is Behaviour b) || b.enabled))
+					try { c.EngineUpdate(); } catch (Exception e) { Error(e); }
 			foreach (Coroutine c in s_coroutines.ToArray())
 				if (!c.m_done && c.m_owner && c.m_owner.m_gameObject.m_active && c.Due) c.Step();
 			s_coroutines.RemoveAll(c => c.m_done || !c.m_owner);
@@ -144,12 +144,15 @@ namespace UnityEngine
 					if (s && s.m_gameObject.m_active) Send(s, "OnLevelWasLoaded", index);
 		}
 
-		static IEnumerable<MonoBehaviour> Scripts()
+		// Every component of every object; the walk goes over copies of the lists, so what it calls may add and destroy.
+		static IEnumerable<Component> Components()
 		{
 			foreach (GameObject g in s_objects.ToArray())
 				foreach (Component c in g.m_components.ToArray())
-					if (c is MonoBehaviour s) yield return s;
+					yield return c;
 		}
+
+		static IEnumerable<MonoBehaviour> Scripts() { return Components().OfType<MonoBehaviour>(); }
 
 		// Update, LateUpdate or OnGUI on every started, enabled script of every active object.
 		static void Each(string method)
