@@ -11,7 +11,7 @@ namespace UnityEngine
 		public int height { get; set; }
 	}
 
-	public enum TextureFormat { RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Texture
 	{
@@ -70,7 +70,6 @@ namespace UnityEngine
 				}
 				return m_material;
 			}
-			set { m_material = value; }
 		}
 	}
 
@@ -109,12 +108,10 @@ namespace UnityEngine
 			get
 			{
 				Camera first = null;
-				foreach (GameObject go in EngineHost.GameObjects)
+				foreach (Camera c in FindObjectsOfType(typeof(Camera)))
 				{
-					if (!go.active) continue;
-					Camera c = go.GetComponent(typeof(Camera)) as Camera;
-					if (c == null || !c.enabled) continue;
-					if (go.name == "Main Camera") return c;
+					if (!c.enabled) continue;
+					if (c.name == "Main Camera") return c;
 					if (first == null) first = c;
 				}
 				return first;
@@ -155,7 +152,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum QualityLevel { Fastest, Fast, Simple, Good, Beautiful, Fantastic }
+	public enum QualityLevel { Fastest, Fast, Good }
 
 	public static class QualitySettings
 	{
