@@ -7,17 +7,6 @@ using Xunit;
 
 public class MenuJobTests
 {
-	[Fact]
-	public void BootShowsTheFirstSceneTheSplashesTheLoadingScreenAndTheMenu()
-	{
-		string[] f = PlayerRun.Frames(PlayerRun.Run("frames 10\nframes 55\nframes 5\nframes 20"));
-		Assert.Matches("^scene 0 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"loading_texture\"", f[0]);
-		Assert.Matches("^1 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"splash_texture_0\"", f[1]);
-		Assert.Matches("^1 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"splash_texture_1\"", f[2]);
-		Assert.Matches("^2 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"loading_texture\"", f[3]);
-		Assert.Matches("^3 [^\n]*\n(.*\n)*  Button \\S+ \\S+ \"New Game\"", f[4]);
-	}
-
 	// Each button opens its screen and Back returns; Exit game ends the player, so nothing after it runs.
 	[Theory]
 	[InlineData("")]

@@ -4,14 +4,19 @@ using Xunit;
 
 public class StartTests
 {
+	// Scene 0, the two splashes and the loading screen each in turn, then the main menu with its buttons.
 	[Fact]
-	public void BootReachesTheMainMenu()
+	public void BootShowsEachScreenInTurnAndReachesTheMainMenu()
 	{
-		string output = PlayerRun.Run(PlayerRun.Boot);
-		string menu = PlayerRun.Last(output);
-		Assert.StartsWith("scene 3 ", menu);
+		string output = PlayerRun.Run("frames 10\nframes 55\nframes 5\nframes 20");
+		string[] f = PlayerRun.Frames(output);
+		Assert.Matches("^scene 0 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"loading_texture\"", f[0]);
+		Assert.Matches("^1 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"splash_texture_0\"", f[1]);
+		Assert.Matches("^1 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"splash_texture_1\"", f[2]);
+		Assert.Matches("^2 [^\n]*\n(.*\n)*  DrawTexture \\S+ \\S+ \"loading_texture\"", f[3]);
+		Assert.StartsWith("3 ", f[4]);
 		foreach (string button in new[] { "Continue\" disabled", "New Game\"", "High Scores\"", "Achievements\"", "Settings\"", "Help\"", "Exit game\"" })
-			Assert.Matches("\n  Button \\(.*\\) \"" + button + "\n", menu);
+			Assert.Matches("\n  Button \\(.*\\) \"" + button + "\n", f[4]);
 		Assert.DoesNotContain("  error ", output);
 	}
 
