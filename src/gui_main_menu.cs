@@ -2422,7 +2422,6 @@ public virtual void GUIEnterScore()
 	if(m_gui_keys_main.ButtonAccept(PlatformUtils.GuiRect(60, 400, 200, 50), !globals.s_chinese_version ? "OK" : "Done"))
 	{
 		PlayerPrefs.SetString("PlayerName", s_player_name);
-		globals.s_endless_score_table_visible = true;
 		
 		PlayerScoreData new_score_data = new PlayerScoreData();
 		new_score_data.player_name = s_player_name;

@@ -169,29 +169,28 @@ public class MenuJobTests
 		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[10]);
 	}
 
-	// A game over by lost lives takes far more enemy fire than the level has, so the game is ended the other way that
-	// sets the game-over flag: a saved game near the end of the last mission (its checkpoint kept a total score of
-	// 2500) is won, and the end-of-game screen returns to the menu. The name entry puts the name into the table of
-	// placeholders (10000 down to 1000), which shows it then and after a restart.
+	// The other end of a game that sets the game-over flag (ArcadeProgressJobTests loses the lives): a saved game near
+	// the end of the last mission (its checkpoint kept a total score of 2500) is won, and the end-of-game screen returns
+	// to the menu. The name entry puts the name into the table of placeholders (10000 down to 1000), which shows it
+	// after a restart.
 	[Fact]
 	public void AGameOverWithAHighScoreOpensTheNameEntryAndTheTableKeepsTheName()
 	{
 		string prefs = PlayerRun.NewPrefs(PlayerRun.Save(24, 760, "i\tMissionUnlockedIx\t9\ni\tplayer_score\t2500\n"));
 		string output = PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick Back" + PlayerRun.Continue + "\nclick Resume\nframes 200"
-			+ "\nclick Continue\nframes 5\nclick OK\nclick Return to Main Menu\nframes 100\ntype Ace\nclick OK\nclick =Old=", "", prefs);
+			+ "\nclick Continue\nframes 5\nclick OK\nclick Return to Main Menu\nframes 100\ntype Ace\nclick OK", "", prefs);
 		string again = PlayerRun.Last(PlayerRun.Run(PlayerRun.Boot + "\nclick High Scores\nclick =Old=", "", prefs));
 		File.Delete(prefs);
 		string[] f = PlayerRun.Frames(output);
 		Assert.DoesNotContain("=Old=", f[2]);
-		Assert.Contains("\"New High Score\"", f[f.Length - 3]);
-		Assert.Contains("\"Score: 2500\"", f[f.Length - 3]);
-		Assert.Contains("TextField (75,467 330x83) \"Ace\"", f[f.Length - 3]);
+		Assert.Contains("\"New High Score\"", f[f.Length - 2]);
+		Assert.Contains("\"Score: 2500\"", f[f.Length - 2]);
+		Assert.Contains("TextField (75,467 330x83) \"Ace\"", f[f.Length - 2]);
 		// The first row holds a placeholder; the ninth the name typed, the last the placeholder of 2000.
-		string placeholder = Regex.Match(f.Last(), "\"1\\.\"\n  Label \\(75,150 300x42\\) (\"[^\"]+\")\n  Label \\(345,150 120x42\\) \"10000\"\n").Groups[1].Value;
+		string placeholder = Regex.Match(again, "\"1\\.\"\n  Label \\(75,150 300x42\\) (\"[^\"]+\")\n  Label \\(345,150 120x42\\) \"10000\"\n").Groups[1].Value;
 		Assert.NotEqual("", placeholder);
 		string last_rows = "\"9.\"\n  Label (75,510 300x42) \"Ace\"\n  Label (345,510 120x42) \"2500\"\n  Label (15,555 45x42) \"10.\"\n"
 			+ "  Label (75,555 300x42) " + placeholder + "\n  Label (345,555 120x42) \"2000\"\n";
-		Assert.Contains(last_rows, f.Last());
 		Assert.Contains(last_rows, again);
 		Assert.DoesNotContain("  error ", output);
 	}
