@@ -288,8 +288,7 @@ public class globals : MonoBehaviour
 			total += PlayerPrefs.GetInt(GetScoreID(i, s_game_mode, difficulty), 0);
 		PlayerPrefs.SetInt(GetTotalScoreID(s_game_mode, difficulty), total);
 		LoadGameModeSaveData();
-		if (s_instance)
-			s_instance.StartCoroutine(s_instance.CheckAchievementsInGame());
+		s_instance.StartCoroutine(s_instance.CheckAchievementsInGame());
 	}
 
 	static void KeepHigher(string key, int value)
