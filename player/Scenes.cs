@@ -49,15 +49,15 @@ public static class Scenes
 		return list;
 	}
 
-	public static GUISkin Skin(string name = "mySkin")
+	public static GUISkin Skin()
 	{
-		return new GUISkin { name = name };
+		return new GUISkin { name = "mySkin" };
 	}
 
 	public static AudioSource Sound(string name, Transform parent = null, bool loop = false)
 	{
 		AudioSource source = Add<AudioSource>(name, parent);
-		source.clip = new AudioClip { name = name, length = loop ? 0 : 0.5f };
+		source.clip = new AudioClip { name = name };
 		source.loop = loop;
 		return source;
 	}

@@ -1,8 +1,7 @@
 using System.Collections.Generic;
 
 // Stands in for the analytics plug-in that the game calls FlurryAndroid (on phones). Nothing is sent
-// anywhere: the user id and each logged event are kept, in order, and each event is written to
-// stderr as a line.
+// anywhere: each logged event is kept, in order, and written to stderr as a line.
 public class FlurryAndroid
 {
 	static FlurryAndroid s_instance;
@@ -12,12 +11,10 @@ public class FlurryAndroid
 		get { return s_instance ?? (s_instance = new FlurryAndroid()); }
 	}
 
-	public string UserId { get; private set; }
-
 	// Each event as its four parts: category, action, label and value.
 	public readonly List<string[]> Events = new List<string[]>();
 
-	public void SetFlurryUserId(string id) { UserId = id; }
+	public void SetFlurryUserId(string id) { }
 
 	public void FlurryLogEvent(string a, string b, string c, string d)
 	{

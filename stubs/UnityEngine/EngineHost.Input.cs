@@ -12,12 +12,6 @@ namespace UnityEngine
 			get { return GUI.s_last; }
 		}
 
-		// A GUI click pass at the point next frame, without touch or mouse.
-		public static void QueueClick(Vector2 guiPoint)
-		{
-			Input.s_click = guiPoint;
-		}
-
 		// Next frame the finger (and mouse button 0) goes down at the point; the frame after it comes up there
 		// and the GUI gets the click. Taps and drags queue one after another.
 		public static void QueueTap(Vector2 guiPoint)
@@ -47,11 +41,6 @@ namespace UnityEngine
 			Input.s_tiltFrames = frames;
 		}
 
-		public static void SetAxis(string name, float value, int frames)
-		{
-			Input.s_axisFrames[name] = new KeyValuePair<float, int>(value, frames);
-		}
-
 		// The text goes into the next TextField drawn and into an open on-screen keyboard, which then closes.
 		public static void TypeText(string text)
 		{
@@ -62,11 +51,6 @@ namespace UnityEngine
 			k.text = text;
 			k.active = false;
 			TouchScreenKeyboard.s_open = null;
-		}
-
-		public static void SetDeviceOrientation(DeviceOrientation o)
-		{
-			Input.s_orientation = o;
 		}
 
 		// Forgets all input and GUI state; EngineHost.Reset calls it.

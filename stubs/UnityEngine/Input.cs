@@ -53,18 +53,14 @@ namespace UnityEngine
 			public bool click;
 		}
 
-		// What the host has set: frames left for each held key, axis and the tilt.
+		// What the host has set: frames left for each held key and the tilt.
 		internal static readonly Dictionary<KeyCode, int> s_keyFrames = new Dictionary<KeyCode, int>();
-		internal static readonly Dictionary<string, KeyValuePair<float, int>> s_axisFrames = new Dictionary<string, KeyValuePair<float, int>>();
 		internal static readonly Queue<Step> s_steps = new Queue<Step>();
 		internal static Vector3 s_tilt;
 		internal static int s_tiltFrames;
-		internal static Vector2? s_click;
-		internal static DeviceOrientation s_orientation = DeviceOrientation.Portrait;
 
 		// The frame's state.
 		static HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_heldBefore = new HashSet<KeyCode>();
-		static Dictionary<string, float> s_axes = new Dictionary<string, float>(), s_axesBefore = new Dictionary<string, float>();
 		static bool s_mouseHeld, s_mouseDown, s_mouseUp, s_reset;
 		static Vector3 s_mouse;
 		static Touch[] s_touches = new Touch[0];
@@ -72,16 +68,11 @@ namespace UnityEngine
 		internal static void ResetAll()
 		{
 			s_keyFrames.Clear();
-			s_axisFrames.Clear();
 			s_steps.Clear();
 			s_tilt = Vector3.zero;
 			s_tiltFrames = 0;
-			s_click = null;
-			s_orientation = DeviceOrientation.Portrait;
 			s_held.Clear();
 			s_heldBefore.Clear();
-			s_axes.Clear();
-			s_axesBefore.Clear();
 			s_mouseHeld = s_mouseDown = s_mouseUp = s_reset = false;
 			s_mouse = Vector3.zero;
 			s_touches = new Touch[0];
@@ -92,15 +83,9 @@ namespace UnityEngine
 		{
 			s_reset = false;
 			s_heldBefore = s_held;
-			s_axesBefore = s_axes;
 			s_held = new HashSet<KeyCode>(s_keyFrames.Keys);
-			s_axes = new Dictionary<string, float>();
-			foreach (KeyValuePair<string, KeyValuePair<float, int>> a in s_axisFrames)
-				s_axes[a.Key] = a.Value.Key;
 			s_mouseDown = s_mouseUp = false;
 			s_touches = new Touch[0];
-			GUI.s_click = s_click;
-			s_click = null;
 			if (s_steps.Count == 0)
 				return;
 			Step step = s_steps.Dequeue();
@@ -122,14 +107,6 @@ namespace UnityEngine
 			foreach (KeyCode k in new List<KeyCode>(s_keyFrames.Keys))
 				if (--s_keyFrames[k] <= 0)
 					s_keyFrames.Remove(k);
-			foreach (string n in new List<string>(s_axisFrames.Keys))
-			{
-				KeyValuePair<float, int> a = s_axisFrames[n];
-				if (a.Value <= 1)
-					s_axisFrames.Remove(n);
-				else
-					s_axisFrames[n] = new KeyValuePair<float, int>(a.Key, a.Value - 1);
-			}
 			if (s_tiltFrames > 0 && --s_tiltFrames == 0)
 				s_tilt = Vector3.zero;
 		}
@@ -142,11 +119,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return GetKey(key) && !s_heldBefore.Contains(key);
-		}
-
-		public static bool GetKeyUp(KeyCode key)
-		{
-			return !s_reset && !s_held.Contains(key) && s_heldBefore.Contains(key);
 		}
 
 		// Mouse buttons count as keys here, as on the engine.
@@ -198,9 +170,10 @@ namespace UnityEngine
 			get { return s_tilt; }
 		}
 
+		// The device is held upright.
 		public static DeviceOrientation deviceOrientation
 		{
-			get { return s_orientation; }
+			get { return DeviceOrientation.Portrait; }
 		}
 
 		// The game's own buttons, as its input settings bind them to keys: a special weapon each, and the weapon
@@ -209,15 +182,12 @@ namespace UnityEngine
 			{ "swTimewarp2", KeyCode.Alpha1 }, { "swRockets2", KeyCode.Alpha2 }, { "swLighting2", KeyCode.Alpha3 },
 			{ "swShield2", KeyCode.Alpha4 }, { "swSelectKey", KeyCode.Tab } };
 
-		// An axis has the value the host set while it lasts; "Horizontal" and "Vertical" otherwise follow the
-		// arrow keys, and the game's buttons their keys. There is no smoothing, so GetAxis and GetAxisRaw agree.
+		// "Horizontal" and "Vertical" follow the arrow keys, and the game's buttons their keys; other axes are at
+		// rest. There is no smoothing, so GetAxis and GetAxisRaw agree.
 		public static float GetAxisRaw(string axisName)
 		{
 			if (s_reset)
 				return 0;
-			float v;
-			if (s_axes.TryGetValue(axisName, out v))
-				return v;
 			KeyCode key;
 			if (s_buttonKeys.TryGetValue(axisName, out key))
 				return GetKey(key) ? 1 : 0;
@@ -233,7 +203,7 @@ namespace UnityEngine
 			return GetAxisRaw(axisName);
 		}
 
-		// A virtual button is pressed while the host holds its axis at a value other than 0.
+		// A virtual button is pressed while its key is held.
 		public static bool GetButton(string buttonName)
 		{
 			return GetAxisRaw(buttonName) != 0;
@@ -242,7 +212,7 @@ namespace UnityEngine
 		public static bool GetButtonDown(string buttonName)
 		{
 			KeyCode key;
-			bool before = s_axesBefore.ContainsKey(buttonName) || s_buttonKeys.TryGetValue(buttonName, out key) && s_heldBefore.Contains(key);
+			bool before = s_buttonKeys.TryGetValue(buttonName, out key) && s_heldBefore.Contains(key);
 			return GetButton(buttonName) && !before;
 		}
 
