@@ -33,12 +33,6 @@ public class BonusManager : MonoBehaviour
 	public float multi_bonus_delay = 0.2f;
 
 	/// <summary>
-	/// BONUS_RANDOM becomes one of these.
-	/// </summary>
-	[System.NonSerialized]
-	private static eBonusType[] s_random_types = { eBonusType.BONUS_HEALTH, eBonusType.BONUS_WEAPON, eBonusType.BONUS_COIN_50, eBonusType.BONUS_COIN_100 };
-
-	/// <summary>
 	/// A boss drops these.
 	/// </summary>
 	[System.NonSerialized]
@@ -85,7 +79,7 @@ public class BonusManager : MonoBehaviour
 		case eBonusType.BONUS_SW_SHIELD: return bonus_sw_shield;
 		case eBonusType.BONUS_SW_LIGHTING: return bonus_sw_lighting;
 		}
-		// BONUS_COIN and BONUS_POINTS.
+		// BONUS_COIN, BONUS_RANDOM and BONUS_POINTS.
 		return bonus.s_bonus_1;
 	}
 
@@ -94,8 +88,6 @@ public class BonusManager : MonoBehaviour
 	/// </summary>
 	public void SpawnBonus(eBonusType t, Vector3 pos, bool ground, bool scatter)
 	{
-		if (t == eBonusType.BONUS_RANDOM)
-			t = s_random_types[Random.Range(0, s_random_types.Length)];
 		GameObject template = GetTemplate(t);
 		if (!template)
 			return;
