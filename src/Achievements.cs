@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// The achievements of every mission and game mode, and their reports to the platform's sign-in
@@ -15,12 +15,12 @@ public class Achievements
 	[System.NonSerialized]
 	static bool s_authenticated;
 	[System.NonSerialized]
-	public static List<string> s_reported = new List<string>();
+	public static ArrayList s_reported = new ArrayList();
 
 	// Per mission and mode: finishing it, and finishing it with 75% of its enemies killed.
 	static AchievementMy[] Build()
 	{
-		List<AchievementMy> list = new List<AchievementMy>();
+		ArrayList list = new ArrayList();
 		for (int m = 0; m < 10; m++)
 			for (int gm = 0; gm < 2; gm++)
 				foreach (int kill in new int[] { 0, 75 })
@@ -39,7 +39,7 @@ public class Achievements
 					ach.icon = Resources.Load("Achievements/" + ach.id, typeof(Texture)) as Texture;
 					list.Add(ach);
 				}
-		return list.ToArray();
+		return (AchievementMy[])list.ToArray(typeof(AchievementMy));
 	}
 
 	public static void AuthenticateLocalPlayer() { s_authenticated = true; }

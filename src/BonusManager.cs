@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using System.Collections.Generic;
 
 /// <summary>
 /// Spawns the pickups from its templates (they also fill bonus's statics), moves them and hands
@@ -46,7 +45,7 @@ public class BonusManager : MonoBehaviour
 		public Vector3 velocity;
 	}
 
-	private List<Pickup> m_pickups = new List<Pickup>();
+	private ArrayList m_pickups = new ArrayList();
 
 	public virtual void Awake()
 	{
@@ -119,7 +118,7 @@ public class BonusManager : MonoBehaviour
 		Vector3 player_pos = player_controller.s_player_transform.position;
 		for (int i = m_pickups.Count - 1; i >= 0; i--)
 		{
-			Pickup p = m_pickups[i];
+			Pickup p = (Pickup)m_pickups[i];
 			Transform t = p.obj.transform;
 			Vector3 pos = t.position + p.velocity * dt;
 			p.velocity -= p.velocity * Mathf.Min(1, 2 * dt);
@@ -152,9 +151,10 @@ public class BonusManager : MonoBehaviour
 		string sufix = globals.GetGMSufix();
 		for (int i = 0; i < m_pickups.Count; i++)
 		{
-			Vector3 pos = m_pickups[i].obj.transform.position;
-			PlayerPrefs.SetInt("bonus_type_" + i + sufix, (int)m_pickups[i].type);
-			PlayerPrefs.SetInt("bonus_ground_" + i + sufix, m_pickups[i].ground ? 1 : 0);
+			Pickup p = (Pickup)m_pickups[i];
+			Vector3 pos = p.obj.transform.position;
+			PlayerPrefs.SetInt("bonus_type_" + i + sufix, (int)p.type);
+			PlayerPrefs.SetInt("bonus_ground_" + i + sufix, p.ground ? 1 : 0);
 			PlayerPrefs.SetFloat("bonus_x_" + i + sufix, pos.x);
 			PlayerPrefs.SetFloat("bonus_y_" + i + sufix, pos.y);
 			PlayerPrefs.SetFloat("bonus_z_" + i + sufix, pos.z);

@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Flies the bullets of one kind. The player's bullets hit enemy colliders (bullet.s_enemy_layer_mask) on their way;
@@ -14,9 +14,9 @@ public class BulletsManager : MonoBehaviour
 	public float life_time = 3;
 
 	[System.NonSerialized]
-	static List<BulletsManager> s_managers = new List<BulletsManager>();
+	static ArrayList s_managers = new ArrayList();
 
-	List<bullet> m_bullets = new List<bullet>();
+	ArrayList m_bullets = new ArrayList();
 
 	public void Awake()
 	{
@@ -33,10 +33,11 @@ public class BulletsManager : MonoBehaviour
 	{
 		for (int i = s_managers.Count - 1; i >= 0; --i)
 		{
-			if (!s_managers[i])
+			BulletsManager manager = (BulletsManager)s_managers[i];
+			if (!manager)
 				s_managers.RemoveAt(i);
-			else if (s_managers[i].gameObject.active)
-				s_managers[i].UpdateInternal();
+			else if (manager.gameObject.active)
+				manager.UpdateInternal();
 		}
 	}
 
@@ -47,7 +48,7 @@ public class BulletsManager : MonoBehaviour
 
 		for (int i = m_bullets.Count - 1; i >= 0; --i)
 		{
-			bullet b = m_bullets[i];
+			bullet b = (bullet)m_bullets[i];
 			Vector3 move = b.velocity * dt;
 			b.life_time -= dt;
 
