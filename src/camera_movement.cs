@@ -1,5 +1,16 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
+
+/// <summary>
+/// Sorts Transforms by their z, lowest first: the order in which the camera passes them.
+/// </summary>
+public class PositionZComparer : IComparer
+{
+	public int Compare(System.Object trA, System.Object trB)
+	{
+		return (trA as Transform).position.z.CompareTo((trB as Transform).position.z);
+	}
+}
 
 /// <summary>
 /// The level's camera: it flies forward along z at s_speed and fires the triggers it passes. A trigger is an
@@ -37,7 +48,7 @@ public class camera_movement : MonoBehaviour
 	// The camera's place before player_controller adds its side offset.
 	Vector3 m_pos;
 	Quaternion m_default_rot;
-	List<Transform> m_triggers;
+	ArrayList m_triggers;
 	int m_next_trigger;
 	Spline m_spline;
 	float m_spline_time;
@@ -94,9 +105,9 @@ public class camera_movement : MonoBehaviour
 			FindTriggers();
 
 		float z = m_pos.z + (PlatformUtils.IsLandscape() ? s_landscape_z_offset : 0);
-		while (m_next_trigger < m_triggers.Count && m_triggers[m_next_trigger].position.z <= z)
+		while (m_next_trigger < m_triggers.Count && (m_triggers[m_next_trigger] as Transform).position.z <= z)
 		{
-			Transform trigger = m_triggers[m_next_trigger++];
+			Transform trigger = (Transform)m_triggers[m_next_trigger++];
 			if (_fire && trigger)
 				Fire(trigger.gameObject);
 		}
@@ -104,14 +115,14 @@ public class camera_movement : MonoBehaviour
 
 	void FindTriggers()
 	{
-		m_triggers = new List<Transform>();
+		m_triggers = new ArrayList();
 		foreach (Collider c in FindObjectsOfType(typeof(Collider)))
 		{
 			GameObject obj = c.gameObject;
 			if (c.isTrigger && obj.active && (obj.GetComponent(typeof(attack_spline)) || obj.GetComponent(typeof(Spline)) || obj.name.StartsWith("checkpoint") || obj.name.StartsWith("level_end")))
 				m_triggers.Add(obj.transform);
 		}
-		m_triggers.Sort((a, b) => a.position.z.CompareTo(b.position.z));
+		m_triggers.Sort(new PositionZComparer());
 	}
 
 	void Fire(GameObject trigger)
