@@ -25,7 +25,7 @@ public class EnemyInfo : MonoBehaviour
 	/// <summary>
 	/// The EnemyInfo of the enemy that c belongs to: on its object or the nearest parent.
 	/// </summary>
-	internal static EnemyInfo Of(Component c)
+	public static EnemyInfo Of(Component c)
 	{
 		Transform tr = c.transform;
 		while (tr && !tr.GetComponent(typeof(EnemyInfo)))
@@ -36,7 +36,7 @@ public class EnemyInfo : MonoBehaviour
 	/// <summary>
 	/// The transform that places the enemy c belongs to: its EnemyInfo's, or c's own without one.
 	/// </summary>
-	internal static Transform RootOf(Component c)
+	public static Transform RootOf(Component c)
 	{
 		EnemyInfo enemy_info = Of(c);
 		return enemy_info ? enemy_info.transform : c.transform;

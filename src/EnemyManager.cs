@@ -1,5 +1,5 @@
 using UnityEngine;
-using System.Collections.Generic;
+using System.Collections;
 
 /// <summary>
 /// Moves the spawned enemies (their SplineControllerEx) once a frame; player_controller calls UpdateInternalAll
@@ -9,9 +9,9 @@ using System.Collections.Generic;
 public class EnemyManager
 {
 	[System.NonSerialized]
-	static List<SplineControllerEx> s_enemies = new List<SplineControllerEx>();
+	static ArrayList s_enemies = new ArrayList();
 
-	internal static void Add(SplineControllerEx enemy)
+	public static void Add(SplineControllerEx enemy)
 	{
 		if (!s_enemies.Contains(enemy))
 			s_enemies.Add(enemy);
@@ -21,7 +21,7 @@ public class EnemyManager
 	{
 		for (int i = 0; i < s_enemies.Count; )
 		{
-			SplineControllerEx enemy = s_enemies[i];
+			SplineControllerEx enemy = (SplineControllerEx)s_enemies[i];
 			// Destroyed or deactivated enemies and those with nothing left to move drop out.
 			if (enemy && enemy.gameObject.active && enemy.UpdateInternal())
 				++i;

@@ -131,7 +131,7 @@ public class SplineControllerEx : MonoBehaviour
 	}
 
 	// Called by EnemyManager once a frame; false once there is nothing left to move.
-	internal bool UpdateInternal()
+	public bool UpdateInternal()
 	{
 		float dt = Time.deltaTime;
 		if (m_physical || dt == 0)
