@@ -100,10 +100,16 @@ namespace UnityEngine
 		public static string deviceModel { get { return "Stand-in device"; } }
 	}
 
-	// Nothing is loaded from resources: the player makes the textures, clips and skins the scenes need.
+	// Every resource is there: a blank placeholder of the asked type (a texture is 256x256, as the player's), named
+	// after its path as the player's scenes name theirs after the field they fill.
 	public static class Resources
 	{
-		public static Object Load(string path, Type systemTypeInstance) { return null; }
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			Object placeholder = systemTypeInstance.IsAssignableFrom(typeof(Texture2D)) ? new Texture2D(256, 256) : (Object)Activator.CreateInstance(systemTypeInstance);
+			placeholder.name = path;
+			return placeholder;
+		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 }

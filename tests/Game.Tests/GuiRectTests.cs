@@ -47,7 +47,7 @@ public class GuiRectTests
 		EngineHost.Start(5);
 		TestEngine.Frames(1);
 		float s = 1024 / 854f;
-		AssertRect(new Rect(0, (768 - 480 * s) / 2, 1024, 480 * s), LastRect("DrawTexture", "loading"));
+		AssertRect(new Rect(0, (768 - 480 * s) / 2, 1024, 480 * s), LastRect("DrawTexture", "_GuiWide/_ENG/loading"));
 		AssertRect(new Rect((1024 - 320 * s) / 2, (768 - 480 * s) / 2 + 50 * s, 320 * s, 50 * s), LastRect("Label", "Loading..."));
 	}
 }

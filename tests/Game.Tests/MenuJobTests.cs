@@ -117,7 +117,8 @@ public class MenuJobTests
 			Assert.Contains(key + "\n", saved);
 	}
 
-	// Finishing mission 1 in Arcade marks its two Arcade achievements done; the rest of the list stays locked.
+	// Finishing mission 1 in Arcade marks its two Arcade achievements done, drawn with their icons; the rest of the list
+	// stays locked.
 	[Fact]
 	public void AchievementsShowEachOneLockedOrDone()
 	{
@@ -125,8 +126,8 @@ public class MenuJobTests
 			+ "\nclick Continue\nframes 40\nclick Exit to menu\nframes 30\nclick Achievements\nframes 3");
 		string list = PlayerRun.Last(output);
 		Assert.StartsWith("scene 3 ", list);
-		Assert.Contains("\"Mission completed in Arcade mode, mission 1\"\n  Label", list);
-		Assert.Contains("\"75% of the enemies killed in Arcade mode, mission 1\"\n  Label", list);
+		Assert.Contains("\"Mission completed in Arcade mode, mission 1\"\n  DrawTexture (8,83 84x93) \"Achievements/ach_0_0_0\"", list);
+		Assert.Contains("\"75% of the enemies killed in Arcade mode, mission 1\"\n  DrawTexture (8,183 84x93) \"Achievements/ach_0_0_75\"", list);
 		Assert.Contains("\"Complete the mission in Survival mode, mission 1\"\n  DrawTexture (8,283 84x93) \"achievement_locked_icon\"", list);
 		Assert.Contains("\"Complete the mission in Arcade mode, mission 2\"\n  DrawTexture (8,483 84x93) \"achievement_locked_icon\"", list);
 		Assert.DoesNotContain("  error ", output);
@@ -159,7 +160,7 @@ public class MenuJobTests
 		string[] f = PlayerRun.Frames(PlayerRun.Run(PlayerRun.Boot + "\nclick Landscape\nframes 40\nclick Settings\nclick Back\nclick New Game\nframes 20\nclick Back"
 			+ "\nclick Portrait\nframes 40"));
 		Assert.Contains("Button (30,510 420x65) \"  Landscape\"", f[1]);
-		Assert.Contains("DrawTexture (0,15 800x450) \"background_texture\"", f[3]);
+		Assert.Contains("DrawTexture (0,15 800x450) \"_GuiWide/_ENG/background_texture\"", f[3]);
 		Assert.Contains("Button (269,132 262x37) \"New Game\"", f[3]);
 		Assert.Contains("Button (269,298 262x37) \"  Portrait\"", f[3]);
 		Assert.Contains("Button (280,425 240x50) \"Back\"", f[4]);

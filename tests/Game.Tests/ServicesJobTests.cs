@@ -82,7 +82,7 @@ public class ServicesJobTests
 
 		output = PlayerRun.Run(PlayerRun.Boot + "\nclick About\nframes 3\ntap 658 434\nclick Back\nframes 3", "--screen 800x480");
 		frames = PlayerRun.Frames(output);
-		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"screen_textures_1\"") && f.Contains("\"iphone_texture_selected\"")
+		Assert.Contains(frames, f => f.StartsWith("27 ") && f.Contains("\"_GuiWide/_ENG/screen_textures_1\"") && f.Contains("\"iphone_texture_selected\"")
 			&& f.Contains("\n  opened http://itunes.apple.com/us/app/"));
 		Assert.StartsWith("1 ", frames.Last());
 		Assert.DoesNotContain("  error ", output);
