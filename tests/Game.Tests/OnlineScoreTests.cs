@@ -1,5 +1,7 @@
 // The main menu's online high scores against the score server stand-in: posting the saved totals, the list with
-// the player's rank, a new name; and the view when requests fail.
+// the player's rank, a new name; runs on several devices posting to one table; and the view when requests fail.
+using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -29,6 +31,23 @@ public class OnlineScoreTests
 		Assert.DoesNotContain("Ace_Pilot-", frames[10]);
 		Assert.Contains("\"All players: 1 ", frames[10]);
 		Assert.DoesNotContain("  error ", output);
+	}
+
+	// Three devices (prefs files) post to one table, kept in the scores file; a fourth run on the third device lists the
+	// three best first, then its own rank and the count.
+	[Fact]
+	public void RunsOnOtherDevicesPostToOneTable()
+	{
+		const string online = PlayerRun.Boot + "\nclick High Scores\nclick  Online";
+		string scores = Path.Combine(Path.GetTempPath(), "scores-" + Guid.NewGuid().ToString("N")), prefs = PlayerRun.NewPrefs("i\tscore_0_0\t200\n");
+		PlayerRun.Run(online + "\ntype One\nclick OK", "--online", seed: "i\tscore_0_0\t100\n", scores: scores);
+		PlayerRun.Run(online + "\ntype Two\nclick OK", "--online", seed: "i\tscore_0_0\t300\n", scores: scores);
+		PlayerRun.Run(online + "\ntype Three\nclick OK", "--online", prefs, scores: scores);
+		string table = PlayerRun.Last(PlayerRun.Run(online + "\nframes 20", "--online", prefs, scores: scores));
+		File.Delete(prefs);
+		File.Delete(scores);
+		string labels = string.Join(" ", Regex.Matches(table, "  Label \\S+ \\S+ \"(.*)\"").Select(m => m.Groups[1].Value));
+		Assert.Contains(" 1. Two 300 2. Three 200 3. One 100 2. Three 200 All players: 3 ", labels);
 	}
 
 	[Fact]

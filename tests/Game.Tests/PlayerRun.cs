@@ -43,14 +43,16 @@ static class PlayerRun
 		return file;
 	}
 
-	// On the given prefs file, kept for the next run; else on a new one holding seed, deleted after the run.
-	public static string Run(string script, string args = "", string prefs = null, string seed = "")
+	// On the given prefs file, kept for the next run; else on a new one holding seed, deleted after the run. The score
+	// server stand-in keeps its rows in the scores file when one is given, else in memory.
+	public static string Run(string script, string args = "", string prefs = null, string seed = "", string scores = "")
 	{
 		string file = prefs ?? NewPrefs(seed);
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" " + args) {
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false
 		};
 		info.Environment["PLAYERPREFS"] = file;
+		info.Environment["SCORESERVER"] = scores;
 		using (Process p = Process.Start(info)) {
 			Task<string> err = p.StandardError.ReadToEndAsync();
 			p.StandardInput.Write(script + "\nquit\n");
