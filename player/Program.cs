@@ -27,8 +27,13 @@ public static class Program
 				EngineHost.RegisterWebHost(new Uri(globals.GetOnlineScoreLink()).Host, new ScoreServer().Answer);
 				EngineHost.InternetReachable = true;
 			}
+			else if (args[i] == "--site" && value != "") {
+				EngineHost.RegisterWebHost("*", new WebSite(value).Answer);
+				EngineHost.InternetReachable = true;
+				i++;
+			}
 			else {
-				Console.Error.WriteLine("usage: Player [--platform Android|IPhonePlayer|OSXPlayer|WindowsPlayer|LinuxPlayer] [--screen WxH] [--online]");
+				Console.Error.WriteLine("usage: Player [--platform Android|IPhonePlayer|OSXPlayer|WindowsPlayer|LinuxPlayer] [--screen WxH] [--online] [--site DIR]");
 				return 2;
 			}
 		}

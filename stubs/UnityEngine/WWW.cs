@@ -13,8 +13,11 @@ namespace UnityEngine
 		public bool isDone { get { return true; } }
 		public int size { get { return Encoding.UTF8.GetByteCount(text); } }
 
+		string m_url;
+
 		public WWW(string url)
 		{
+			m_url = url;
 			Uri uri;
 			Func<string, string> handler;
 			if (!Uri.TryCreate(url, UriKind.Absolute, out uri) || !EngineHost.s_webHosts.TryGetValue(uri.Host, out handler) && !EngineHost.s_webHosts.TryGetValue("*", out handler)) {
@@ -25,7 +28,7 @@ namespace UnityEngine
 			catch (Exception e) { error = e.Message; }
 		}
 
-		// The stand-in's textures are blank.
-		public void LoadImageIntoTexture(Texture2D tex) { }
+		// The stand-in's textures are blank: the texture takes the name of the image's file.
+		public void LoadImageIntoTexture(Texture2D tex) { tex.name = m_url.Substring(m_url.LastIndexOf('/') + 1); }
 	}
 }

@@ -1,10 +1,9 @@
 // The jobs of the outside services and the end-of-game screen, run as a player does: analytics reaching the analytics
-// service stand-in, ads reaching the ad service stand-in as the stored settings allow, the end-of-game scene, and the main menu's
-// notification banner with no server.
+// service stand-in, the studio's pages turning the ads on and showing the main menu's notification banner, the
+// end-of-game scene, and the main menu with no studio server.
 using System;
+using System.IO;
 using System.Linq;
-using System.Reflection;
-using UnityEngine;
 using Xunit;
 
 public class ServicesJobTests
@@ -22,47 +21,27 @@ public class ServicesJobTests
 		Assert.DoesNotContain("  error ", output);
 	}
 
-	// In process, since the ads come on only after the main menu's package check has flagged the build, when the
-	// studio's settings page answers and its settings are stored and read (the first scene reads them before the
-	// check). The statics that an earlier run in this process left are set as a new process has them, so the check
-	// runs; ads are left off after.
-	[Theory]
-	[InlineData("666;2;1")]
-	[InlineData(null)]
-	public void AdsReachTheFacadeOnlyWhenTheStoredSettingsAllow(string settings)
+	// The studio's pages from a folder (--site): on Android the ad settings turn the ads on (interstitials in every
+	// place, five of them), the facade gets its banner and the pause menu's interstitial; the notification banner shows
+	// at the top of the main menu, and a tap on it opens its link and hides it.
+	[Fact]
+	public void StudioPagesTurnTheAdsOnAndShowTheNotificationBannerThatOpensItsLink()
 	{
-		TestEngine.Reset();
-		typeof(gui_main_menu).GetField("s_piracy_check_done", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		globals.s_piracy_check = globals.s_ads_enabled = AdsUtils.s_ad_visible = AdsUtils.s_ads_server_settings_loaded = gui_main_menu.s_game_over = false;
-		AdsUtils.s_ad_mob_facade = null;
-		EngineHost.InternetReachable = true;
-		if (settings != null)
-			EngineHost.RegisterWebHost("*", url => url.EndsWith("/notification_a.txt") ? settings : throw new Exception("404"));
-		try {
-			TestEngine.Boot();
-			TestEngine.Click("New Game");
-			TestEngine.Click("Start");
-			for (int i = 0; i < 2; i++) {
-				TestEngine.Frames(6);
-				EngineHost.QueueTap(new Vector2(240, 400));
-				TestEngine.Frames(2);
-			}
-			TestEngine.Frames(40);
-			Assert.Equal(6, Application.loadedLevel);
-			if (settings == null) {
-				Assert.Null(AdsUtils.s_ad_mob_facade);
-				return;
-			}
-			Assert.Equal(666, PlayerPrefs.GetInt("gl_ae"));
-			Assert.Equal(new[] { "InitAdMob False", "InitBannerAds False", "ShowAds", "RequestFreshAd", "HideAds", "ShowAds", "RequestFreshAd", "LoadAdsInterstitial", "ShowAdsInterstitial" },
-				AdsUtils.s_ad_mob_facade.Requests);
-			Assert.Equal(1, AdsUtils.s_ad_mob_facade.InterstitialsShown);
-			Assert.Equal(0, AdsUtils.s_ads_interstirial_count);
-		}
-		finally {
-			globals.s_piracy_check = globals.s_ads_enabled = AdsUtils.s_ad_visible = false;
-			AdsUtils.s_ad_mob_facade = null;
-		}
+		string site = Path.Combine(Path.GetTempPath(), "site-" + Guid.NewGuid().ToString("N")), pages = Path.Combine(site, "www.talroren.example", "notifications", "android_p_1_5_1");
+		Directory.CreateDirectory(pages);
+		File.WriteAllText(Path.Combine(pages, "notification_a.txt"), "666;15;5");
+		File.WriteAllText(Path.Combine(pages, "notification.txt"), "1");
+		File.WriteAllText(Path.Combine(pages, "notification_1.jpg"), new string('x', 10001));
+		File.WriteAllText(Path.Combine(pages, "notification_1.txt"), "http://news.example/1");
+		string[] f = PlayerRun.Frames(PlayerRun.Run(PlayerRun.Boot + "\nframes 30\ntap 240 50" + PlayerRun.NewGame, "--site " + site));
+		Directory.Delete(site, true);
+		Assert.Contains("DrawTexture (0,0 480x130) \"notification_1.jpg\"", f[2]);
+		Assert.Contains("\n  opened http://news.example/1", f[3]);
+		Assert.DoesNotContain("notification_1.jpg", f[3]);
+		Assert.StartsWith("6 ", f.Last());
+		Assert.Contains("AdMobFacade InitAdMob False\nAdMobFacade InitBannerAds False\n", PlayerRun.Log);
+		Assert.Contains("AdMobFacade LoadAdsInterstitial\n", PlayerRun.Log);
+		Assert.EndsWith("AdMobFacade ShowAdsInterstitial\n", PlayerRun.Log);
 	}
 
 	// After the last mission's victory (a saved game near its end) on a phone, online: the unlock notice, rating,
@@ -88,7 +67,8 @@ public class ServicesJobTests
 		Assert.DoesNotContain("  error ", output);
 	}
 
-	// Online with no notification server: the main menu asks for a banner, gets none, shows none and goes on.
+	// Online with no studio server: the main menu asks for a banner and the ad settings, gets neither, shows no banner,
+	// leaves the ads off and goes on.
 	[Fact]
 	public void MainMenuShowsNoNotificationBannerWithoutItsServer()
 	{
@@ -99,5 +79,6 @@ public class ServicesJobTests
 		Assert.DoesNotContain("  error ", output);
 		Assert.DoesNotContain("push_notification_index", PlayerRun.Saved);
 		Assert.DoesNotContain("Notifications", PlayerRun.Log);
+		Assert.DoesNotContain("AdMobFacade", PlayerRun.Log);
 	}
 }
