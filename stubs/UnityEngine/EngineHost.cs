@@ -138,10 +138,11 @@ namespace UnityEngine
 			s_building = true;
 			try { build(); } catch (Exception e) { Error(e); }
 			s_building = false;
-			foreach (MonoBehaviour s in Scripts()) Wake(s);
+			// OnLevelWasLoaded reaches the loaded scene's scripts before their Awake.
 			if (unload)
 				foreach (MonoBehaviour s in Scripts())
 					if (s && s.m_gameObject.m_active) Send(s, "OnLevelWasLoaded", index);
+			foreach (MonoBehaviour s in Scripts()) Wake(s);
 		}
 
 		// Every component of every object; the walk goes over copies of the lists, so what it calls may add and destroy.

@@ -149,7 +149,7 @@ public class ArcadePlayJobTests
 	// Bought in the shop each shows its charge; a tap on its icon fires it and spends the charge: the rockets' fan
 	// downs more of the second wave than the cannons alone, the time warp slows the world so that checkpoint 2 comes
 	// later than hands off. On a desktop the mouse held down opens the weapons around it, and sliding onto the
-	// shield fires it: it keeps the turrets' fire off; the lightning fires by its key.
+	// shield fires it: it keeps the turrets' fire off; once it is over, the lightning fires by its key.
 	[Fact]
 	public void SpecialWeaponsChargedInTheShopFireByTapOrKeyAndDoTheirWork()
 	{
@@ -168,10 +168,10 @@ public class ArcadePlayJobTests
 		Assert.DoesNotContain("Checkpoint", f.First(x => Frame(x) >= r + cp2));
 		Assert.Contains(f, x => x.Contains("\"Checkpoint\"") && Frame(x) > r + cp2);
 
-		f = PlayerRun.Frames(PlayerRun.Run(Start + "\nclick Shield   150\nclick Lightning   150\nclick Resume\ntap 640 600\nframes 400\ndrag 640 360 740 360 30\nframes 170\nkey Alpha3\nframes 180", Desktop));
-		Assert.Equal(2, Counters(f[f.Length - 5]));
-		Assert.Equal(1, Counters(f[f.Length - 4]));
-		Assert.Equal(0, HealthBar(f[f.Length - 3], 75));
+		f = PlayerRun.Frames(PlayerRun.Run(Start + "\nclick Shield   150\nclick Lightning   150\nclick Resume\ntap 640 600\nframes 400\ndrag 640 360 740 360 30\nframes 170\nframes 60\nkey Alpha3\nframes 180", Desktop));
+		Assert.Equal(2, Counters(f[f.Length - 6]));
+		Assert.Equal(1, Counters(f[f.Length - 5]));
+		Assert.Equal(0, HealthBar(f[f.Length - 4], 75));
 		Assert.Equal(0, Counters(f[f.Length - 2]));
 	}
 }

@@ -1,0 +1,26 @@
+// The special weapons' shared rules and the planes' own weapons, run through the player in mission 1 on Easy: an
+// exclusive weapon refuses another while it runs, and the flamethrower stops the cannons.
+using System;
+using System.Text.RegularExpressions;
+using Xunit;
+
+public class SpecialWeaponJobTests
+{
+	const string Start = PlayerRun.Boot + PlayerRun.NewGame;
+
+	// Plane 3 flown hands off to checkpoint 2 with its flamethrower on: the PlayerPrefs saved there.
+	static readonly Lazy<string> s_flames = new Lazy<string>(() => {
+		PlayerRun.Run(Start + "\nclick selection_texture_3\nclick Resume\nkey Alpha3\nframes 860");
+		return PlayerRun.Saved;
+	});
+
+	// The lightning's key while the time warp runs keeps its charge counter (the warp's own is spent); under the
+	// flamethrower the cannons kill nothing.
+	[Fact]
+	public void ExclusiveWeaponsBlockEachOtherAndTheFlamethrowerStopsTheCannons()
+	{
+		string last = PlayerRun.Last(PlayerRun.Run(Start + "\nclick Timewarp   150\nclick Lightning   150\nclick Resume\nframes 30\nkey Alpha1\nframes 10\nkey Alpha3"));
+		Assert.Single(Regex.Matches(last, " 25x25\\)"));
+		Assert.Equal("0", PlayerRun.Pref(s_flames.Value, "stats_weapon_0"));
+	}
+}
