@@ -102,16 +102,16 @@ public static partial class MissionScene
 		return w;
 	}
 
-	// A Sphere or Trail object, off until its weapon is on: it damages what it touches. The side planes' ones fly
-	// at their places beside the player.
-	static GameObject Fireball(string name, Transform player, float x)
+	// A Sphere, Trail or flame object, off until its weapon is on: it damages what it touches in front of the plane
+	// (a flame kills a plane on every difficulty). The side planes' ones fly at their places beside the player.
+	static GameObject Fireball(string name, Transform player, float x, float hit)
 	{
 		GameObject obj = Obj(name, player, new Vector3(x, 0, 8));
 		obj.layer = c_player_layer;
 		obj.AddComponent<SphereCollider>().isTrigger = true;
 		((SphereCollider)obj.collider).radius = 8;
 		PlayerFireballDamage damage = obj.AddComponent<PlayerFireballDamage>();
-		damage.damage = 10;
+		damage.damage = hit;
 		damage.layer_mask = (1 << c_air_layer) | (1 << c_ground_layer);
 		obj.SetActiveRecursively(false);
 		return obj;
@@ -235,11 +235,9 @@ public static partial class MissionScene
 		sphere.special_weapon_gos = new GameObject[3];
 		trail.special_weapon_gos = new GameObject[3];
 		for (int i = 0; i < 3; i++) {
-			flames.flame_particle_emitters[i] = Add<ParticleEmitter>("flame_" + i, t);
-			flames.flame_particle_emitters[i].transform.localPosition = new Vector3(side_x[i], 0, 6);
-			flames.flame_particle_emitters[i].gameObject.active = false;
-			sphere.special_weapon_gos[i] = Fireball("sphere_" + i, t, side_x[i]);
-			trail.special_weapon_gos[i] = Fireball("trail_" + i, t, side_x[i]);
+			flames.flame_particle_emitters[i] = Fireball("flame_" + i, t, side_x[i], 30).AddComponent<ParticleEmitter>();
+			sphere.special_weapon_gos[i] = Fireball("sphere_" + i, t, side_x[i], 10);
+			trail.special_weapon_gos[i] = Fireball("trail_" + i, t, side_x[i], 10);
 		}
 		p.plane_models_list[0].player_special_weapon = lightning;
 		p.plane_models_list[1].player_special_weapon = sphere;

@@ -1,5 +1,5 @@
 // The special weapons' shared rules and the planes' own weapons, run through the player in mission 1 on Easy: an
-// exclusive weapon refuses another while it runs, and the flamethrower stops the cannons.
+// exclusive weapon refuses another while it runs, and the flamethrower stops the cannons and burns what it meets.
 using System;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -22,5 +22,14 @@ public class SpecialWeaponJobTests
 		string last = PlayerRun.Last(PlayerRun.Run(Start + "\nclick Timewarp   150\nclick Lightning   150\nclick Resume\nframes 30\nkey Alpha1\nframes 10\nkey Alpha3"));
 		Assert.Single(Regex.Matches(last, " 25x25\\)"));
 		Assert.Equal("0", PlayerRun.Pref(s_flames.Value, "stats_weapon_0"));
+	}
+
+	// With the cannons stopped, the flames kill what the plane flies into: by checkpoint 2 three or more of the ten
+	// enemies spawned are destroyed (one without the flames).
+	[Fact]
+	public void TheFlamethrowerKillsWhatThePlaneFliesInto()
+	{
+		Assert.Equal("10", PlayerRun.Pref(s_flames.Value, "stats_spawned"));
+		Assert.InRange(int.Parse(PlayerRun.Pref(s_flames.Value, "stats_destroyed")), 3, 10);
 	}
 }
