@@ -93,9 +93,10 @@ public class gui_pause_menu : MonoBehaviour
 			max_upgrade = player_controller.s_max_lifes_cnt - 1;
 			return pc.lifes_cnt - 1;
 		}
-		// A special weapon at -1 is not carried by this plane and cannot be bought.
+		// A special weapon at -1, or whose object is inactive (the lightning is active only with the plane
+		// that carries it), is not carried by this plane and cannot be bought.
 		PlayerSpecialWeapon weapon = pc.special_weapons[s_special_weapon_ix[slot - 7]];
-		max_upgrade = weapon.CanUpgrade() ? weapon.max_upgrade : weapon.upgrade;
+		max_upgrade = weapon.CanUpgrade() && weapon.gameObject.active ? weapon.max_upgrade : weapon.upgrade;
 		return weapon.upgrade;
 	}
 

@@ -1,5 +1,6 @@
 // The special weapons' shared rules and the planes' own weapons, run through the player in mission 1 on Easy: an
-// exclusive weapon refuses another while it runs, and the flamethrower stops the cannons and burns what it meets.
+// exclusive weapon refuses another while it runs, the flamethrower stops the cannons and burns what it meets, and
+// the shop sells the lightning only to the plane that carries it.
 using System;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -31,5 +32,14 @@ public class SpecialWeaponJobTests
 	{
 		Assert.Equal("10", PlayerRun.Pref(s_flames.Value, "stats_spawned"));
 		Assert.InRange(int.Parse(PlayerRun.Pref(s_flames.Value, "stats_destroyed")), 3, 10);
+	}
+
+	// With plane 3 the Lightning item is drawn disabled; plane 1 carries it, and it sells for 150 of the 300 coins.
+	[Fact]
+	public void TheShopSellsTheLightningOnlyToItsPlane()
+	{
+		string[] f = PlayerRun.Frames(PlayerRun.Run(Start + "\nclick selection_texture_3\nclick selection_texture_1\nclick Lightning   150"));
+		Assert.Contains("\"Lightning   -\" disabled", f[f.Length - 3]);
+		Assert.Contains("\"Coins: 150\"", f[f.Length - 1]);
 	}
 }
