@@ -31,10 +31,12 @@ public class gui_pause_menu : MonoBehaviour
 	private bool m_first_start;
 	private bool m_shown_by_pause;
 	private bool m_exit;
+	private GUIMy m_gui_my;
 
 	public virtual void Awake()
 	{
 		m_gui_settings = GetComponent(typeof(gui_settings)) as gui_settings;
+		m_gui_my = gameObject.AddComponent(typeof(GUIMy)) as GUIMy;
 	}
 
 	public virtual void Start()
@@ -51,6 +53,12 @@ public class gui_pause_menu : MonoBehaviour
 		OnShowPauseMenu();
 		m_first_start = true;
 		AdsUtils.ShowAdsInterstitial(AdPlaceType.APT_PAUSE_MENU);
+	}
+
+	// The world is paused, so player_controller does not read the keys: the menu does.
+	public virtual void Update()
+	{
+		InputMy.UpdateState();
 	}
 
 	public virtual void OnShowPauseMenu()
@@ -137,10 +145,11 @@ public class gui_pause_menu : MonoBehaviour
 		// Before the first Resume the plane is chosen beside the coins, each model by its picture (the chosen one
 		// disabled); the model brings its special weapon.
 		PlayerPlaneModel[] models = player_controller.s_instance.plane_models_list;
+		m_gui_my.BeginKeys();
 		for (int i = 0; m_first_start && i < models.Length; i++)
 		{
 			GUI.enabled = i != player_controller.s_plane_model_ix;
-			if (GUI.Button(PlatformUtils.GuiRect(i < 2 ? 5 + 35 * i : 180 + 35 * i, 50, 30, 30), models[i].selection_texture, new GUIStyle("button_small")))
+			if (m_gui_my.Button(PlatformUtils.GuiRect(i < 2 ? 5 + 35 * i : 180 + 35 * i, 50, 30, 30), new GUIContent(string.Empty, models[i].selection_texture)))
 			{
 				player_controller.s_plane_model_ix = i;
 				player_controller.s_instance.UpdatePlaneModel();
@@ -153,7 +162,7 @@ public class gui_pause_menu : MonoBehaviour
 			int upgrade = GetUpgrade(slot, out max_upgrade);
 			GUI.enabled = upgrade < max_upgrade && player_controller.s_player_coins >= prices[slot];
 			string price = (upgrade < max_upgrade) ? prices[slot].ToString() : "-";
-			if (GUI.Button(PlatformUtils.GuiRect(20, 50 + slot * 33, 280, 30), s_item_names[slot] + "   " + price, new GUIStyle("button_small")))
+			if (m_gui_my.Button(PlatformUtils.GuiRect(20, 50 + slot * 33, 280, 30), s_item_names[slot] + "   " + price, "button_small"))
 			{
 				player_controller.s_player_coins -= prices[slot];
 				player_controller.s_instance.UpdateWeaponsFromShop(slot, upgrade + 1);
@@ -163,14 +172,15 @@ public class gui_pause_menu : MonoBehaviour
 			}
 			GUI.enabled = true;
 		}
-		if (GUI.Button(PlatformUtils.GuiRect(5, 425, 100, 50), "Exit to menu", new GUIStyle("button_small")))
+		if (m_gui_my.Button(PlatformUtils.GuiRect(5, 425, 100, 50), "Exit to menu", "button_small"))
 		{
 			player_controller.s_instance.ShopStatsPost();
 			m_exit = true;
 		}
-		if (GUI.Button(PlatformUtils.GuiRect(110, 425, 100, 50), "Settings", new GUIStyle("button_small")))
+		if (m_gui_my.Button(PlatformUtils.GuiRect(110, 425, 100, 50), "Settings", "button_small"))
 			m_in_settings = true;
-		if (GUI.Button(PlatformUtils.GuiRect(215, 425, 100, 50), "Resume", new GUIStyle("button_small")))
+		if (m_gui_my.Button(PlatformUtils.GuiRect(215, 425, 100, 50), "Resume", "button_small"))
 			Resume();
+		m_gui_my.EndKeys();
 	}
 }

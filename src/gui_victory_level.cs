@@ -17,15 +17,27 @@ public class gui_victory_level : MonoBehaviour
 	public static bool s_show_full_version_info;
 
 	private bool m_continue;
+	private GUIMy m_gui_my;
 
 	public virtual void Awake()
 	{
+		m_gui_my = gameObject.AddComponent(typeof(GUIMy)) as GUIMy;
 		AdsUtils.ShowAds();
 		AdsUtils.RequestFreshAd();
 		AdsUtils.ShowAdsInterstitial(AdPlaceType.APT_VICTORY);
 		GUIMy.ShowCursor();
 		if (PlatformUtils.IsLandscape())
 			PlatformUtils.SetWideGui(true);
+	}
+
+	public virtual void Start()
+	{
+		InputMy.ClearState();
+	}
+
+	public virtual void Update()
+	{
+		InputMy.UpdateState();
 	}
 
 	public virtual void OnGUI()
@@ -60,7 +72,9 @@ public class gui_victory_level : MonoBehaviour
 		globals.ShadowTextSmall(PlatformUtils.GuiRect(0, 190, 320, 30), s_stast_type_name, new Color(2, 2, 2, 1), eTextAlign.TA_CENTER);
 		if (s_show_full_version_info && globals.s_demo)
 			GUI.Label(PlatformUtils.GuiRect(20, 240, 280, 90), "The full version has ten missions, the Survival mode and three difficulties.");
-		if (GUI.Button(PlatformUtils.GuiRect(50, 420, 220, 50), "Continue", new GUIStyle("button_small")))
+		m_gui_my.BeginKeys();
+		if (m_gui_my.Button(PlatformUtils.GuiRect(50, 420, 220, 50), "Continue", "button_small"))
 			m_continue = true;
+		m_gui_my.EndKeys();
 	}
 }

@@ -42,11 +42,13 @@ namespace UnityEngine
 	public class GUIContent
 	{
 		public string text { get; set; }
+		internal Texture m_image;
 
-		// The image is not recorded: a button drawn with content records its text.
+		// A button drawn with content records its text, or its image's name when it has no text.
 		public GUIContent(string text, Texture image)
 		{
 			this.text = text;
+			m_image = image;
 		}
 	}
 
@@ -230,7 +232,7 @@ namespace UnityEngine
 
 		public static bool Button(Rect position, GUIContent content, GUIStyle style)
 		{
-			return Draw("Button", ref position, content.text, true);
+			return Draw("Button", ref position, string.IsNullOrEmpty(content.text) ? NameOf(content.m_image) : content.text, true);
 		}
 
 		public static bool Button(Rect position, Texture image, GUIStyle style)

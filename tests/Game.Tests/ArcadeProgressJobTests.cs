@@ -108,4 +108,15 @@ public class ArcadeProgressJobTests
 		Assert.Matches("\"Start\"\n", f.Last());
 		Assert.DoesNotContain("  error ", output);
 	}
+
+	// With keys only (the arrows turn key mode on and move the focus, Return presses): the pause menu's last button,
+	// Resume, plays on from the second checkpoint, and the victory screen's Continue opens mission 2.
+	[Fact]
+	public void PauseMenuAndVictoryWorkWithKeys()
+	{
+		string output = PlayerRun.Run(Load + string.Concat(Enumerable.Repeat("\nkey DownArrow\nframes 3", 16)) + "\nkey Return\nframes 900\nkey Return\nframes 40",
+			seed: PlayerRun.Save(6, 424));
+		Assert.StartsWith("scene 8 ", PlayerRun.Last(output));
+		Assert.DoesNotContain("  error ", output);
+	}
 }
