@@ -1,17 +1,13 @@
-using System.Collections.Generic;
-
 // Stands in for the ad plug-in's facade that the game calls AdMobFacade (banners and interstitials on
-// phones). No ad is fetched or drawn: the facade keeps each request it gets, and an interstitial is
-// ready once one was loaded, until it is shown. Each request is also written to stderr as a line.
+// phones). No ad is fetched or drawn: the facade writes each request it gets to stderr as a line, and an
+// interstitial is ready once one was loaded, until it is shown.
 public class AdMobFacade
 {
-	public readonly List<string> Requests = new List<string>();
 	public int InterstitialsShown { get; private set; }
 	bool m_interstitial_loaded;
 
 	void Request(string request)
 	{
-		Requests.Add(request);
 		System.Console.Error.WriteLine("AdMobFacade " + request);
 	}
 
