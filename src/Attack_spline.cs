@@ -410,7 +410,7 @@ public class attack_spline : MonoBehaviour
 		{
 			for (int i = 0; i < m_attacker_list.Length; ++i)
 			{
-				if (m_attacker_list[i] == _sender)
+				if (m_attacker_list[i] && m_attacker_list[i].gameObject == _sender)
 				{
 					m_attacker_list[i] = null;
 					break;

@@ -85,9 +85,9 @@ public class GameplaySurvival : MonoBehaviour
 					}
 				}
 			}
-			// Waves count from 100, so the first wave already gets 1 + 100 * 0.1 = 11 shots and an
-			// attacker cap of 2 + 100 * 0.25 = 27.
-			m_waves_cnt = 100;
+			// Waves count from 0, so the first wave gets 1 shot and an attacker cap of 2; both grow
+			// with each wave.
+			m_waves_cnt = 0;
 			
 			
 			if(globals.s_load_check_point)
@@ -236,8 +236,8 @@ public class GameplaySurvival : MonoBehaviour
 			}
 			else
 			{
-				// The wait shrinks by up to 3 s as waves grow, with a floor of 2 s. At wave 101
-				// and a 10 s attack, that is 10 − 3 = 7 s.
+				// The wait shrinks by up to 3 s as waves grow, with a floor of 2 s. From wave 12
+				// on, a 10 s attack waits 10 − 3 = 7 s.
 				m_next_attack_time = Mathf.Max(2.0f, m_attack.GetTotalAttackTime() - Mathf.Min(3.0f, m_waves_cnt * 0.250f));
 				m_attack_info = null;
 			}

@@ -148,7 +148,7 @@ public class LightingBoltSimple : MonoBehaviour {
 		float inv_movement_time = 1.0f / movement_time;
 		
 		while (movement_timer_w > 0) {
-			movement_timer_w -= Time.deltaTime;
+			movement_timer_w = Mathf.Max(movement_timer_w - Time.deltaTime, 0);
 			
 			m_transform.position = target.position + target.forward * (movement_dist * (1.0f - movement_timer_w * inv_movement_time));
 			

@@ -54,12 +54,11 @@ public class PlayerSpecialWeapon : MonoBehaviour {
 	public static int s_exclusive_weapons_flags;
 
 	/// <summary>
-	/// Static masks persist across scene loads, so each load clears them.
+	/// The active flags persist across scene loads, so each load clears them. The exclusive and
+	/// cannon masks stay: each weapon's Awake, which runs before this, has set its bits in them.
 	/// </summary>
 	new void OnLevelWasLoaded(int level) {
 		s_special_weapons_flags = 0;
-		s_cannons_disabled_flags = 0;
-		s_exclusive_weapons_flags = 0;
 	}
 	
 	void Awake() {

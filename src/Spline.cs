@@ -375,7 +375,8 @@ public class Spline : MonoBehaviour
 		int j;
 		for(j = 0; j < transforms.length; ++j)
 		{
-			if (OrientationMode == eOrientationMode.NODE)
+			// NONE takes the nodes' own rotations, as NODE does.
+			if (OrientationMode != eOrientationMode.TANGENT)
 				AddPoint( (transforms[j] as Transform).position, (transforms[j] as Transform).rotation,
 					cur_time * j, new Vector2(0, 1) );
 			else if(OrientationMode == eOrientationMode.TANGENT)

@@ -36,8 +36,8 @@ public class boss_panzerjager : MonoBehaviour
 		if (Time.deltaTime == 0)	return;
 		float rot_y = m_transform.eulerAngles.y;
 		// Yaw and forward speed per second drive the tread scrolling; turning pushes the two
-		// treads in opposite directions.
-		float cur_rot_y = (rot_y-m_prev_rot_y)/Time.deltaTime;
+		// treads in opposite directions. The yaw change is taken within -180..180, across 0/360.
+		float cur_rot_y = (Mathf.Repeat(rot_y-m_prev_rot_y+180, 360)-180)/Time.deltaTime;
 		m_prev_rot_y = rot_y;
 
 		float pos_z = m_transform.position.z;

@@ -150,7 +150,7 @@ public virtual void Awake()
 	
 	if(PlatformUtils.IsStandalone())
 		Application.targetFrameRate = 60;
-	// Small screens (the short side under 500 pixels) get the fastest quality level.
+	// Small screens (the long side under 500 pixels, as 320x480) get the fastest quality level.
 	if(!PlatformUtils.IsLandscape() && PlatformUtils.GetScreenHeight() < 500 || PlatformUtils.IsLandscape() && PlatformUtils.GetScreenWidth() < 500)
 		QualitySettings.currentLevel = QualityLevel.Fastest;
 	else

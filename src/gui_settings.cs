@@ -394,8 +394,8 @@ public class gui_settings : MonoBehaviour
         globals.ShadowTextSmall(PlatformUtils.GuiRect(5, 361, 170, 50), "Effects volume", new Color(2, 2, 2, 1), eTextAlign.TA_CENTER);
 		prev_vol = m_sound_volume;
 		m_sound_volume = GUI.HorizontalSlider( PlatformUtils.GuiRect( 185, 375, 120, 22 ), m_sound_volume, 0, 1 );
-        // Effects volume has no live apply here; the sample on release is the only feedback while
-        // dragging.
+        if (m_sound_volume != prev_vol)
+            ApplySoundVolume();
         if (Input.GetMouseButtonUp(0))
         {
             if (m_prev_sound_volume != m_sound_volume)
@@ -626,6 +626,8 @@ public class gui_settings : MonoBehaviour
 		}
 
 		m_sound_volume = GUI.HorizontalSlider( PlatformUtils.GuiRect( 185, 375, 120, 22 ), m_sound_volume, 0, 1 );
+        if (m_sound_volume != prev_vol)
+            ApplySoundVolume();
         if (Input.GetMouseButtonUp(0))
         {
             if (m_prev_sound_volume != m_sound_volume)
@@ -720,6 +722,8 @@ public class gui_settings : MonoBehaviour
 		}
 
 		m_sound_volume = GUI.HorizontalSlider( PlatformUtils.GuiRect( 185, 375 + pos_index, 120, 22 ), m_sound_volume, 0, 1 );
+        if (m_sound_volume != prev_vol)
+            ApplySoundVolume();
         if (Input.GetMouseButtonUp(0))
         {
             if (m_prev_sound_volume != m_sound_volume)

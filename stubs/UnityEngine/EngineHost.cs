@@ -138,11 +138,10 @@ namespace UnityEngine
 			s_building = true;
 			try { build(); } catch (Exception e) { Error(e); }
 			s_building = false;
-			// OnLevelWasLoaded reaches the loaded scene's scripts before their Awake.
+			foreach (MonoBehaviour s in Scripts()) Wake(s);
 			if (unload)
 				foreach (MonoBehaviour s in Scripts())
 					if (s && s.m_gameObject.m_active) Send(s, "OnLevelWasLoaded", index);
-			foreach (MonoBehaviour s in Scripts()) Wake(s);
 		}
 
 		// Every component of every object; the walk goes over copies of the lists, so what it calls may add and destroy.

@@ -24,6 +24,12 @@ public class LevelTests
 		public void OnDamage(float damage) { hits.Add(damage); }
 	}
 
+	class PathDestroyCounter : MonoBehaviour
+	{
+		public int count;
+		public void OnPathDestroy() { count++; }
+	}
+
 	static void Level(float camera_speed)
 	{
 		globals.s_game_mode = (int)eGameMode.GM_ARCADE;
@@ -69,10 +75,11 @@ public class LevelTests
 		Assert.True((expected - actual).magnitude < tolerance, "expected " + expected + ", got " + actual);
 	}
 
+	// A spline without orientation takes its nodes as one with it does.
 	[Theory]
-	[InlineData(eWrapMode.ONCE)]
-	[InlineData(eWrapMode.LOOP)]
-	public void EnemyPassesItsSplineNodesAtTheirTimesThenStopsOrLoops(eWrapMode wrap_mode)
+	[InlineData(eWrapMode.ONCE, eOrientationMode.TANGENT)]
+	[InlineData(eWrapMode.LOOP, eOrientationMode.NONE)]
+	public void EnemyPassesItsSplineNodesAtTheirTimesThenStopsOrLoops(eWrapMode wrap_mode, eOrientationMode orientation)
 	{
 		TestEngine.Reset();
 		attack_spline attack = null;
@@ -88,6 +95,7 @@ public class LevelTests
 			Spline spline = path.AddComponent<Spline>();
 			spline.Duration = 2;
 			spline.WrapMode = wrap_mode;
+			spline.OrientationMode = orientation;
 			attack = Attack("attack", Template("enemy"), 0, false);
 			attack.SplineParent = spline;
 		});
@@ -110,17 +118,24 @@ public class LevelTests
 		Assert.Empty(EngineHost.Errors);
 	}
 
+	// On a destroyable path the dead attackers leave it: its destruction reaches only the living ones.
 	[Fact]
 	public void WaveSpawnsItsAttackersSpawnDelayApartAndDropsItsBonusWhereTheLastDies()
 	{
 		TestEngine.Reset();
 		attack_spline attack = null;
+		PathDestroyCounter counter = null;
 		TestEngine.Scene(() => {
 			Level(0);
 			GameObject coin = new GameObject("coin");
 			coin.active = false;
 			new GameObject("bonuses").AddComponent<BonusManager>().bonus_1 = coin;
-			attack = Attack("attack", Template("enemy"), 0, false);
+			counter = new GameObject("bridge").AddComponent<PathDestroyCounter>();
+			SplineControllerEx attacker = Template("enemy");
+			attacker.GetComponent<destroyable>().on_path_destroy = new[] { counter.gameObject };
+			attack = Attack("attack", attacker, 0, false);
+			attack.destroyable_path = true;
+			attack.destroyable_time = 3;
 			attack.attacker_count = 3;
 			attack.spawn_delay = 0.5f;
 			attack.pos_shift = new Vector3(10, 0, 0);
@@ -148,6 +163,9 @@ public class LevelTests
 			enemies[i].transform.Find("body").gameObject.SendMessage("OnDamage", 100f);
 		}
 		Near(new Vector3(10, 0, 50), Spawned("coin").Single().transform.position, 0.001f);
+		attack.OnPathDestroy();
+		TestEngine.Frames(60);
+		Assert.Equal(3, counter.count);
 		Assert.Empty(EngineHost.Errors);
 	}
 

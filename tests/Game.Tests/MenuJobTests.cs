@@ -3,6 +3,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 public class MenuJobTests
@@ -115,6 +116,21 @@ public class MenuJobTests
 		Assert.Contains("HorizontalSlider (678,533 180x33) \"0.125\"\n", f[2]);
 		foreach (string key in new[] { "i\tmouse_use_system\t0", "i\tmac_use_default_gamepad_controlls\t0", "f\tmouse_sensitivity\t3.6354167" })
 			Assert.Contains(key + "\n", saved);
+	}
+
+	// Moving the effects volume slider sets the listener's volume at once, the device's ratio (0.7) times the setting,
+	// on the phone's settings screen and on the desktop's.
+	[Theory]
+	[InlineData(480, 800, RuntimePlatform.Android, 300, 643)]
+	[InlineData(1280, 720, RuntimePlatform.LinuxPlayer, 700, 549)]
+	public void TheEffectsVolumeSliderSetsTheListenerVolume(int width, int height, RuntimePlatform platform, float x, float y)
+	{
+		TestEngine.Reset(width, height, platform);
+		TestEngine.Boot();
+		TestEngine.Click("Settings");
+		EngineHost.QueueTap(new Vector2(x, y));
+		TestEngine.Frames(2);
+		Assert.Equal(0.7f * 0.125f, AudioListener.volume, 3);
 	}
 
 	// Finishing mission 1 in Arcade marks its two Arcade achievements done, drawn with their icons; the rest of the list

@@ -43,14 +43,14 @@ public class SurvivalJobTests
 		Assert.DoesNotContain("  error ", output);
 	}
 
-	// On Hard the first checkpoint (13 s in) keeps at least four waves past the count's start of 100, every template
+	// On Hard the first checkpoint (13 s in) keeps at least four waves counted from 0, every template
 	// used (the group's second one only through its first), and the planes' weapon stepped twice on their first use.
 	[Fact]
 	public void WavesComeFromTheTemplatesByTheirRules()
 	{
 		string output = PlayerRun.Run(Start("\nclick Hard") + "\nclick Resume\nframes 420", seed: ArcadeDone);
 		Assert.Contains("\"Checkpoint\"", PlayerRun.Last(output));
-		Assert.True(Key("swavescnt") >= 104);
+		Assert.InRange(Key("swavescnt"), 4, 20);
 		for (int i = 0; i < 3; i++)
 			Assert.Equal(1, Key("sattwu" + i));
 		Assert.Equal(2, Key("sattaswt1"));
@@ -59,7 +59,7 @@ public class SurvivalJobTests
 	}
 
 	// A checkpoint keeps the wave count and the templates; Continue in Survival loads them, so the second checkpoint
-	// counts on from the first (a fresh count would be back near 105). Continued from there with a life bought in the
+	// counts on from the first (a fresh count would be back near 5). Continued from there with a life bought in the
 	// shop, the level end shows "Mission Completed", drops the boss's coins, keeps the result under Survival's keys
 	// (Arcade's kill percentage stays), completes the mission's Survival achievement and brings the victory scene.
 	[Fact]
